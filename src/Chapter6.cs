@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.SceneManagement;
-using CodeStage.AntiCheat.ObscuredTypes;
 using DG.Tweening;
 
 /// <summary>

@@ -1,9 +1,7 @@
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
-using UnityEngine.UI.Extensions;
 using System;
-using DG.Tweening;
 using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
 

@@ -1,8 +1,6 @@
 using DG.Tweening;
-using I2.Loc;
 using System;
 using System.Linq;
-using Tabtale.TTPlugins;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;

@@ -1,13 +1,10 @@
 using UnityEngine;
 using UnityEngine.UI;
-using DG.Tweening;
-using Doozy.Engine;
-using Doozy.Engine.UI;
 
 public partial class Ingame : UIManager {
     /// <summary>
     /// Applies the result of one press-and-release to the board. isFillCheck picks paint (true) or
-    /// X marking (false). mouseDirection picks a single tile (invalid) or a straight line from
+    /// X marking (false). mouseDirection picks a single tile (None) or a straight line from
     /// initialTouchIndexOnBoard toward currentTouchIndexOnBoard. tileChecker holds one state per
     /// tile, as this code writes it: 0 empty, 1 filled, 2 marked with X, 3 wrong fill in life mode.
     /// Each change writes a pixelsPerTile by pixelsPerTile block into the tile texture at (index *
@@ -17,7 +14,7 @@ public partial class Ingame : UIManager {
     private void FillTileOnKeyUp (bool isFillCheck) {
         if (isFillCheck) {
             switch (mouseDirection) {
-                case MouseDirection.invalid:
+                case MouseDirection.None:
 
                     // Life mode only ever fills. Tapping a tile that is already filled, X-marked
                     // or failed changes nothing, so a fill cannot be undone here.
@@ -582,7 +579,7 @@ public partial class Ingame : UIManager {
             // X marking is the same in both modes: it never costs a life and never looks at the
             // answer texture.
             switch (mouseDirection) {
-                case MouseDirection.invalid:
+                case MouseDirection.None:
                     // A tap places an X on an empty tile, and a tap on an X removes it. Filled and
                     // failed tiles are ignored.
                     if (tileChecker[currentTouchIndexOnBoard[0], currentTouchIndexOnBoard[1]] == 0) {

@@ -1,10 +1,6 @@
 using System.Text;
 using UnityEngine;
 using UnityEngine.UI;
-using Framework.Audio;
-using DanielLochner.Assets.SimpleScrollSnap;
-using DG.Tweening;
-using CodeStage.AntiCheat.ObscuredTypes;
 
 public partial class Ingame : UIManager
 {

@@ -1,8 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 using DG.Tweening;
-using LitJson;
-using CodeStage.AntiCheat.ObscuredTypes;
 
 /// <summary>
 /// Main menu controls: the central toggle that opens the option, journy and dreamy panels, the
