@@ -274,7 +274,11 @@ namespace UnityEngine
         /// <summary>Builds the named scene now, as the first scene or at the end of a frame.</summary>
         internal static void LoadNow(string name)
         {
-            if (!scenes.TryGetValue(name, out var build)) throw new Exception("Scene '" + name + "' couldn't be loaded: the host registers no such scene.");
+            if (!scenes.TryGetValue(name, out var build))
+            {
+                Console.Error.WriteLine("(no builder for scene '" + name + "': an empty scene)");
+                build = () => { };
+            }
             foreach (var go in objects.ToArray())
                 if (!go.destroyed && go.transform._parent == null && !go.dontDestroy) DestroyObject(go);
             Purge();
