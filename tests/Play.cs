@@ -10,10 +10,11 @@ namespace Tests
 {
     static class Play
     {
-        public static GameHost Start(string scene, string prefsFile = null)
+        /// <summary>data: a folder under tests/data whose files are found before the shipped Resources.</summary>
+        public static GameHost Start(string scene, string prefsFile = null, string data = null)
         {
             var host = new GameHost();
-            host.Start(scene, prefsFile);
+            host.Start(scene, prefsFile, data == null ? null : System.IO.Path.Combine(System.AppContext.BaseDirectory, "data", data));
             return host;
         }
 
