@@ -248,7 +248,7 @@ namespace UnityEngine
             {
                 foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
-                    if (f.DeclaringType == typeof(MonoBehaviour) || f.DeclaringType == typeof(Behaviour) || f.Name == "children" || f.Name == "_parent") continue;
+                    if (f.DeclaringType == typeof(MonoBehaviour) || f.Name == "children" || f.Name == "_parent") continue;
                     f.SetValue(dst, Remap(f.GetValue(src), map));
                 }
             }
@@ -265,6 +265,18 @@ namespace UnityEngine
                 return copy;
             }
             if (value is Events.UnityEventBase ev) return ev.Copy();
+            if (value is IList list && !(value is Array))
+            {
+                var copy = (IList)Activator.CreateInstance(value.GetType());
+                foreach (var item in list) copy.Add(Remap(item, map));
+                return copy;
+            }
+            if (value is IDictionary dict)
+            {
+                var copy = (IDictionary)Activator.CreateInstance(value.GetType());
+                foreach (DictionaryEntry e in dict) copy[e.Key] = Remap(e.Value, map);
+                return copy;
+            }
             return value;
         }
 
