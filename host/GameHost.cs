@@ -121,6 +121,7 @@ namespace Host
                 {
                     case "wait": Wait(float.Parse(words[1], CultureInfo.InvariantCulture)); break;
                     case "click": Click(words[1]); break;
+                    case "drag": Drag(words.Skip(1).ToArray()); break;
                     case "call": Call(words[1], words[2], words.Length > 3 ? string.Join(" ", words.Skip(3)) : null); break;
                     case "mouse": Mouse(words[1], Num(words[2]), Num(words[3]), words.Length > 4 && words[4] == "world"); break;
                     case "key": Key(words[1]); break;
@@ -132,7 +133,7 @@ namespace Host
             }
             catch (Exception e) when (e is IndexOutOfRangeException || e is FormatException)
             {
-                output.AppendLine("usage: wait S | click PATH | call PATH METHOD [ARG] | mouse down|move|up X Y [world] | key NAME | dump [PATH] | prefs | scene");
+                output.AppendLine("usage: wait S | click PATH | drag PATH PATH... | call PATH METHOD [ARG] | mouse down|move|up X Y [world] | key NAME | dump [PATH] | prefs | scene");
             }
             return TakeOutput();
         }
@@ -189,6 +190,27 @@ namespace Host
                 foreach (var h in go.components.OfType<IPointerDownHandler>().ToList()) Engine.Safe(() => h.OnPointerDown(data), "pointer down " + path);
                 foreach (var h in go.components.OfType<IPointerUpHandler>().ToList()) Engine.Safe(() => h.OnPointerUp(data), "pointer up " + path);
             }
+            Frames(1);
+        }
+
+        /// <summary>Pointer down on the first object, held over each next one in turn (pointer enter), then up.</summary>
+        public void Drag(params string[] paths)
+        {
+            var first = FindActive(paths[0]);
+            if (first == null) return;
+            var data = new PointerEventData { pointerPress = first };
+            Input.mouseHeld = Input.mouseDown = true;
+            foreach (var h in first.components.OfType<IPointerDownHandler>().ToList()) Engine.Safe(() => h.OnPointerDown(data), "pointer down " + paths[0]);
+            Frames(1);
+            foreach (var path in paths.Skip(1))
+            {
+                var go = FindActive(path);
+                if (go != null) foreach (var h in go.components.OfType<IPointerEnterHandler>().ToList()) Engine.Safe(() => h.OnPointerEnter(data), "pointer enter " + path);
+                Frames(1);
+            }
+            Input.mouseHeld = false;
+            Input.mouseUp = true;
+            foreach (var h in first.components.OfType<IPointerUpHandler>().ToList()) Engine.Safe(() => h.OnPointerUp(data), "pointer up " + paths[0]);
             Frames(1);
         }
 
