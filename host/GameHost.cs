@@ -122,7 +122,7 @@ namespace Host
                     case "wait": Wait(float.Parse(words[1], CultureInfo.InvariantCulture)); break;
                     case "click": Click(words[1]); break;
                     case "call": Call(words[1], words[2], words.Length > 3 ? string.Join(" ", words.Skip(3)) : null); break;
-                    case "mouse": Mouse(words[1], Num(words[2]), Num(words[3]), words.Length > 4 && words[4] == "world"); break;
+                    case "mouse": Mouse(words[1], Num(words[2]), Num(words[3]), words.Length > 4 && words[4] == "world", words.Length > 4 && words[4] != "world" ? words[4] : null); break;
                     case "key": Key(words[1]); break;
                     case "dump": output.Append(Dump(words.Length > 1 ? words[1] : null)); break;
                     case "prefs": output.Append(Prefs()); break;
@@ -132,7 +132,7 @@ namespace Host
             }
             catch (Exception e) when (e is IndexOutOfRangeException || e is FormatException)
             {
-                output.AppendLine("usage: wait S | click PATH | call PATH METHOD [ARG] | mouse down|move|up X Y [world] | key NAME | dump [PATH] | prefs | scene");
+                output.AppendLine("usage: wait S | click PATH | call PATH METHOD [ARG] | mouse down|move|up X Y [world|PATH] | key NAME | dump [PATH] | prefs | scene");
             }
             return TakeOutput();
         }
@@ -202,16 +202,23 @@ namespace Host
             Frames(1);
         }
 
-        /// <summary>The pointer (mouse button 0) in screen pixels, or in world units through Camera.main.</summary>
-        public void Mouse(string action, float x, float y, bool world = false)
+        /// <summary>
+        /// The pointer (mouse button 0) in screen pixels, or in world units through Camera.main;
+        /// on the UI object at PATH, if given, whose pointer handlers get the press and release.
+        /// </summary>
+        public void Mouse(string action, float x, float y, bool world = false, string on = null)
         {
             var p = new Vector3(x, y, 0);
             if (world) p = Camera.main.WorldToScreenPoint(p);
             Input.pointer = new Vector3(p.x, p.y, 0);
-            EventSystem.current.pointerOverUI = false;
+            EventSystem.current.pointerOverUI = on != null;
             if (action == "down") { Input.mouseHeld = true; Input.mouseDown = true; }
             else if (action == "up") { Input.mouseHeld = false; Input.mouseUp = true; }
-            else if (action != "move") { output.AppendLine("mouse down|move|up X Y [world]"); return; }
+            else if (action != "move") { output.AppendLine("mouse down|move|up X Y [world|PATH]"); return; }
+            var go = on == null ? null : FindActive(on);
+            var data = new PointerEventData { pointerPress = go, position = new Vector2(p.x, p.y) };
+            if (go != null && action == "down") foreach (var h in go.components.OfType<IPointerDownHandler>().ToList()) Engine.Safe(() => h.OnPointerDown(data), "pointer down " + on);
+            if (go != null && action == "up") foreach (var h in go.components.OfType<IPointerUpHandler>().ToList()) Engine.Safe(() => h.OnPointerUp(data), "pointer up " + on);
             Frames(1);
         }
 

@@ -62,7 +62,7 @@ public class Chapter7 : Chapter
 
     public override void ExitAnim()
     {
-
+        PopupUI();
     }
 
     /// <summary>

@@ -12,6 +12,18 @@ namespace Host
             Register("Intro1", BootScenes.Intro1, boot: true);
             Register("Intro2", BootScenes.Intro2, boot: true);
             Register("Main", MainScene.Build);
+            Register("Chapter1", ChapterScenes.Chapter1);
+            Register("Chapter2", ChapterScenes.Chapter2);
+            Register("Chapter3", ChapterScenes.Chapter3);
+            Register("Chapter4", ChapterScenes.Chapter4);
+            Register("Chapter5", ChapterScenes.Chapter5);
+            Register("Chapter6", ChapterScenes.Chapter6);
+            Register("Chapter7", ChapterScenes.Chapter7);
+            Register("CutScene1", StoryScenes.CutScene1);
+            Register("CutScene2", StoryScenes.CutScene2);
+            Register("CutScene3", StoryScenes.CutScene3);
+            Register("Ending", StoryScenes.Ending);
+            Register("CollectionBook", StoryScenes.CollectionBook);
         }
 
         static void Register(string name, Action build, bool boot = false)
