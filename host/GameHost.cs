@@ -123,6 +123,7 @@ namespace Host
                     case "click": Click(words[1]); break;
                     case "call": Call(words[1], words[2], words.Length > 3 ? string.Join(" ", words.Skip(3)) : null); break;
                     case "mouse": Mouse(words[1], Num(words[2]), Num(words[3]), words.Length > 4 && words[4] == "world"); break;
+                    case "touch": Touch(words[1], Enumerable.Range(0, (words.Length - 2) / 2).Select(i => new Vector2(Num(words[2 + 2 * i]), Num(words[3 + 2 * i]))).ToArray()); break;
                     case "key": Key(words[1]); break;
                     case "dump": output.Append(Dump(words.Length > 1 ? words[1] : null)); break;
                     case "prefs": output.Append(Prefs()); break;
@@ -132,7 +133,7 @@ namespace Host
             }
             catch (Exception e) when (e is IndexOutOfRangeException || e is FormatException)
             {
-                output.AppendLine("usage: wait S | click PATH | call PATH METHOD [ARG] | mouse down|move|up X Y [world] | key NAME | dump [PATH] | prefs | scene");
+                output.AppendLine("usage: wait S | click PATH | call PATH METHOD [ARG] | mouse down|move|up X Y [world] | touch began|moved|ended X Y [X2 Y2] | key NAME | dump [PATH] | prefs | scene");
             }
             return TakeOutput();
         }
@@ -212,6 +213,16 @@ namespace Host
             if (action == "down") { Input.mouseHeld = true; Input.mouseDown = true; }
             else if (action == "up") { Input.mouseHeld = false; Input.mouseUp = true; }
             else if (action != "move") { output.AppendLine("mouse down|move|up X Y [world]"); return; }
+            Frames(1);
+        }
+
+        /// <summary>One or two fingers in screen pixels, all in the phase given; the mouse position follows the first, as on a phone.</summary>
+        public void Touch(string phase, params Vector2[] points)
+        {
+            var p = Enum.Parse<TouchPhase>(phase, true);
+            Input.touchList = points.Select(v => new Touch { position = v, phase = p }).ToArray();
+            Input.pointer = points[0];
+            EventSystem.current.pointerOverUI = false;
             Frames(1);
         }
 

@@ -487,11 +487,11 @@ public class SuccessBoard : MonoBehaviour
                     }
                 }
 
-                // The search starts at the current image itself and wraps to the start of the
-                // chapter list.
+                // The search starts at the current image itself, wraps to the start of the
+                // chapter list and ends at the image before the current one.
                 int nextIndex = selectImageKeyList.IndexOf(Singleton<GameManager>.Instance.ImageKey);
 
-                for (int i = 0; i < selectImageKeyList.Count - 1; i++)
+                for (int i = 0; i < selectImageKeyList.Count; i++)
                 {
                     if (nextIndex > selectImageKeyList.Count - 1)
                     {

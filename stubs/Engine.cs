@@ -48,6 +48,7 @@ namespace UnityEngine
             Application.Clear();
             DG.Tweening.Tween.active.Clear();
             AudioSource.played.Clear();
+            Social.reported.Clear();
         }
 
         /// <summary>Builds what the action creates as assets (prefabs): outside every scene, never updated.</summary>

@@ -24,7 +24,14 @@ namespace UnityEngine
 
         static readonly LocalUser user = new LocalUser();
         public static SocialPlatforms.ILocalUser localUser => user;
-        public static void ReportProgress(string achievementID, double progress, Action<bool> callback) => callback?.Invoke(false);
+        internal static readonly System.Collections.Generic.List<string> reported = new System.Collections.Generic.List<string>();
+
+        /// <summary>Records what was reported; nobody is signed in, so the report fails.</summary>
+        public static void ReportProgress(string achievementID, double progress, Action<bool> callback)
+        {
+            reported.Add(achievementID);
+            callback?.Invoke(false);
+        }
         public static void ShowAchievementsUI() { }
     }
 }

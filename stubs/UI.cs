@@ -125,7 +125,9 @@ namespace UnityEngine.UI
         public Graphic graphic;
         public ToggleEvent onValueChanged = new ToggleEvent();
         bool _isOn;
+        internal ToggleGroup group;
 
+        /// <summary>In an active group, a toggle turned on turns the others off, and the last one on stays on.</summary>
         public bool isOn
         {
             get => _isOn;
@@ -133,7 +135,16 @@ namespace UnityEngine.UI
             {
                 if (_isOn == value) return;
                 _isOn = value;
-                onValueChanged.Invoke(value);
+                if (group != null && group.isActiveAndEnabled && isActiveAndEnabled)
+                {
+                    var others = new List<Toggle>();
+                    foreach (var g in Engine.objects)
+                        foreach (var c in g.components)
+                            if (c is Toggle t && t != this && t.group == group && t.isActiveAndEnabled) others.Add(t);
+                    if (!_isOn && !others.Exists(t => t._isOn)) _isOn = true;
+                    if (_isOn) foreach (var t in others) t.isOn = false;
+                }
+                onValueChanged.Invoke(_isOn);
             }
         }
 
@@ -141,6 +152,8 @@ namespace UnityEngine.UI
 
         public void GraphicUpdateComplete() { }
     }
+
+    public class ToggleGroup : Behaviour { }
 
     public class GridLayoutGroup : Behaviour
     {

@@ -12,6 +12,7 @@ namespace Host
             Register("Intro1", BootScenes.Intro1, boot: true);
             Register("Intro2", BootScenes.Intro2, boot: true);
             Register("Main", MainScene.Build);
+            Register("Ingame", IngameScene.Build);
         }
 
         static void Register(string name, Action build, bool boot = false)
