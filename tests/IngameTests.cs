@@ -50,6 +50,89 @@ namespace Tests
         }
     
         [Fact]
+        public void J18_ABoardOfAChapterPictureIsCutFromTheStoryImageAndItsDivisionSaved()
+        {
+            // Board 11 of the first story picture: a ring of one colour round a core of another.
+            var p = new Puzzle(10001, "Chapter1", 11);
+            Assert.Equal(new[] { "0", "0", "4", "6", "6", "6", "6", "4", "0", "0" }, p.Clues("HorizontalTags").Select(t => t.Replace(Off, "").Replace("</Color>", "")));
+            p.Drag(3, 2, 6, 2);
+            Assert.Equal("2221111222", p.Row("10001_11", 2));
+
+            p.Solve();
+            Assert.False(PlayerPrefs.HasKey("10001_11"));
+            Assert.Equal(new[] { "10001_11" }, GameManager.Instance.ClearKeys);
+            UserDatabase.userData = null;
+            Assert.True(UserDatabase.userData.mapData[10001].completeDivision[11]);
+            Assert.False(UserDatabase.userData.mapData[10001].bClear);
+            Assert.Contains("Canvas/SuccessBoard/ResultText: \"1 / 3\"", p.game.Run("wait 3"));
+            Assert.Empty(Social.reported);
+
+            p.game.Run("click Canvas/SuccessBoard/Next");
+            Assert.Equal(("Ingame", 12, "Chapter1"), (p.game.Scene, GameManager.Instance.GridIndex, GameManager.Instance.PrevSceneName));
+            Play.NoErrors();
+        }
+
+        [Fact]
+        public void J19_AWrongPaintCostsALifeOnceAndTheLastOneDeletesTheSaveAndOpensTheFailBoard()
+        {
+            var p = new Puzzle(1001);
+            var blanks = (from y in new[] { 2, 3, 6, 7 } from x in Enumerable.Range(2, 6) select (x, y)).ToList();
+            p.Tap(2, 2);
+            Assert.Equal("X 9", p.Text("Canvas/Heart/HeartCount"));
+            p.Tap(2, 2);
+            p.Tap(1, 1);
+            p.Tap(1, 1);
+            Assert.Equal((3, 1), (p.Saved("1001", 2, 2), p.Saved("1001", 1, 1)));
+            p.Drag(7, 3, 2, 3);
+            Assert.Equal(("2000000302", "X 8"), (p.Row("1001", 3), p.Text("Canvas/Heart/HeartCount")));
+
+            foreach (var (x, y) in blanks.Skip(1).Take(8)) p.Tap(x, y);
+            Assert.Equal("X 0", p.Text("Canvas/Heart/HeartCount"));
+            Assert.False(PlayerPrefs.HasKey("1001"));
+            p.game.Run("wait 0.9");
+            Assert.False(p.game.Find("Canvas/FailBoard").activeInHierarchy);
+            p.game.Run("wait 0.2");
+            p.game.Run("click Canvas/FailBoard/Retry");
+            p.game.Run("wait 0.1");
+            Assert.Equal(("Ingame", "X 10"), (p.game.Scene, p.Text("Canvas/Heart/HeartCount")));
+
+            foreach (var (x, y) in blanks.Take(10)) p.Tap(x, y);
+            p.game.Run("wait 1.1");
+            p.game.Run("click Canvas/FailBoard/List");
+            Assert.Equal(("Main", "Ingame"), (p.game.Scene, GameManager.Instance.PrevSceneName));
+            Play.NoErrors();
+        }
+
+        [Fact]
+        public void J20_ProgressIsSavedPerBoardRestoredWithItsWrongFillsCountedAgainAndReset()
+        {
+            // The second board of 1005: a band running down from the top left corner.
+            var p = new Puzzle(1005, grid: 1);
+            p.Drag(8, 0, 9, 0);
+            p.Tap(0, 5);
+            Assert.Equal(("2222222211", 3, "X 9"), (p.Row("1005_1", 0), p.Saved("1005_1", 0, 5), p.Text("Canvas/Heart/HeartCount")));
+            p.game.Run("wait 1");
+            p.game.Run("click Canvas/Options/Board/Back"); // the first-time walkthrough has the options open
+            Assert.Equal(("Main", "Ingame", false), (p.game.Scene, GameManager.Instance.PrevSceneName, GameManager.Instance.IsNormalBigClear));
+
+            GameManager.Instance.PrevSceneName = "Main";
+            SceneManager.LoadScene("Ingame");
+            p.game.Run("wait 0.1");
+            Assert.Equal("X 9", p.Text("Canvas/Heart/HeartCount"));
+            Assert.Equal((Color)new Color32(30, 30, 30, 255), p.Pixel(8, 0));
+            Assert.Equal(Resources.Load<Texture2D>("fail").GetPixel(15, 15), p.Pixel(0, 5));
+
+            p.game.Run("wait 1");
+            p.game.Run("click Canvas/OptionToggle");
+            p.game.Run("click Canvas/Options/Board/Reset");
+            p.game.Run("wait 0.1");
+            Assert.Equal(("Ingame", "X 10"), (p.game.Scene, p.Text("Canvas/Heart/HeartCount")));
+            Assert.False(PlayerPrefs.HasKey("1005_1"));
+            Assert.Equal(0f, p.Pixel(8, 0).a);
+            Play.NoErrors();
+        }
+
+        [Fact]
         public void J25_TheSuccessBoardShowsTheResultReportsTheAchievementAndNextOffersThePictureBeforeThisOne()
         {
             // [1001 .. 1005] is one group of the list; all is cleared but 1003 and 1004. The test's
