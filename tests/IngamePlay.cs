@@ -57,6 +57,15 @@ namespace Tests
         /// <summary>Press, move to the end cell (the first move starts the line, the next one sets its axis), release.</summary>
         public void Drag(int x0, int y0, int x1, int y1) { Mouse("down", x0, y0); Mouse("move", x1, y1); Mouse("move", x1, y1); Mouse("up", x1, y1); }
 
+        /// <summary>Presses a key of the pad (ControlPad/Left .. Down, CheckAndXToggles/CheckToggle or XToggle) for a moment.</summary>
+        public void Press(string key, float hold = 0)
+        {
+            var w = game.Find("Canvas/Bottom/" + key).transform.position;
+            game.Mouse("down", w.x, w.y, true);
+            game.Wait(hold);
+            game.Mouse("up", w.x, w.y, true);
+        }
+
         public void Touch(string phase, int x, int y) => game.Touch(phase, Screen(x, y));
 
         /// <summary>Paints every run of the picture, row by row.</summary>

@@ -133,6 +133,107 @@ namespace Tests
         }
 
         [Fact]
+        public void J21_TwoFingersZoomTheBoardBetweenOneAndOneAndAHalfOneFingerPansItAndTheTutorialShowsOnce()
+        {
+            var p = new Puzzle(2001, category: "15");
+            var tutorial = p.game.Find("Canvas/ZoomTuto");
+            var scale = p.Tiles.transform;
+            Vector2 centre = p.Screen(7, 7), apart = new Vector2(100, 0);
+            float left = p.Tiles.bounds.min.x;
+            p.game.Touch("began", centre - apart, centre + apart);
+            p.game.Touch("moved", centre - apart * 2, centre + apart * 2);
+            Assert.Equal((1.33f, 1), ((float)System.Math.Round(scale.localScale.x, 2), tutorial.GetComponent<Animator>().GetInteger("Step")));
+            p.game.Touch("moved", centre - apart * 3, centre + apart * 3);
+            p.game.Touch("moved", centre - apart * 4, centre + apart * 4);
+            p.game.Touch("ended", centre - apart * 4, centre + apart * 4);
+            Assert.Equal(1.5f, scale.localScale.x);
+            Assert.Contains("GuideNumber(Clone) text=\"5\"", p.game.Run("dump Board"));
+
+            var frame = p.Tiles.bounds;
+            p.Touch("began", 3, 7);
+            p.game.Touch("moved", p.Screen(3, 7) + new Vector2(30, -20));
+            p.game.Touch("moved", p.Screen(3, 7) + new Vector2(400, -20));
+            p.game.Touch("ended", p.Screen(3, 7));
+            Assert.Equal(2, tutorial.GetComponent<Animator>().GetInteger("Step"));
+            Assert.True(p.Tiles.bounds.min.x > frame.min.x);
+            Assert.Equal(left, p.Tiles.bounds.min.x, 3);
+            p.Touch("began", 3, 7);
+            p.game.Run("wait 0.25");
+            p.Touch("ended", 3, 7);
+            Assert.False(tutorial.activeSelf);
+            Assert.Equal(1, p.Saved("2001", 3, 7));
+
+            p.game.Touch("began", centre - apart * 4, centre + apart * 4);
+            for (int i = 3; i > 0; i--) p.game.Touch("moved", centre - apart * i, centre + apart * i);
+            p.game.Touch("ended", centre - apart, centre + apart);
+            Assert.Equal(1f, scale.localScale.x);
+            Assert.DoesNotContain("GuideNumber", p.game.Run("dump Board"));
+            SceneManager.LoadScene("Ingame");
+            p.game.Run("wait 0.1");
+            Assert.False(p.game.Find("Canvas/ZoomTuto").activeSelf);
+            Play.NoErrors();
+        }
+
+        [Fact]
+        public void J22_ThePadMovesAndWrapsTheCursorItsKeysPaintAndMarkItAndScrollModeStretchesALine()
+        {
+            var p = new Puzzle(1001);
+            p.game.Run("click Canvas/Options/Board/ControlPad");
+            p.game.Run("wait 1");
+            Assert.Equal(1, PlayerPrefs.GetInt("ControlPad"));
+            // The cursor starts at the top left cell, (0, 9).
+            foreach (var key in new[] { "Left", "Down", "Left" }) p.Press("ControlPad/" + key);
+            p.Press("CheckAndXToggles/CheckToggle");
+            Assert.Equal(1, p.Saved("1001", 8, 8));
+            p.Press("ControlPad/Down");
+            p.Press("ControlPad/Left");
+            p.Press("CheckAndXToggles/XToggle");
+            p.Press("ControlPad/Up");
+            for (int i = 0; i < 6; i++) p.Press("ControlPad/Left");
+            p.game.Run("click Canvas/Bottom/ScrollPadToggle");
+            for (int i = 0; i < 9; i++) p.Press("ControlPad/Right");
+            p.Press("CheckAndXToggles/CheckToggle");
+            Assert.Equal(("2111111112", 2), (p.Row("1001", 8), p.Saved("1001", 7, 7)));
+            Assert.Contains("ScrollPadToggle [off]", p.game.Run("dump Canvas/Bottom"));
+
+            p.game.Run("click Canvas/Options/Board/ControlPadOption/Fast");
+            p.Press("ControlPad/Left");
+            p.Press("ControlPad/Down", 0.45f);
+            p.Press("CheckAndXToggles/CheckToggle");
+            Assert.Equal((2, "2000010012"), (PlayerPrefs.GetInt("ControlPadSpeed"), string.Concat(Enumerable.Range(0, 10).Select(y => p.Saved("1001", 8, y)))));
+            p.game.Run("click Canvas/Options/Board/ControlPadOption/Right");
+            p.game.Run("wait 1.1");
+            Assert.Equal((1, 270f, -270f), (PlayerPrefs.GetInt("ControlPadPos"), p.game.Find("Canvas/Bottom/ControlPad").transform.localPosition.x, p.game.Find("Canvas/Bottom/CheckAndXToggles").transform.localPosition.x));
+            Play.NoErrors();
+        }
+
+        [Fact]
+        public void J23_TheMagnifierJumpsToATapPaintsAlongADragOfItsGlassAndOnlyMovesByItsHandle()
+        {
+            var p = new Puzzle(1001);
+            p.game.Run("click Canvas/Options/Board/Magnify");
+            p.game.Run("wait 0.6");
+            var glass = p.game.Find("MagnifyCamera/Lens/Glass").transform;
+            var handle = p.game.Find("MagnifyCamera/Lens/Handle").transform;
+            Assert.Equal(1, PlayerPrefs.GetInt("Magnifying"));
+
+            p.Tap(1, 8);
+            Assert.Equal(p.World(1, 8), (Vector2)glass.position);
+            p.Drag(1, 8, 8, 8);
+            Assert.Equal("2111111112", p.Row("1001", 8));
+            Assert.Equal(p.World(8, 8), (Vector2)glass.position);
+
+            string saved = PlayerPrefs.GetString("1001");
+            Vector2 grip = (Vector2)handle.position - (Vector2)glass.position, to = p.World(4, 4) + grip;
+            p.game.Mouse("down", handle.position.x, handle.position.y, true);
+            p.game.Mouse("move", to.x, to.y, true);
+            p.game.Mouse("up", to.x, to.y, true);
+            Assert.Equal(p.World(4, 4), (Vector2)glass.position);
+            Assert.Equal(saved, PlayerPrefs.GetString("1001"));
+            Play.NoErrors();
+        }
+
+        [Fact]
         public void J25_TheSuccessBoardShowsTheResultReportsTheAchievementAndNextOffersThePictureBeforeThisOne()
         {
             // [1001 .. 1005] is one group of the list; all is cleared but 1003 and 1004. The test's
