@@ -15,11 +15,12 @@ namespace Tests
         /// Ingame.Start waits a frame before it reads ImageKey, GridIndex and PrevSceneName, so
         /// they are set in that frame, as Main's list or a chapter's tile sets them before the load.
         /// </summary>
-        public Puzzle(int key, string prev = "Main", int grid = 0, string category = "10", string data = null)
+        public Puzzle(int key, string prev = "Main", int grid = 0, string category = "10", string data = null, params (string key, int value)[] prefs)
         {
             game = Play.Start("Ingame", null, data);
             var gm = GameManager.Instance;
             (gm.ImageKey, gm.GridIndex, gm.PrevSceneName, gm.Category) = (key, grid, prev, category);
+            foreach (var pref in prefs) PlayerPrefs.SetInt(pref.key, pref.value);
             game.Run("wait 0.1");
         }
 

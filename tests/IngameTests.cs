@@ -234,6 +234,85 @@ namespace Tests
         }
 
         [Fact]
+        public void J24_TheWalkthroughShowsOnceAndTheOptionsWriteTheirPrefsAndRecheckTheBoard()
+        {
+            var p = new Puzzle(1001);
+            p.game.Run("wait 0.6");
+            Assert.Contains("Frame", p.game.Run("dump Canvas/Tutorial/BGM"));
+            p.game.Run("key Escape");
+            Assert.False(p.game.Find("Canvas/OptionToggle").GetComponent<UnityEngine.UI.Toggle>().isOn);
+            for (int i = 0; i < 8; i++) p.game.Run("click Canvas/Tutorial/Next");
+            Assert.Contains("CancelTuto", p.game.Run("dump Canvas/Tutorial"));
+            p.game.Run("click Canvas/Tutorial/CancelTuto/Board/Close");
+            p.game.Run("wait 0.6");
+            Assert.False(p.game.Find("Canvas/Tutorial").activeSelf);
+            p.game.Run("key Escape");
+            Assert.Contains("OptionToggle [on]", p.game.Run("dump Canvas"));
+
+            p.Drag(1, 1, 8, 1);
+            Assert.Equal((Color)new Color32(200, 40, 40, 255), p.Pixel(1, 1));
+            foreach (var option in new[] { "BGM", "SFX", "AutoCheck", "AutoFill", "MapColor", "Life" }) p.game.Run("click Canvas/Options/Board/" + option);
+            Assert.Equal(Off + "8</Color>", p.Clues("HorizontalTags")[1]);
+            Assert.Equal(new Color(0.2f, 0.2f, 0.2f), p.Pixel(1, 1));
+            Assert.False(p.game.Find("Canvas/Heart").activeSelf);
+            p.Tap(1, 2);
+            p.Tap(8, 2);
+            Assert.Equal("2100000012", p.Row("1001", 2));
+            p.game.Run("click Canvas/Options/Board/Magnify");
+            p.game.Run("click Canvas/Options/Board/ControlPad");
+            Assert.Equal("AutoCheck=0 AutoFill=0 BGM=0 ControlPad=1 LifeMode=0 Magnifying=0 MapColor=0 SFX=0",
+                string.Join(" ", new[] { "AutoCheck", "AutoFill", "BGM", "ControlPad", "LifeMode", "Magnifying", "MapColor", "SFX" }.Select(k => k + "=" + PlayerPrefs.GetInt(k))));
+
+            SceneManager.LoadScene("Ingame");
+            p.game.Run("wait 1");
+            Assert.False(p.game.Find("Canvas/Tutorial").activeSelf);
+            p.game.Run("click Canvas/OptionToggle");
+            Assert.Contains("AutoCheck [off]", p.game.Run("dump Canvas/Options"));
+            Assert.Contains("ControlPad [on]", p.game.Run("dump Canvas/Options"));
+            Play.NoErrors();
+        }
+
+        [Fact]
+        public void WithoutLivesFillsUndoWrongOnesBlockTheClearAndTurningLivesOnMakesThemFailures()
+        {
+            var p = new Puzzle(1001, prefs: new[] { ("LifeMode", 0), ("MapColor", 0) });
+            UserDatabase.userData.mapData[1001].bClear = true;
+            var one = new Color(0.2f, 0.2f, 0.2f);
+            p.Tap(2, 2);
+            Assert.Equal((1, one, false), (p.Saved("1001", 2, 2), p.Pixel(2, 2), p.game.Find("Canvas/Heart").activeSelf));
+            p.Tap(2, 2);
+            Assert.Equal(0, p.Saved("1001", 2, 2));
+            var offBoard = p.World(9, 8) + new Vector2(1, 0);
+            p.Mouse("down", 1, 8);
+            p.game.Mouse("move", offBoard.x, offBoard.y, true);
+            p.game.Mouse("move", offBoard.x, offBoard.y, true);
+            p.game.Mouse("up", offBoard.x, offBoard.y, true);
+            Assert.Equal("2111111112", p.Row("1001", 8));
+            p.Drag(1, 8, 8, 8);
+            Assert.Equal("2000000002", p.Row("1001", 8));
+            p.Mouse("down", 1, 1);
+            p.Mouse("move", 8, 1);
+            p.Mouse("move", 8, 1);
+            p.game.Run("click Canvas/PenCancel");
+            p.Mouse("up", 8, 1);
+            Assert.Equal("2000000002", p.Row("1001", 1));
+            Assert.False(p.game.Find("Canvas/PenCancel").activeSelf);
+
+            p.Tap(2, 2);
+            p.Solve();
+            p.game.Run("wait 1.5");
+            Assert.False(p.game.Find("Canvas/SuccessBoard").activeSelf);
+            Assert.Equal(one, p.Pixel(1, 1));
+            p.game.Run("click Canvas/Options/Board/Life");
+            Assert.Equal((Resources.Load<Texture2D>("fail").GetPixel(15, 15), "X 9"), (p.Pixel(2, 2), p.Text("Canvas/Heart/HeartCount")));
+            p.game.Run("wait 1.5");
+            Assert.True(p.game.Find("Canvas/SuccessBoard").activeSelf);
+            Assert.Equal((Color)new Color32(200, 40, 40, 255), p.Pixel(1, 1));
+            Assert.Empty(GameManager.Instance.ClearKeys);
+            Play.NoErrors();
+        }
+
+        [Fact]
         public void J25_TheSuccessBoardShowsTheResultReportsTheAchievementAndNextOffersThePictureBeforeThisOne()
         {
             // [1001 .. 1005] is one group of the list; all is cleared but 1003 and 1004. The test's
@@ -258,6 +337,29 @@ namespace Tests
             p.game.Run("click Canvas/SuccessBoard/List");
             Assert.Equal(("Main", "Ingame"), (p.game.Scene, GameManager.Instance.PrevSceneName));
             Assert.True(GameManager.Instance.IsNormalBigClear);
+            Play.NoErrors();
+        }
+    
+        [Fact]
+        public void J26_TheReviewPopupOpensOnExactlyTheTwentiethClearAndGoOpensTheStore()
+        {
+            var p = new Puzzle(1001);
+            PlayerPrefs.SetInt("Review", 19);
+            p.Solve();
+            p.game.Run("wait 3");
+            Assert.Contains("Text text=\"PLEASE WRITE REVIEW THIS GAME.\"", p.game.Run("dump Canvas/ReviewPopup"));
+            Assert.Equal(20, PlayerPrefs.GetInt("Review"));
+            p.game.Run("click Canvas/ReviewPopup/Board/Go");
+            p.game.Run("wait 0.5");
+            Assert.Equal(new[] { "https://play.google.com/store/apps/details?id=com.example.puzzlegame" }, Application.openedUrls);
+            Assert.False(p.game.Find("Canvas/ReviewPopup").activeSelf);
+
+            p.game.Run("click Canvas/SuccessBoard/Next");
+            p.game.Run("wait 0.1");
+            p.Solve();
+            p.game.Run("wait 3");
+            Assert.Equal((1002, 21), (GameManager.Instance.ImageKey, PlayerPrefs.GetInt("Review")));
+            Assert.False(p.game.Find("Canvas/ReviewPopup").activeSelf);
             Play.NoErrors();
         }
     }
