@@ -89,6 +89,9 @@ namespace Tests
         /// <summary>The saved states of row y, left to right.</summary>
         public string Row(string saveKey, int y) => string.Concat(Enumerable.Range(0, N).Select(x => Saved(saveKey, x, y)));
 
+        /// <summary>The saved states of column x, bottom up.</summary>
+        public string Column(string saveKey, int x) => PlayerPrefs.GetString(saveKey).Substring(x * N, N);
+
         /// <summary>The colour at the middle of cell (x, y) on the board's texture.</summary>
         public Color Pixel(int x, int y) => Tiles.sprite.texture.GetPixel(x * 30 + 15, y * 30 + 15);
 

@@ -35,12 +35,12 @@ namespace Tests
             p.Touch("moved", 1, 8);
             p.Touch("moved", 1, 8);
             p.Touch("ended", 1, 8);
-            Assert.Equal("2111111112", string.Concat(Enumerable.Range(0, 10).Select(y => p.Saved("1001", 1, y))));
+            Assert.Equal("2111111112", p.Column("1001", 1));
 
             p.Solve();
             Assert.False(PlayerPrefs.HasKey("1001"));
             Assert.Contains("1001", GameManager.Instance.ClearKeys);
-            UserDatabase.userData = null;
+            UserDatabase.userData = null; // read back from the saved record
             Assert.True(UserDatabase.userData.mapData[1001].bClear);
             p.game.Run("wait 0.9");
             Assert.False(p.game.Find("Canvas/SuccessBoard").activeInHierarchy);
@@ -48,7 +48,7 @@ namespace Tests
             Assert.True(p.game.Find("Canvas/SuccessBoard").activeInHierarchy);
             Play.NoErrors();
         }
-    
+
         [Fact]
         public void J18_ABoardOfAChapterPictureIsCutFromTheStoryImageAndItsDivisionSaved()
         {
@@ -92,6 +92,7 @@ namespace Tests
             p.game.Run("wait 0.9");
             Assert.False(p.game.Find("Canvas/FailBoard").activeInHierarchy);
             p.game.Run("wait 0.2");
+            Assert.Contains("sprite=size_10", p.game.Run("dump Canvas/FailBoard/SizeText"));
             p.game.Run("click Canvas/FailBoard/Retry");
             p.game.Run("wait 0.1");
             Assert.Equal(("Ingame", "X 10"), (p.game.Scene, p.Text("Canvas/Heart/HeartCount")));
@@ -181,8 +182,12 @@ namespace Tests
             p.game.Run("click Canvas/Options/Board/ControlPad");
             p.game.Run("wait 1");
             Assert.Equal(1, PlayerPrefs.GetInt("ControlPad"));
-            // The cursor starts at the top left cell, (0, 9).
-            foreach (var key in new[] { "Left", "Down", "Left" }) p.Press("ControlPad/" + key);
+            // The cursor starts at the top left cell, (0, 9); a finger on Left wraps it to (9, 9).
+            Vector2 left = Camera.main.WorldToScreenPoint(p.game.Find("Canvas/Bottom/ControlPad/Left").transform.position);
+            p.game.Touch("began", left);
+            p.game.Touch("ended", left);
+            p.Press("ControlPad/Down");
+            p.Press("ControlPad/Left");
             p.Press("CheckAndXToggles/CheckToggle");
             Assert.Equal(1, p.Saved("1001", 8, 8));
             p.Press("ControlPad/Down");
@@ -200,7 +205,7 @@ namespace Tests
             p.Press("ControlPad/Left");
             p.Press("ControlPad/Down", 0.45f);
             p.Press("CheckAndXToggles/CheckToggle");
-            Assert.Equal((2, "2000010012"), (PlayerPrefs.GetInt("ControlPadSpeed"), string.Concat(Enumerable.Range(0, 10).Select(y => p.Saved("1001", 8, y)))));
+            Assert.Equal((2, "2000010012"), (PlayerPrefs.GetInt("ControlPadSpeed"), p.Column("1001", 8)));
             p.game.Run("click Canvas/Options/Board/ControlPadOption/Right");
             p.game.Run("wait 1.1");
             Assert.Equal((1, 270f, -270f), (PlayerPrefs.GetInt("ControlPadPos"), p.game.Find("Canvas/Bottom/ControlPad").transform.localPosition.x, p.game.Find("Canvas/Bottom/CheckAndXToggles").transform.localPosition.x));
@@ -278,10 +283,13 @@ namespace Tests
             var p = new Puzzle(1001, prefs: new[] { ("LifeMode", 0), ("MapColor", 0) });
             UserDatabase.userData.mapData[1001].bClear = true;
             var one = new Color(0.2f, 0.2f, 0.2f);
+            // A wrong fill costs nothing and a second tap takes it back; with MapColor 0 fills are of one colour.
             p.Tap(2, 2);
             Assert.Equal((1, one, false), (p.Saved("1001", 2, 2), p.Pixel(2, 2), p.game.Find("Canvas/Heart").activeSelf));
             p.Tap(2, 2);
             Assert.Equal(0, p.Saved("1001", 2, 2));
+            // A line dragged off the board runs to its edge; over a full line it clears it; a line
+            // let go on the pen-cancel button is dropped.
             var offBoard = p.World(9, 8) + new Vector2(1, 0);
             p.Mouse("down", 1, 8);
             p.game.Mouse("move", offBoard.x, offBoard.y, true);
@@ -298,6 +306,8 @@ namespace Tests
             Assert.Equal("2000000002", p.Row("1001", 1));
             Assert.False(p.game.Find("Canvas/PenCancel").activeSelf);
 
+            // A wrong fill keeps the solved board from counting until lives turn it into a failure;
+            // then the true colours come and the board, cleared before, adds no clear key.
             p.Tap(2, 2);
             p.Solve();
             p.game.Run("wait 1.5");
@@ -339,7 +349,7 @@ namespace Tests
             Assert.True(GameManager.Instance.IsNormalBigClear);
             Play.NoErrors();
         }
-    
+
         [Fact]
         public void J26_TheReviewPopupOpensOnExactlyTheTwentiethClearAndGoOpensTheStore()
         {

@@ -16,9 +16,9 @@ namespace Host
     {
         static readonly string[] OptionNames = { "BGM", "SFX", "AutoCheck", "AutoFill", "MapColor", "Life", "ControlPad", "Magnify" };
 
-        static GameObject Ui(string name, Object parent, float x, float y, bool active = true)
+        static GameObject Ui(string name, Object parent, float x, float y)
         {
-            var go = Kit.Obj(name, parent, active);
+            var go = Kit.Obj(name, parent);
             ((RectTransform)go.transform).anchoredPosition = new Vector2(x, y);
             return go;
         }
@@ -34,11 +34,10 @@ namespace Host
             return Kit.Add<ControlPadKey>(go, ("Image", go.GetComponent<Image>()), ("onPointerDown", events[0]), ("onPressed", events[1]), ("onReleased", events[2]));
         }
 
-        static Toggle Toggle(string name, Object parent, float x, float y, bool isOn = false, ToggleGroup group = null)
+        static Toggle Toggle(string name, Object parent, bool isOn = false, ToggleGroup group = null)
         {
-            var t = Ui(name, parent, x, y).AddComponent<Toggle>();
-            t.graphic = Kit.Image("Checkmark", t.transform);
-            t.SetIsOnWithoutNotify(isOn);
+            var t = Kit.Toggle(name, parent, isOn);
+            t.graphic = Kit.Image("Checkmark", t);
             t.group = group;
             return t;
         }
@@ -87,7 +86,6 @@ namespace Host
             var areaCount = Kit.Obj("AreaCount", null, active: false);
             Kit.Obj("Text", areaCount).AddComponent<TextMesh>();
             var magnify = Kit.Obj("MagnifyCamera", null, active: false);
-            magnify.transform.position = new Vector3(0, 0, -5);
             var magnifyCamera = magnify.AddComponent<Camera>();
             var lens = Kit.Obj("Lens", magnify);
             lens.AddComponent<SortingGroup>();
@@ -98,34 +96,33 @@ namespace Host
             // The UI: the board's place, the check/X pair and the pad at the bottom, the options.
             var boardPos = Ui("BoardPos", canvas, 85, 150);
             var bottom = Ui("Bottom", canvas, 0, -960);
-            var checkAndX = Ui("CheckAndXToggles", bottom, 0, 0);
+            var checkAndX = Kit.Obj("CheckAndXToggles", bottom);
             var group = checkAndX.AddComponent<ToggleGroup>();
-            var checkToggle = Toggle("CheckToggle", checkAndX, 100, 0, true, group);
-            var xToggle = Toggle("XToggle", checkAndX, -100, 0, false, group);
-            var pad = Ui("ControlPad", bottom, 0, 0, active: false);
-            var scrollPad = Toggle("ScrollPadToggle", bottom, 0, 400);
+            var checkToggle = Toggle("CheckToggle", checkAndX, true, group);
+            var xToggle = Toggle("XToggle", checkAndX, false, group);
+            var pad = Kit.Obj("ControlPad", bottom, active: false);
+            var scrollPad = Toggle("ScrollPadToggle", bottom);
             scrollPad.gameObject.SetActive(false);
-            var optionToggle = Toggle("OptionToggle", canvas, 450, 850);
+            var optionToggle = Toggle("OptionToggle", canvas);
             optionToggle.transform.localScale = Vector3.zero;
 
-            var options = Ui("Options", canvas, 0, 0, active: false);
+            var options = Kit.Obj("Options", canvas, active: false);
             Popup(options);
             var optionBoard = options.transform.GetChild(1);
             var optionBackground = options.transform.GetChild(0).gameObject.AddComponent<Button>();
             var optionToggles = new Dictionary<string, Toggle>();
             for (int i = 0; i < OptionNames.Length; i++)
-                optionToggles[OptionNames[i]] = Toggle(OptionNames[i], optionBoard, 0, 400 - 100 * i);
-            var padOption = Ui("ControlPadOption", optionBoard, 0, -450, active: false);
+                optionToggles[OptionNames[i]] = Toggle(OptionNames[i], optionBoard);
+            var padOption = Kit.Obj("ControlPadOption", optionBoard, active: false);
             Popup(padOption);
             var speedGroup = padOption.AddComponent<ToggleGroup>();
             var sideGroup = Kit.Obj("Sides", padOption).AddComponent<ToggleGroup>();
-            var speeds = new[] { Toggle("Slow", padOption, -100, 0, group: speedGroup), Toggle("Normal", padOption, 0, 0, group: speedGroup), Toggle("Fast", padOption, 100, 0, group: speedGroup) };
-            var sides = new[] { Toggle("Left", padOption, -100, -100, group: sideGroup), Toggle("Right", padOption, 100, -100, group: sideGroup) };
+            var speeds = new[] { Toggle("Slow", padOption, group: speedGroup), Toggle("Normal", padOption, group: speedGroup), Toggle("Fast", padOption, group: speedGroup) };
+            var sides = new[] { Toggle("Left", padOption, group: sideGroup), Toggle("Right", padOption, group: sideGroup) };
             var back = Kit.Button("Back", optionBoard);
             var reset = Kit.Button("Reset", optionBoard);
 
             var penCancel = Kit.Image("PenCancel", canvas, alpha: 0f, active: false);
-            ((RectTransform)penCancel.transform).anchoredPosition = new Vector2(0, 700);
             var heart = Kit.Obj("Heart", canvas);
             var heartImage = Kit.Image("HeartImage", heart);
             var heartCount = Kit.Text("HeartCount", heart, "X 10");
