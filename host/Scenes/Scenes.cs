@@ -25,6 +25,7 @@ namespace Host
             Register("CutScene3", StoryScenes.CutScene3);
             Register("Ending", StoryScenes.Ending);
             Register("CollectionBook", StoryScenes.CollectionBook);
+            Register("Ingame", IngameScene.Build);
         }
 
         static void Register(string name, Action build, bool boot = false)
