@@ -760,7 +760,7 @@ public class NormalUI : MonoBehaviour
                         Destroy(changeEffect, 1.2f);
                         awardIconFrameImage.DOFade(1f, 0.5f);
                     }
-                    else if (mark.GetSiblingIndex() == count - 1)
+                    if (mark.GetSiblingIndex() == count - 1)
                     {
                         if (awardIconImage.color.a == 0f)
                         {
@@ -834,6 +834,7 @@ public class NormalUI : MonoBehaviour
                                         awardMarks.GetChild(j).gameObject.SetActive(false);
                                     }
                                 }
+                                nextAwardNum = nextAwardNum == 9 || nextAwardNum == 15 || nextAwardNum == 18 ? 0 : nextAwardNum + 1;
                             }
                         }
                     }
