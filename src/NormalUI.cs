@@ -760,7 +760,7 @@ public class NormalUI : MonoBehaviour
                         Destroy(changeEffect, 1.2f);
                         awardIconFrameImage.DOFade(1f, 0.5f);
                     }
-                    if (mark.GetSiblingIndex() == count - 1)
+                    else if (mark.GetSiblingIndex() == count - 1)
                     {
                         if (awardIconImage.color.a == 0f)
                         {

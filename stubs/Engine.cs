@@ -289,8 +289,8 @@ namespace UnityEngine
         {
             if (!scenes.TryGetValue(name, out var build))
             {
-                Console.Error.WriteLine("(no builder for scene '" + name + "': an empty scene)");
-                build = () => { };
+                Safe(() => throw new ArgumentException("Scene '" + name + "' couldn't be loaded: it is not one of the game's scenes."), "LoadScene");
+                return;
             }
             foreach (var go in objects.ToArray())
                 if (!go.destroyed && go.transform._parent == null && !go.dontDestroy) DestroyObject(go);

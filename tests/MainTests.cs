@@ -124,25 +124,26 @@ namespace Tests
         public void J4_TheShelfUnlocksTiersByCumulativeCountsAndAnimatesOnlyNewOnes()
         {
             var game = Play.Start("Main");
-            Clear(1001, 1002, 2001, 3001);
+            Clear(1001, 1002, 2001, 3001, 3002, 3003);
             UserDatabase.userData.mapData[1005].completeDivision[0] = true;
             game.Click("Canvas/GuestButton");
             game.Run("wait 2.6");
 
-            // 10: three units reach tiers 0 (2) and 1 (2+1); 15: one unit is short of 2; 20: one reaches 1.
-            Assert.True(Active(game, "NormalAward/Difficulty0/Tier1"));
-            Assert.False(Active(game, "NormalAward/Difficulty0/Tier2"));
+            // 10: three units reach tier 0 (3) but not tier 1 (3+3); 15: one unit is short of 3; 20: three reach 3.
+            Assert.True(Active(game, "NormalAward/Difficulty0/Tier0"));
+            Assert.False(Active(game, "NormalAward/Difficulty0/Tier1"));
             Assert.False(Active(game, "NormalAward/Difficulty1/Tier0"));
             Assert.True(Active(game, "NormalAward/Difficulty2/Tier0"));
             Assert.NotNull(game.Find("GetAwardEffect(Clone)"));
-            Assert.Equal(new[] { 3, 1, 1 }, new[] { PlayerPrefs.GetInt("clearCount10"), PlayerPrefs.GetInt("clearCount15"), PlayerPrefs.GetInt("clearCount20") });
+            Assert.Equal(new[] { 3, 1, 3 }, new[] { PlayerPrefs.GetInt("clearCount10"), PlayerPrefs.GetInt("clearCount15"), PlayerPrefs.GetInt("clearCount20") });
 
             Clear(1003, 1004);
+            UserDatabase.userData.mapData[1005].completeDivision[1] = true;
             Reload(game, 0.2f);
-            Assert.True(Active(game, "NormalAward/Difficulty0/Tier2"));
-            Assert.Equal(0f, game.Find("NormalAward/Difficulty0/Tier2/Trophy").GetComponent<SpriteRenderer>().color.a);
-            Assert.Equal(1f, game.Find("NormalAward/Difficulty0/Tier1/Trophy").GetComponent<SpriteRenderer>().color.a);
-            Assert.Equal(5, PlayerPrefs.GetInt("clearCount10"));
+            Assert.True(Active(game, "NormalAward/Difficulty0/Tier1"));
+            Assert.Equal(0f, game.Find("NormalAward/Difficulty0/Tier1/Trophy").GetComponent<SpriteRenderer>().color.a);
+            Assert.Equal(1f, game.Find("NormalAward/Difficulty0/Tier0/Trophy").GetComponent<SpriteRenderer>().color.a);
+            Assert.Equal(6, PlayerPrefs.GetInt("clearCount10"));
             Play.NoErrors();
         }
 
@@ -210,7 +211,7 @@ namespace Tests
             Assert.Contains("Overlay sprite=card_saved", game.Run("dump " + Card(3)));
             Assert.Contains("text=\"1 / 2\"", game.Run("dump " + Card(4)));
             Assert.Contains("PageText text=\"02\"", game.Run("dump Canvas/NormalUI"));
-            Assert.Contains("AwardProgress text=\"0/2\"", game.Run("dump Canvas/NormalUI"));
+            Assert.Contains("AwardProgress text=\"0/3\"", game.Run("dump Canvas/NormalUI"));
 
             // The card cleared since the last visit flips to its cleared face.
             game.Run("wait 1.2");
@@ -221,8 +222,8 @@ namespace Tests
             // Back from a puzzle with one more clear: the ring fills one mark of the same award.
             Clear(1002);
             List("10", game);
-            Assert.Contains("AwardProgress text=\"0/2\"", game.Run("dump Canvas/NormalUI"));
-            Assert.Contains("AwardProgress: \"1/2\"", game.Run("wait 1.5"));
+            Assert.Contains("AwardProgress text=\"0/3\"", game.Run("dump Canvas/NormalUI"));
+            Assert.Contains("AwardProgress: \"1/3\"", game.Run("wait 1.5"));
             Play.NoErrors();
         }
 
@@ -232,16 +233,17 @@ namespace Tests
             var game = List("10");
             Clear(1001, 1002, 1003, 1004);
             UserDatabase.userData.mapData[1005].completeDivision[0] = true;
+            UserDatabase.userData.mapData[1005].completeDivision[1] = true;
             List("10", game);
-            Assert.Contains("AwardProgress text=\"0/2\"", game.Run("dump Canvas/NormalUI/Board/Award"));
+            Assert.Contains("AwardProgress text=\"0/3\"", game.Run("dump Canvas/NormalUI/Board/Award"));
 
-            // Five new clears: Cup (2), Hat (1) and Kite (2) complete, the ring moves on to Boat.
+            // Six new clears: Cup (3) and Hat (3) complete, and the ring moves on to Kite.
             game.Run("wait 6");
             string ring = game.Run("dump Canvas/NormalUI/Board/Award");
-            Assert.Contains("AwardProgress text=\"0/3\"", ring);
-            Assert.Contains("sprite=stage_awardbackground_Boat", ring);
+            Assert.Contains("AwardProgress text=\"0/4\"", ring);
+            Assert.Contains("sprite=stage_awardbackground_Kite", ring);
             Assert.Contains("Gift", ring);
-            Assert.Equal(5, GameManager.Instance.PrevNormalClearCount);
+            Assert.Equal(6, GameManager.Instance.PrevNormalClearCount);
             Play.NoErrors();
         }
 

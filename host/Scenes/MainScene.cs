@@ -217,7 +217,7 @@ namespace Host
             // The award ring: marks laid out at (0, 85) before NormalUI turns them about the centre.
             var award = Kit.Obj("Award", board);
             var marks = Kit.Obj("AwardMarks", award);
-            for (int i = 0; i < 3; i++)
+            for (int i = 0; i < 8; i++)
             {
                 var mark = Kit.Image("Mark" + i, marks.transform, Kit.Sprite("award_mark"));
                 mark.transform.localPosition = new Vector3(0f, 85f);
