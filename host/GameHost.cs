@@ -55,7 +55,8 @@ namespace Host
         public string TakeOutput()
         {
             var errors = Engine.errors;
-            for (; errorsSeen < errors.Count; errorsSeen++) output.AppendLine("error: " + errors[errorsSeen]);
+            for (; errorsSeen < errors.Count; errorsSeen++)
+                output.AppendLine("error: " + string.Join("\n", errors[errorsSeen].Split('\n').Take(3)));
             var text = output.ToString().TrimEnd();
             output.Clear();
             return text;
@@ -80,21 +81,22 @@ namespace Host
         readonly Dictionary<Text, Seen> texts = new Dictionary<Text, Seen>();
 
         /// <summary>
-        /// The display as text: a UI text that changes is shown once it has held still for half a
-        /// second (so a typing animation shows once, finished), or at the end of the command.
+        /// The display as text: a UI text that changes after its scene is built is shown once it is
+        /// on screen and has held still for half a second (so a typing animation shows once,
+        /// finished), or at the end of the command.
         /// </summary>
         void WatchTexts(bool flush)
         {
             foreach (var go in Engine.objects)
             {
-                if (go.destroyed || !go.activeInHierarchy) continue;
+                if (go.destroyed) continue;
                 foreach (var c in go.components)
                 {
                     if (!(c is Text t)) continue;
                     if (!texts.TryGetValue(t, out var seen)) { texts[t] = new Seen { text = t.text, shown = t.text }; continue; }
                     if (seen.text != t.text) { seen.text = t.text; seen.stable = 0; }
                     else seen.stable++;
-                    if (seen.text != seen.shown && (seen.stable >= 30 || flush))
+                    if (seen.text != seen.shown && go.activeInHierarchy && (seen.stable >= 30 || flush))
                     {
                         seen.shown = seen.text;
                         output.AppendLine(PathOf(go) + ": \"" + seen.text.Replace("\n", "\\n") + "\"");

@@ -65,7 +65,6 @@ namespace UnityEngine
             {
                 var inner = e is TargetInvocationException t && t.InnerException != null ? t.InnerException : e;
                 errors.Add(what + ": " + inner);
-                Console.Error.WriteLine("Exception in " + what + ": " + inner);
             }
         }
 

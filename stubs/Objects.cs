@@ -91,7 +91,6 @@ namespace UnityEngine
             if (!isAsset) Engine.objects.Add(this);
         }
 
-        public GameObject() : this("New Game Object") { }
 
         public string tag { get => _tag; set => _tag = value; }
         public Transform transform => (Transform)components[0];
