@@ -32,6 +32,8 @@ namespace Host
             if (resourcesFolder != null) Resources.roots.Add(resourcesFolder);
             PlayerPrefs.Open(prefsFile);
             Scenes.RegisterAll();
+            // The boot scenes hold the persistent managers; starting anywhere else places them first.
+            if (scene != "Intro1" && scene != "Intro2") Engine.Build(BootScenes.PlaceManagers);
             Engine.LoadNow(scene);
             lastScene = scene;
             output.AppendLine("scene: " + scene);

@@ -295,6 +295,12 @@ namespace UnityEngine
                 if (!go.destroyed && go.transform._parent == null && !go.dontDestroy) DestroyObject(go);
             Purge();
             activeScene = name;
+            Build(build);
+        }
+
+        /// <summary>Builds objects as a scene file holds them: their scripts wake once all is placed.</summary>
+        internal static void Build(Action build)
+        {
             suspended++;
             try { build(); }
             finally { suspended--; }
@@ -373,14 +379,11 @@ namespace UnityEngine
     }
 
     public enum RuntimePlatform { OSXPlayer = 1, IPhonePlayer = 8, Android = 11 }
-    public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
+    public enum NetworkReachability { NotReachable, ReachableViaLocalAreaNetwork }
 
     public enum SystemLanguage
     {
-        Afrikaans, Arabic, Basque, Belarusian, Bulgarian, Catalan, Chinese, Czech, Danish, Dutch, English, Estonian,
-        Faroese, Finnish, French, German, Greek, Hebrew, Hugarian, Icelandic, Indonesian, Italian, Japanese, Korean,
-        Latvian, Lithuanian, Norwegian, Polish, Portuguese, Romanian, Russian, SerboCroatian, Slovak, Slovenian,
-        Spanish, Swedish, Thai, Turkish, Ukrainian, Vietnamese, ChineseSimplified, ChineseTraditional, Unknown
+        English = 10, French = 14, German = 15, Japanese = 22, Korean = 23, Russian = 30, Spanish = 34
     }
 
     public static class Application

@@ -5,7 +5,7 @@ using System;
 
 namespace GoogleMobileAds.Api
 {
-    public enum AdPosition { Top, Bottom, TopLeft, TopRight, BottomLeft, BottomRight, Center }
+    public enum AdPosition { Bottom }
 
     public class AdSize
     {
@@ -27,20 +27,13 @@ namespace GoogleMobileAds.Api
         }
     }
 
-    public class AdFailedToLoadEventArgs : EventArgs
-    {
-        public string Message { get; internal set; }
-    }
+    public class AdFailedToLoadEventArgs : EventArgs { }
 
-    public class Reward : EventArgs
-    {
-        public string Type { get; internal set; }
-        public double Amount { get; internal set; }
-    }
+    public class Reward : EventArgs { }
 
     static class NoFill
     {
-        internal static AdFailedToLoadEventArgs Args => new AdFailedToLoadEventArgs { Message = "No fill" };
+        internal static AdFailedToLoadEventArgs Args => new AdFailedToLoadEventArgs();
     }
 
     public class BannerView

@@ -10,13 +10,13 @@ using StbImageSharp;
 
 namespace UnityEngine
 {
-    public enum FilterMode { Point, Bilinear, Trilinear }
+    public enum FilterMode { Point, Bilinear }
     public enum TextureFormat { RGBA32 = 4 }
 
     public class Texture : Object
     {
-        public int width { get; set; }
-        public int height { get; set; }
+        public int width { get; internal set; }
+        public int height { get; internal set; }
         public FilterMode filterMode { get; set; }
     }
 

@@ -6,9 +6,9 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public enum KeyCode { None = 0, Escape = 27, Mouse0 = 323 }
+    public enum KeyCode { Escape = 27, Mouse0 = 323 }
 
-    public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
+    public enum TouchPhase { Began, Moved, Stationary, Ended }
 
     public struct Touch
     {
@@ -40,7 +40,7 @@ namespace UnityEngine
             keysDown.Clear();
             var next = new List<Touch>();
             foreach (var t in touchList)
-                if (t.phase != TouchPhase.Ended && t.phase != TouchPhase.Canceled)
+                if (t.phase != TouchPhase.Ended)
                     next.Add(new Touch { position = t.position, phase = TouchPhase.Stationary });
             touchList = next.ToArray();
         }

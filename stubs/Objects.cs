@@ -42,7 +42,6 @@ namespace UnityEngine
         public static bool operator !=(Object x, Object y) => !(x == y);
         public override bool Equals(object other) => other is Object o ? this == o : other is null && destroyed;
         public override int GetHashCode() => RuntimeHelpers.GetHashCode(this);
-        public override string ToString() => name;
 
         public static void Destroy(Object obj) => Engine.Destroy(obj, 0f);
         public static void Destroy(Object obj, float t) => Engine.Destroy(obj, t);
@@ -226,7 +225,7 @@ namespace UnityEngine
         Vector3 _localScale = Vector3.one;
         Quaternion _localRotation = Quaternion.identity;
 
-        public Transform parent { get => _parent; set => SetParent(value, true); }
+        public Transform parent => _parent;
 
         internal void SetParent(Transform p, bool worldPositionStays)
         {

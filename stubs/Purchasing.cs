@@ -7,15 +7,14 @@ using System.Collections.Generic;
 
 namespace UnityEngine.Purchasing
 {
-    public enum ProductType { Consumable, NonConsumable, Subscription }
-    public enum PurchaseProcessingResult { Complete, Pending }
-    public enum InitializationFailureReason { PurchasingUnavailable, NoProductsAvailable, AppNotKnown }
-    public enum PurchaseFailureReason { PurchasingUnavailable, ExistingPurchasePending, ProductUnavailable, SignatureInvalid, UserCancelled, PaymentDeclined, DuplicateTransaction, Unknown }
+    public enum ProductType { Consumable }
+    public enum PurchaseProcessingResult { Complete }
+    public enum InitializationFailureReason { PurchasingUnavailable }
+    public enum PurchaseFailureReason { UserCancelled }
 
     public interface IPurchasingModule { }
-    public interface IStoreExtension { }
-    public interface IAppleExtensions : IStoreExtension { void RestoreTransactions(Action<bool> callback); }
-    public interface IExtensionProvider { T GetExtension<T>() where T : IStoreExtension; }
+    public interface IAppleExtensions { void RestoreTransactions(Action<bool> callback); }
+    public interface IExtensionProvider { T GetExtension<T>(); }
 
     public interface IStoreController
     {
@@ -95,7 +94,7 @@ namespace UnityEngine.Purchasing
             readonly IStoreListener listener;
             public Store(IStoreListener listener) { this.listener = listener; }
             public ProductCollection products { get; } = new ProductCollection();
-            public T GetExtension<T>() where T : IStoreExtension => default;
+            public T GetExtension<T>() => default;
 
             public void InitiatePurchase(Product product)
             {

@@ -75,7 +75,7 @@ namespace UnityEngine.UI
 
     public class Image : Graphic
     {
-        public enum Type { Simple, Sliced, Tiled, Filled }
+        public enum Type { Simple, Filled }
 
         public Sprite sprite { get; set; }
         public Type type { get; set; }
@@ -99,7 +99,7 @@ namespace UnityEngine.UI
 
     public class Selectable : MonoBehaviour, IPointerDownHandler, IPointerUpHandler, IPointerEnterHandler, IPointerExitHandler
     {
-        protected enum SelectionState { Normal, Highlighted, Pressed, Selected, Disabled }
+        protected enum SelectionState { Normal, Pressed }
 
         internal string state = "Normal";
         public bool interactable { get; set; } = true;

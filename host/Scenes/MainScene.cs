@@ -33,22 +33,6 @@ namespace Host
 
         static Sprite[] Sprites(params string[] names) => System.Array.ConvertAll(names, n => Kit.Sprite(n));
 
-        /// <summary>The normal images of imgInfo in its order: key, boards across and boards down.</summary>
-        static List<(int key, int x, int y)> NormalImages()
-        {
-            var xml = new System.Xml.XmlDocument();
-            xml.LoadXml(Resources.Load<TextAsset>("imgInfo").text);
-            var list = new List<(int, int, int)>();
-            foreach (System.Xml.XmlElement img in xml.SelectNodes("/data/img_atlas[@atlasCode='2']/*"))
-            {
-                int w = int.Parse(img.GetAttribute("w")), h = int.Parse(img.GetAttribute("h"));
-                string s = img.HasAttribute("area_size") ? img.GetAttribute("area_size") : img.GetAttribute("size");
-                int size = s.Length > 0 ? int.Parse(s) : System.Math.Min(w, h);
-                list.Add((int.Parse(img.GetAttribute("key")), w / size, h / size));
-            }
-            return list;
-        }
-
         public static void Build()
         {
             Kit.MainCamera();
@@ -185,7 +169,7 @@ namespace Host
             }
 
             var views = new RectTransform[3];
-            var images = NormalImages();
+            var images = ImageInfoManager.Instance.normalImageInfoContainer;
             int pages = 0;
             for (int v = 0; v < 3; v++)
             {
@@ -194,9 +178,10 @@ namespace Host
                 views[v] = (RectTransform)view.transform;
                 var content = Kit.Obj("Content", view);
                 int n = 0;
-                foreach (var (key, x, y) in images)
+                foreach (var (key, info) in images)
                 {
                     if (key / 1000 != v + 1) continue;
+                    int x = (int)info.gridByCellCount.x, y = (int)info.gridByCellCount.y;
                     var page = n % CardsPerPage == 0 ? Kit.Obj("Page" + n / CardsPerPage, content) : content.transform.GetChild(n / CardsPerPage).gameObject;
                     int token = System.Array.IndexOf(SizeTokens, x + "X" + y);
                     var card = Kit.Obj("Card" + n++, page);

@@ -9,8 +9,8 @@ namespace Host
     {
         public static void RegisterAll()
         {
-            Register("Intro1", BootScenes.Intro1, boot: true);
-            Register("Intro2", BootScenes.Intro2, boot: true);
+            Register("Intro1", BootScenes.Intro1);
+            Register("Intro2", BootScenes.Intro2);
             Register("Main", MainScene.Build);
             Register("HowTo", HowToScene.Build);
             Register("Chapter1", ChapterScenes.Chapter1);
@@ -28,13 +28,6 @@ namespace Host
             Register("Ingame", IngameScene.Build);
         }
 
-        static void Register(string name, Action build, bool boot = false)
-        {
-            Engine.RegisterScene(name, () =>
-            {
-                if (!boot) BootScenes.PlaceManagers();
-                build();
-            });
-        }
+        static void Register(string name, Action build) => Engine.RegisterScene(name, build);
     }
 }

@@ -2,6 +2,7 @@
 // their Animators play; and the animated illustration of each story image, the prefab
 // `Prefab/{key}` that the stage popup loads.
 using System;
+using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 using Object = UnityEngine.Object;
@@ -11,11 +12,7 @@ namespace Host
     static class StoryScenes
     {
         /// <summary>The story images in the order of imgInfo's story atlas, one page each in the book.</summary>
-        public static readonly int[] StoryKeys =
-        {
-            10001, 10002, 10003, 10004, 10005, 10006, 10007, 10008,
-            20001, 20002, 20003, 20004, 20005, 20006, 30001, 30002, 30003, 30004
-        };
+        static IEnumerable<int> StoryKeys => ImageInfoManager.Instance.bigImageInfoContainer.Keys;
 
         /// <summary>Each illustration is a placeholder with its Animator (bool IsStart).</summary>
         public static void RegisterPrefabs()
