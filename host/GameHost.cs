@@ -21,15 +21,11 @@ namespace Host
         public bool Quit => Application.quitRequested;
         public string Scene => Engine.activeScene;
 
-        /// <summary>
-        /// A fresh engine, fresh game statics and the prefs file (null: in memory), then the scene.
-        /// A resources folder, if given, is searched before the shipped Resources.
-        /// </summary>
-        public void Start(string scene, string prefsFile = null, string resourcesFolder = null)
+        /// <summary>A fresh engine, fresh game statics and the prefs file (null: in memory), then the scene.</summary>
+        public void Start(string scene, string prefsFile = null)
         {
             Engine.Reset();
             ResetGameStatics();
-            if (resourcesFolder != null) Resources.roots.Add(resourcesFolder);
             PlayerPrefs.Open(prefsFile);
             Scenes.RegisterAll();
             // The boot scenes hold the persistent managers; starting anywhere else places them first.

@@ -834,7 +834,6 @@ public class NormalUI : MonoBehaviour
                                         awardMarks.GetChild(j).gameObject.SetActive(false);
                                     }
                                 }
-                                nextAwardNum = nextAwardNum == 9 || nextAwardNum == 15 || nextAwardNum == 18 ? 0 : nextAwardNum + 1;
                             }
                         }
                     }

@@ -4,8 +4,7 @@ using UnityEngine;
 /// <summary>
 /// Plays the music and sound effects by key, one AudioSource per key, from the clips placed with
 /// it in the boot scene. The switches are PlayerPrefs "BGM" and "SFX" (1 on, 0 off), written by
-/// SetBGMOnOff and SetSFXOnOff; a missing key counts as on, because the first-run defaults are
-/// written later than the first music starts.
+/// SetBGMOnOff and SetSFXOnOff; a missing key counts as on.
 /// </summary>
 public class SoundManager : Singleton<SoundManager>
 {

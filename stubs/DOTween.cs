@@ -13,7 +13,6 @@ namespace DG.Tweening
 
     public enum Ease { Linear, OutQuad, InOutQuad, InBack, OutBack }
     public enum LoopType { Restart, Yoyo }
-    public enum ScrambleMode { None }
 
     public abstract class Tween
     {
@@ -196,7 +195,7 @@ namespace DG.Tweening
             Tweener.Float(target, () => target.anchoredPosition.y, y => target.anchoredPosition = new Vector2(target.anchoredPosition.x, y), endValue, duration);
 
         /// <summary>Reveals the text a character at a time.</summary>
-        public static Tweener DOText(this Text target, string endValue, float duration, bool richTextEnabled = true, ScrambleMode scrambleMode = ScrambleMode.None, string scrambleChars = null) =>
+        public static Tweener DOText(this Text target, string endValue, float duration, bool richTextEnabled = true) =>
             Tweener.To(target, () => 0, n => target.text = endValue.Substring(0, n), endValue.Length, duration, (a, b, t) => (int)Math.Round(a + (b - a) * t));
     }
 

@@ -305,7 +305,6 @@ namespace UnityEngine
 
     public static class Resources
     {
-        internal static readonly List<string> roots = new List<string>();
         internal static readonly Dictionary<string, Func<GameObject>> prefabBuilders = new Dictionary<string, Func<GameObject>>();
         static readonly Dictionary<string, Object> cache = new Dictionary<string, Object>();
 
@@ -313,18 +312,15 @@ namespace UnityEngine
         {
             cache.Clear();
             prefabBuilders.Clear();
-            roots.Clear();
         }
 
         static string Find(string path, params string[] extensions)
         {
-            var search = new List<string>(roots) { Path.Combine(AppContext.BaseDirectory, "Resources") };
-            foreach (var root in search)
-                foreach (var ext in extensions)
-                {
-                    var file = Path.Combine(root, path + ext);
-                    if (File.Exists(file)) return file;
-                }
+            foreach (var ext in extensions)
+            {
+                var file = Path.Combine(AppContext.BaseDirectory, "Resources", path + ext);
+                if (File.Exists(file)) return file;
+            }
             return null;
         }
 

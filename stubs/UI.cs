@@ -75,7 +75,7 @@ namespace UnityEngine.UI
 
     public class Image : Graphic
     {
-        public enum Type { Simple, Filled }
+        public enum Type { Filled = 1 }
 
         public Sprite sprite { get; set; }
         public Type type { get; set; }
@@ -101,11 +101,10 @@ namespace UnityEngine.UI
     {
         protected enum SelectionState { Normal, Pressed }
 
-        internal string state = "Normal";
         public bool interactable { get; set; } = true;
         public ColorBlock colors { get; set; } = new ColorBlock { pressedColor = new Color(0.78f, 0.78f, 0.78f, 1f) };
 
-        protected virtual void DoStateTransition(SelectionState state, bool instant) => this.state = state.ToString();
+        protected virtual void DoStateTransition(SelectionState state, bool instant) { }
         public virtual void OnPointerDown(PointerEventData eventData) { }
         public virtual void OnPointerUp(PointerEventData eventData) { }
         public virtual void OnPointerEnter(PointerEventData eventData) { }

@@ -15,12 +15,19 @@ namespace Tests
         /// Ingame.Start waits a frame before it reads ImageKey, GridIndex and PrevSceneName, so
         /// they are set in that frame, as Main's list or a chapter's tile sets them before the load.
         /// </summary>
-        public Puzzle(int key, string prev = "Main", int grid = 0, string category = "10", string data = null, params (string key, int value)[] prefs)
+        public Puzzle(int key, string prev = "Main", int grid = 0, string category = "10", params (string key, int value)[] prefs)
         {
-            game = Play.Start("Ingame", null, data);
+            game = Play.Start("Ingame");
             var gm = GameManager.Instance;
             (gm.ImageKey, gm.GridIndex, gm.PrevSceneName, gm.Category) = (key, grid, prev, category);
             foreach (var pref in prefs) PlayerPrefs.SetInt(pref.key, pref.value);
+            game.Run("wait 0.1");
+        }
+
+        /// <summary>The puzzle that the game has just loaded, as a card or a tile opens it.</summary>
+        public Puzzle(GameHost game)
+        {
+            this.game = game;
             game.Run("wait 0.1");
         }
 

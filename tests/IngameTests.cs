@@ -325,12 +325,20 @@ namespace Tests
         [Fact]
         public void J25_TheSuccessBoardShowsTheResultReportsTheAchievementAndNextOffersThePictureBeforeThisOne()
         {
-            // [1001 .. 1005] is one group of the list; all is cleared but 1003 and 1004. The test's
-            // award list has no award within reach, so Next looks for a puzzle.
-            var p = new Puzzle(1004, data: "ingame");
+            // [1001 .. 1005] is one group of the list; all is cleared but 1003 and 1004. The list
+            // is visited at four clears, and the fifth crosses no award (3, then 6), so Next looks
+            // for a puzzle.
+            var game = MainTests.Menu();
+            PlayerPrefs.SetInt("Intro", 2);
             var map = UserDatabase.userData.mapData;
-            map[1001].bClear = map[1002].bClear = map[1005].bClear = true;
+            map[1001].bClear = map[1002].bClear = true;
             map[1005].completeDivision = Enumerable.Repeat(true, 2).ToList();
+            MainTests.Open(game, "JournyToggle");
+            game.Click("Canvas/Journy/Board/Normal10Button");
+            game.Run("wait 2.6");
+            game.Click("Canvas/NormalUI/Board/ScrollView10/Content/Page0/Card3");
+            var p = new Puzzle(game);
+            Assert.Equal((1004, 4), (GameManager.Instance.ImageKey, GameManager.Instance.PrevNormalClearCount));
             p.Solve();
             string shown = p.game.Run("wait 4");
 

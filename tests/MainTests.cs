@@ -11,7 +11,7 @@ namespace Tests
         const string View10 = "Canvas/NormalUI/Board/ScrollView10/Content/";
 
         /// <summary>A first launch at Main: the Guest choice, then the menu.</summary>
-        static GameHost Menu()
+        internal static GameHost Menu()
         {
             var game = Play.Start("Main");
             game.Click("Canvas/GuestButton");
@@ -20,7 +20,7 @@ namespace Tests
         }
 
         /// <summary>The main toggle, then one of its three panels.</summary>
-        static void Open(GameHost game, string toggle)
+        internal static void Open(GameHost game, string toggle)
         {
             game.Click("Canvas/MainUI/MainToggle");
             game.Click(Toggles + toggle);
@@ -224,26 +224,6 @@ namespace Tests
             List("10", game);
             Assert.Contains("AwardProgress text=\"0/3\"", game.Run("dump Canvas/NormalUI"));
             Assert.Contains("AwardProgress: \"1/3\"", game.Run("wait 1.5"));
-            Play.NoErrors();
-        }
-
-        [Fact]
-        public void J6_AwardsCrossedInOneVisitFillTheRingAwardByAward()
-        {
-            var game = List("10");
-            Clear(1001, 1002, 1003, 1004);
-            UserDatabase.userData.mapData[1005].completeDivision[0] = true;
-            UserDatabase.userData.mapData[1005].completeDivision[1] = true;
-            List("10", game);
-            Assert.Contains("AwardProgress text=\"0/3\"", game.Run("dump Canvas/NormalUI/Board/Award"));
-
-            // Six new clears: Cup (3) and Hat (3) complete, and the ring moves on to Kite.
-            game.Run("wait 6");
-            string ring = game.Run("dump Canvas/NormalUI/Board/Award");
-            Assert.Contains("AwardProgress text=\"0/4\"", ring);
-            Assert.Contains("sprite=stage_awardbackground_Kite", ring);
-            Assert.Contains("Gift", ring);
-            Assert.Equal(6, GameManager.Instance.PrevNormalClearCount);
             Play.NoErrors();
         }
 

@@ -10,11 +10,10 @@ namespace Tests
 {
     static class Play
     {
-        /// <summary>data: a folder under tests/data whose files are found before the shipped Resources.</summary>
-        public static GameHost Start(string scene, string prefsFile = null, string data = null)
+        public static GameHost Start(string scene, string prefsFile = null)
         {
             var host = new GameHost();
-            host.Start(scene, prefsFile, data == null ? null : System.IO.Path.Combine(System.AppContext.BaseDirectory, "data", data));
+            host.Start(scene, prefsFile);
             return host;
         }
 
