@@ -15,7 +15,7 @@ namespace Host
     public class GameHost
     {
         readonly StringBuilder output = new StringBuilder();
-        int errorsSeen;
+        int errorsSeen, urlsSeen, reportsSeen;
         string lastScene;
 
         public bool Quit => Application.quitRequested;
@@ -71,6 +71,7 @@ namespace Host
                     output.AppendLine("scene: " + lastScene);
                 }
                 WatchTexts(false);
+                WatchReports();
             }
             WatchTexts(true);
         }
@@ -102,6 +103,13 @@ namespace Host
                 }
             }
             if (flush) foreach (var dead in texts.Keys.Where(k => k.destroyed).ToList()) texts.Remove(dead);
+        }
+
+        /// <summary>What the game hands outside itself: the addresses it opens and the achievements it reports.</summary>
+        void WatchReports()
+        {
+            for (; urlsSeen < Application.openedUrls.Count; urlsSeen++) output.AppendLine("open url: " + Application.openedUrls[urlsSeen]);
+            for (; reportsSeen < Social.reported.Count; reportsSeen++) output.AppendLine("achievement: " + Social.reported[reportsSeen]);
         }
 
         static string PathOf(GameObject go)

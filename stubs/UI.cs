@@ -126,23 +126,27 @@ namespace UnityEngine.UI
         bool _isOn;
         internal ToggleGroup group;
 
-        /// <summary>In an active group, a toggle turned on turns the others off, and the last one on stays on.</summary>
+        /// <summary>
+        /// In an active group, a toggle turned on turns the others off, and the last one on stays on
+        /// unless the group allows all off.
+        /// </summary>
         public bool isOn
         {
             get => _isOn;
             set
             {
                 if (_isOn == value) return;
-                _isOn = value;
                 if (group != null && group.isActiveAndEnabled && isActiveAndEnabled)
                 {
                     var others = new List<Toggle>();
                     foreach (var g in Engine.objects)
                         foreach (var c in g.components)
                             if (c is Toggle t && t != this && t.group == group && t.isActiveAndEnabled) others.Add(t);
-                    if (!_isOn && !others.Exists(t => t._isOn)) _isOn = true;
+                    if (!value && !group.allowSwitchOff && !others.Exists(t => t._isOn)) return;
+                    _isOn = value;
                     if (_isOn) foreach (var t in others) t.isOn = false;
                 }
+                else _isOn = value;
                 onValueChanged.Invoke(_isOn);
             }
         }
@@ -152,7 +156,10 @@ namespace UnityEngine.UI
         public void GraphicUpdateComplete() { }
     }
 
-    public class ToggleGroup : Behaviour { }
+    public class ToggleGroup : Behaviour
+    {
+        public bool allowSwitchOff;
+    }
 
     public class GridLayoutGroup : Behaviour
     {

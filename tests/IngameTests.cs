@@ -344,7 +344,8 @@ namespace Tests
 
             Assert.Contains("Canvas/SuccessBoard/ResultText: \"Puzzle 1004\"", shown);
             Assert.Contains("sprite=size_10", p.game.Run("dump Canvas/SuccessBoard/SizeText"));
-            Assert.Equal(new[] { "YOUR_ACHIEVEMENT_ID_10" }, Social.reported);
+            Assert.Contains("achievement: YOUR_ACHIEVEMENT_ID_10", shown);
+            Assert.Single(Social.reported);
             p.game.Run("click Canvas/SuccessBoard/Next");
             Assert.Equal("Ingame", p.game.Scene);
             Assert.Equal((1003, 0, "Main"), (GameManager.Instance.ImageKey, GameManager.Instance.GridIndex, GameManager.Instance.PrevSceneName));
@@ -367,9 +368,8 @@ namespace Tests
             p.game.Run("wait 3");
             Assert.Contains("Text text=\"PLEASE WRITE REVIEW THIS GAME.\"", p.game.Run("dump Canvas/ReviewPopup"));
             Assert.Equal(20, PlayerPrefs.GetInt("Review"));
-            p.game.Run("click Canvas/ReviewPopup/Board/Go");
+            Assert.Equal("open url: https://play.google.com/store/apps/details?id=com.example.puzzlegame", p.game.Run("click Canvas/ReviewPopup/Board/Go"));
             p.game.Run("wait 0.5");
-            Assert.Equal(new[] { "https://play.google.com/store/apps/details?id=com.example.puzzlegame" }, Application.openedUrls);
             Assert.False(p.game.Find("Canvas/ReviewPopup").activeSelf);
 
             p.game.Run("click Canvas/SuccessBoard/Next");

@@ -101,6 +101,18 @@ namespace Tests
             Assert.False(Active(game, "Canvas/Option"));
             Assert.True(Active(game, "Canvas/Journy"));
             Assert.Contains("MainToggle [on]", game.Run("dump Canvas/MainUI"));
+            game.Click(Toggles + "OptionToggle");
+            game.Run("wait 0.5");
+            string menu = game.Run("dump Canvas/MainUI");
+            Assert.Contains("OptionToggle [on]", menu);
+            Assert.Contains("JournyToggle [off]", menu);
+            Assert.False(Active(game, "Canvas/Journy"));
+            game.Click(Toggles + "OptionToggle");
+            game.Run("wait 0.5");
+            Assert.DoesNotContain("Toggle [on]", game.Run("dump " + Toggles.TrimEnd('/')));
+            Assert.False(Active(game, "Canvas/Option"));
+            game.Click(Toggles + "JournyToggle");
+            game.Run("wait 0.5");
 
             game.Key("Escape");
             game.Run("wait 0.5");
@@ -212,6 +224,10 @@ namespace Tests
             Assert.Contains("text=\"1 / 2\"", game.Run("dump " + Card(4)));
             Assert.Contains("PageText text=\"02\"", game.Run("dump Canvas/NormalUI"));
             Assert.Contains("AwardProgress text=\"0/3\"", game.Run("dump Canvas/NormalUI"));
+            // Prev and Next turn the pages from the saved one, within the list's two pages.
+            Assert.Contains("PageText: \"01\"", game.Run("click Canvas/NormalUI/Board/PrevButton"));
+            game.Click("Canvas/NormalUI/Board/PrevButton");
+            Assert.Contains("PageText: \"02\"", game.Run("click Canvas/NormalUI/Board/NextButton"));
 
             // The card cleared since the last visit flips to its cleared face.
             game.Run("wait 1.2");
@@ -283,6 +299,8 @@ namespace Tests
             const string Dreamy = "Canvas/Dreamy/Board/";
             string panel = game.Run("dump Canvas/Dreamy");
             foreach (int i in new[] { 2, 3, 5, 7 }) Assert.Contains("Chapter" + i + "Button [not interactable]", panel);
+            Assert.Contains("Icon sprite=chapter_locked", game.Run("dump " + Dreamy + "Chapter2Button"));
+            Assert.DoesNotContain("Child", panel);
             foreach (int i in new[] { 1, 4, 6 }) Assert.DoesNotContain("Chapter" + i + "Button [not", panel);
             Assert.Contains("is not interactable", game.Run("click " + Dreamy + "Chapter2Button"));
             Assert.Equal("", GameManager.Instance.DestSceneName);
@@ -335,6 +353,14 @@ namespace Tests
             Assert.False(Active(game, "Canvas/Option/Board/OptionToggles"));
             game.Click("Canvas/Option/Board/LanguageToggles/Board/Korean");
             Assert.Equal((int)SystemLanguage.Korean, PlayerPrefs.GetInt("Language"));
+            // One language is on at a time, and the one on stays on when clicked again.
+            game.Click("Canvas/Option/Board/LanguageToggles/Board/English");
+            game.Click("Canvas/Option/Board/LanguageToggles/Board/English");
+            string languages = game.Run("dump Canvas/Option/Board/LanguageToggles/Board");
+            Assert.Single(System.Text.RegularExpressions.Regex.Matches(languages, @"\[on\]"));
+            Assert.Contains("English [on]", languages);
+            Assert.Equal((int)SystemLanguage.English, PlayerPrefs.GetInt("Language"));
+            game.Click("Canvas/Option/Board/LanguageToggles/Board/Korean");
             game.Click("Canvas/Option/Board/BackButton");
             Assert.True(Active(game, "Canvas/Option/Board/OptionToggles"));
 

@@ -397,6 +397,9 @@ namespace Tests
             game.Run("mouse down 100 900 Canvas/Book/Pages");
             game.Run("mouse up 900 900 Canvas/Book/Pages");
             Assert.Contains("PageText text=\"7/18\"", game.Dump("Canvas/Book"));
+            string dots = game.Dump("Canvas/Book/Pagination");
+            Assert.Single(System.Text.RegularExpressions.Regex.Matches(dots, @"\[on\]"));
+            Assert.Equal("Dot [on]", dots.Split('\n')[7].Trim());
 
             for (int i = 0; i < 12; i++) game.Run("click Canvas/Book/NextButton");
             book = game.Dump("Canvas/Book");

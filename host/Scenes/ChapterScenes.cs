@@ -83,16 +83,7 @@ namespace Host
             var dreamy = Popup<Popup>("Dreamy", canvas);
             var fade = Fade(canvas, Color.black);
             var fields = new List<(string, object)> { ("lockedChapterSprite", Kit.Sprite("chapter_locked")), ("_fadeImage", fade) };
-            for (int i = 1; i <= 7; i++)
-            {
-                var button = Kit.Button("Chapter" + i + "Button", dreamy._boards[0]);
-                Kit.Image("Frame", button);
-                Kit.Image("Icon", button, Kit.Sprite("chapter" + i));
-                Kit.Image("New", button, Kit.Sprite("new"));
-                Kit.Text("Name", button, "Chapter " + i);
-                Kit.Image("Mark", button);
-                fields.Add(("chapter" + i + "Button", button));
-            }
+            for (int i = 1; i <= 7; i++) fields.Add(("chapter" + i + "Button", ChapterButton(i, dreamy._boards[0])));
             fields.Add(("collectionBookButton", Kit.Button("CollectionBookButton", dreamy._boards[0])));
             var dreamyScript = Kit.Add<Dreamy>(dreamy.gameObject, fields.ToArray());
             Kit.Wire(Kit.Button("CloseButton", dreamy._boards[0]), dreamyScript.CloseButton);
@@ -124,6 +115,18 @@ namespace Host
             Set(chapter, ("bigMapPopup", bigMap), ("_fadeImage", fade), ("_chapterUI", chapterUI), ("_optionToggle", option),
                 ("_dreamy", dreamy.gameObject), ("_title", title.transform));
             return (chapter, map, canvas);
+        }
+
+        /// <summary>A chapter button of Dreamy: children 0 frame, 1 icon, 2 "new" badge, 3 title, 4 mark.</summary>
+        public static Button ChapterButton(int i, Transform parent)
+        {
+            var button = Kit.Button("Chapter" + i + "Button", parent);
+            Kit.Image("Frame", button);
+            Kit.Image("Icon", button, Kit.Sprite("chapter" + i));
+            Kit.Image("New", button, Kit.Sprite("new"));
+            Kit.Text("Name", button, "Chapter " + i);
+            Kit.Image("Mark", button);
+            return button;
         }
 
         /// <summary>A toggle whose child 1 is its icon.</summary>

@@ -36,9 +36,8 @@ namespace Host
 
         static Toggle Toggle(string name, Object parent, bool isOn = false, ToggleGroup group = null)
         {
-            var t = Kit.Toggle(name, parent, isOn);
+            var t = Kit.Toggle(name, parent, isOn, group: group);
             t.graphic = Kit.Image("Checkmark", t);
-            t.group = group;
             return t;
         }
 

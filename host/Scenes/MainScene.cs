@@ -3,6 +3,7 @@
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
+using UnityEngine.UI.Extensions;
 using Object = UnityEngine.Object;
 
 namespace Host
@@ -60,9 +61,11 @@ namespace Host
             mainToggle.transform.localScale = Vector3.zero;
             var centerImage = Kit.Image("Center", mainToggle.transform);
             var toggles = Panel("MainToggles", mainUI.transform, active: true);
-            var optionToggle = Kit.Toggle("OptionToggle", toggles.transform.GetChild(1));
-            var journyToggle = Kit.Toggle("JournyToggle", toggles.transform.GetChild(1));
-            var dreamyToggle = Kit.Toggle("DreamyToggle", toggles.transform.GetChild(1));
+            var panels = Board(toggles).gameObject.AddComponent<ToggleGroup>();
+            panels.allowSwitchOff = true;
+            var optionToggle = Kit.Toggle("OptionToggle", Board(toggles), group: panels);
+            var journyToggle = Kit.Toggle("JournyToggle", Board(toggles), group: panels);
+            var dreamyToggle = Kit.Toggle("DreamyToggle", Board(toggles), group: panels);
             var tapToFinish = Kit.Image("TapToFinish", mainUI.transform);
             tapToFinish.rectTransform.anchoredPosition = new Vector2(0f, 200f);
             var confirm = Kit.Obj("ConfirmPopup", mainUI, active: false);
@@ -102,7 +105,7 @@ namespace Host
             }
             Kit.Add<Journy>(journy, fields.ToArray());
 
-            // Dreamy: seven chapter buttons (children 1 icon, 2 "new" badge, 3 title, 4 frame) and the collection book.
+            // Dreamy: seven chapter buttons, built as the chapter scenes' Dreamy, and the collection book.
             fields = new List<(string, object)>
             {
                 ("lockedChapterSprite", Kit.Sprite("chapter_locked")), ("mainToggle", mainToggle), ("mainUI", mainUI),
@@ -111,7 +114,7 @@ namespace Host
                 ("_fingerImage", Kit.Image("Finger", Board(dreamy), alpha: 0f, active: false)),
                 ("collectionBookButton", Kit.Button("CollectionBookButton", Board(dreamy))),
             };
-            for (int i = 1; i <= 7; i++) fields.Add(("chapter" + i + "Button", Kit.Button("Chapter" + i + "Button", Board(dreamy))));
+            for (int i = 1; i <= 7; i++) fields.Add(("chapter" + i + "Button", ChapterScenes.ChapterButton(i, Board(dreamy))));
             var dreamyScript = Kit.Add<Dreamy>(dreamy, fields.ToArray());
             Kit.Wire(Kit.Button("CloseButton", Board(dreamy)), dreamyScript.CloseButton);
 
@@ -148,8 +151,9 @@ namespace Host
             };
             foreach (var name in new[] { "Social", "Award", "HowTo", "Language", "Reset" })
                 fields.Add(("_" + char.ToLower(name[0]) + name.Substring(1) + "Button", Kit.Button(name + "Button", Board(toggles))));
+            var languageGroup = Board(languages).gameObject.AddComponent<ToggleGroup>();
             foreach (var name in new[] { "English", "Korean", "Russian", "French", "German", "Spanish", "Japanese" })
-                fields.Add(("_" + char.ToLower(name[0]) + name.Substring(1) + "Toggle", Kit.Toggle(name, Board(languages))));
+                fields.Add(("_" + char.ToLower(name[0]) + name.Substring(1) + "Toggle", Kit.Toggle(name, Board(languages), group: languageGroup)));
             Kit.Add<Option>(option, fields.ToArray());
         }
 
@@ -168,13 +172,16 @@ namespace Host
                 offSprites[i] = Kit.Sprite("card_" + SizeTokens[i] + "_off");
             }
 
+            // Each view's scroll snap turns its pages with the Prev and Next buttons and reports the page to NormalUI.
+            var prev = Kit.Button("PrevButton", board);
+            var next = Kit.Button("NextButton", board);
             var views = new RectTransform[3];
             var images = ImageInfoManager.Instance.normalImageInfoContainer;
             int pages = 0;
             for (int v = 0; v < 3; v++)
             {
                 var view = Kit.Obj("ScrollView" + (10 + 5 * v), board, active: false);
-                view.AddComponent<UnityEngine.UI.Extensions.HorizontalScrollSnap>();
+                Kit.Add<HorizontalScrollSnap>(view, ("PrevButton", prev), ("NextButton", next));
                 views[v] = (RectTransform)view.transform;
                 var content = Kit.Obj("Content", view);
                 int n = 0;
@@ -230,9 +237,9 @@ namespace Host
                 ("tileSprites", Sprites("tile_unread", "tile_read")));
             Kit.Wire(Kit.Button("CloseButton", Board(popup)), bigPopup.CloseButton);
 
-            Kit.Add<NormalUI>(normalUI,
+            var script = Kit.Add<NormalUI>(normalUI,
                 ("_noAdsButton", noAds), ("_noAdsIconSprite", Kit.Sprite("noads_done")), ("_homeButton", Kit.Button("HomeButton", board)),
-                ("sizeTextImage", Kit.Image("SizeText", board)), ("prevButton", Kit.Button("PrevButton", board)), ("nextButton", Kit.Button("NextButton", board)),
+                ("sizeTextImage", Kit.Image("SizeText", board)), ("prevButton", prev), ("nextButton", next),
                 ("sizeTextSprites", Sprites("size_10", "size_15", "size_20")), ("stageScrollview", views), ("pagination", pagination.transform),
                 ("pageText", Kit.Text("PageText", board)), ("onButtonSprites", onSprites), ("offButtonSprites", offSprites),
                 ("saveStateSprite", Kit.Sprite("card_saved")),
@@ -247,6 +254,7 @@ namespace Host
                 ("_awardExplosionEffectPrefab", Kit.Prefab("AwardExplosion", go => go.AddComponent<Image>())),
                 ("_awardChangeStainGlassEffectPrefab", Kit.Prefab("AwardChangeEffect", go => go.AddComponent<SpriteRenderer>())),
                 ("_fadeImage", fade));
+            foreach (var view in views) view.GetComponent<HorizontalScrollSnap>().OnSelectionPageChangedEvent.persistent.Add(script.OnSelectionPageChangedEvent);
         }
     }
 }

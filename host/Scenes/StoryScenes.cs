@@ -99,12 +99,13 @@ namespace Host
             var book = Kit.Obj("Book", canvas);
             var pages = Kit.Obj("Pages", book);
             var dots = Kit.Obj("Pagination", book);
+            var dotGroup = dots.AddComponent<ToggleGroup>();
             foreach (var key in StoryKeys)
             {
                 var page = Kit.Obj("Page" + key, pages);
                 Kit.Obj(key.ToString(), page).AddComponent<Animator>();
                 Kit.Image("Cover", page, Kit.Sprite("cover"));
-                Kit.Toggle("Dot", dots);
+                Kit.Toggle("Dot", dots, group: dotGroup);
             }
             var popup = Popup<AfterStoryPopup>("AfterStoryPopup", canvas);
             var board = popup._boards[0];
