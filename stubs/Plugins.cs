@@ -27,8 +27,8 @@ namespace UnityEngine.UI.Extensions
         void Start()
         {
             currentPage = StartingScreen;
-            if (PrevButton != null) PrevButton.GetComponent<Button>().onClick.AddListener(() => ChangePage(currentPage - 1));
-            if (NextButton != null) NextButton.GetComponent<Button>().onClick.AddListener(() => ChangePage(currentPage + 1));
+            PrevButton.GetComponent<Button>().onClick.AddListener(() => ChangePage(currentPage - 1));
+            NextButton.GetComponent<Button>().onClick.AddListener(() => ChangePage(currentPage + 1));
         }
 
         void ChangePage(int page)
