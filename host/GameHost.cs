@@ -257,7 +257,7 @@ namespace Host
         public void Touch(string phase, params Vector2[] points)
         {
             var p = Enum.Parse<TouchPhase>(phase, true);
-            Input.touchList = points.Select(v => new Touch { position = v, phase = p }).ToArray();
+            Input.touchList = points.Select((v, i) => new Touch { position = v, phase = p, fingerId = i }).ToArray();
             Input.pointer = points[0];
             EventSystem.current.pointerOverUI = false;
             Frames(1);

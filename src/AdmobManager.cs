@@ -134,10 +134,10 @@ public class AdmobManager : Singleton<AdmobManager>
 
         bannerView.Show();
 
+        IsBannerHidden = false;
+
         backgroundImage.rectTransform.offsetMax = new Vector2(0f, GetBannerHeight());
         backgroundImage.gameObject.SetActive(true);
-
-        IsBannerHidden = false;
     }
 
     /// <summary>

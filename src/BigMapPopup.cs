@@ -229,6 +229,7 @@ public class BigMapPopup : Popup
                 var tileButton = _tiles.GetChild(i);
 
                 tileButton.GetComponent<Image>().raycastTarget = true;
+                tileButton.GetComponent<Button>().interactable = true;
                 tileButton.GetComponent<Image>().color = Color.white;
 
                 if ((bool)mapData.completeDivision[i])

@@ -443,13 +443,13 @@ public class Chapter : MonoBehaviour
     }
 
     /// <summary>
-    /// The Animator is turned on after setting the trigger. Subclasses keep it disabled until an
-    /// animation is wanted.
+    /// The Animator is turned on before the trigger is set, as a disabled one drops it. Subclasses
+    /// keep it disabled until an animation is wanted.
     /// </summary>
     public virtual void ExitAnim()
     {
-        GetComponent<Animator>().SetTrigger("Exit");
         GetComponent<Animator>().enabled = true;
+        GetComponent<Animator>().SetTrigger("Exit");
     }
 
     public virtual void PopupUI()

@@ -87,20 +87,20 @@ public class Chapter1 : Chapter
 
                     UserDatabase.SaveUserData();
 
-                    GetComponent<Animator>().SetTrigger("Entrance");
-
                     GetComponent<Animator>().enabled = true;
+
+                    GetComponent<Animator>().SetTrigger("Entrance");
                 }
                 else
                 {
-                    GetComponent<Animator>().SetTrigger("StopFromMain");
                     GetComponent<Animator>().enabled = true;
+                    GetComponent<Animator>().SetTrigger("StopFromMain");
                 }
             }
             else
             {
-                GetComponent<Animator>().SetTrigger("Pass");
                 GetComponent<Animator>().enabled = true;
+                GetComponent<Animator>().SetTrigger("Pass");
             }
         }
         else if (Singleton<GameManager>.Instance.PrevSceneName.Equals("Ingame") || Singleton<GameManager>.Instance.PrevSceneName.Equals("Ending") || Singleton<GameManager>.Instance.PrevSceneName.Equals("CollectionBook"))
@@ -114,8 +114,8 @@ public class Chapter1 : Chapter
         }
         else
         {
-            GetComponent<Animator>().SetTrigger("Stop");
             GetComponent<Animator>().enabled = true;
+            GetComponent<Animator>().SetTrigger("Stop");
         }
 
         // From now on, later logic treats this chapter as the previous scene.

@@ -72,19 +72,19 @@ public class Chapter2 : Chapter
                     // entrance plays only once even if the scene is left partway through.
                     UserDatabase.userData.chapterEntranceAnimList[1] = false;
                     UserDatabase.SaveUserData();
-                    GetComponent<Animator>().SetTrigger("Entrance");
                     GetComponent<Animator>().enabled = true;
+                    GetComponent<Animator>().SetTrigger("Entrance");
                 }
                 else
                 {
-                    GetComponent<Animator>().SetTrigger("Stop");
                     GetComponent<Animator>().enabled = true;
+                    GetComponent<Animator>().SetTrigger("Stop");
                 }
             }
             else
             {
-                GetComponent<Animator>().SetTrigger("Pass");
                 GetComponent<Animator>().enabled = true;
+                GetComponent<Animator>().SetTrigger("Pass");
             }
         }
 

@@ -56,13 +56,13 @@ public class Chapter3 : Chapter
                 // The flag is saved before the trigger so the entrance plays only once.
                 UserDatabase.userData.chapterEntranceAnimList[2] = false;
                 UserDatabase.SaveUserData();
-                GetComponent<Animator>().SetTrigger("Entrance");
                 GetComponent<Animator>().enabled = true;
+                GetComponent<Animator>().SetTrigger("Entrance");
             }
             else
             {
-                GetComponent<Animator>().SetTrigger("Stop");
                 GetComponent<Animator>().enabled = true;
+                GetComponent<Animator>().SetTrigger("Stop");
             }
         }
 

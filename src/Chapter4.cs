@@ -79,19 +79,19 @@ public class Chapter4 : Chapter
                 {
                     UserDatabase.userData.chapterEntranceAnimList[3] = false;
                     UserDatabase.SaveUserData();
-                    GetComponent<Animator>().SetTrigger("EntranceFromMain");
                     GetComponent<Animator>().enabled = true;
+                    GetComponent<Animator>().SetTrigger("EntranceFromMain");
                 }
                 else
                 {
-                    GetComponent<Animator>().SetTrigger("StopFromMain");
                     GetComponent<Animator>().enabled = true;
+                    GetComponent<Animator>().SetTrigger("StopFromMain");
                 }
             }
             else
             {
-                GetComponent<Animator>().SetTrigger("Pass");
                 GetComponent<Animator>().enabled = true;
+                GetComponent<Animator>().SetTrigger("Pass");
             }
         }
         else if (Singleton<GameManager>.Instance.PrevSceneName.Equals("Ingame")
@@ -113,13 +113,13 @@ public class Chapter4 : Chapter
                 {
                     UserDatabase.userData.chapterEntranceAnimList[3] = false;
                     UserDatabase.SaveUserData();
-                    GetComponent<Animator>().SetTrigger("Entrance");
                     GetComponent<Animator>().enabled = true;
+                    GetComponent<Animator>().SetTrigger("Entrance");
                 }
                 else
                 {
-                    GetComponent<Animator>().SetTrigger("Stop");
                     GetComponent<Animator>().enabled = true;
+                    GetComponent<Animator>().SetTrigger("Stop");
                 }
             }
         }

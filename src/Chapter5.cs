@@ -51,13 +51,13 @@ public class Chapter5 : Chapter
                 // The flag is cleared and saved before the trigger fires.
                 UserDatabase.userData.chapterEntranceAnimList[4] = false;
                 UserDatabase.SaveUserData();
-                GetComponent<Animator>().SetTrigger("Entrance");
                 GetComponent<Animator>().enabled = true;
+                GetComponent<Animator>().SetTrigger("Entrance");
             }
             else
             {
-                GetComponent<Animator>().SetTrigger("Stop");
                 GetComponent<Animator>().enabled = true;
+                GetComponent<Animator>().SetTrigger("Stop");
             }
         }
 

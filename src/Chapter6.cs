@@ -73,7 +73,7 @@ public class Chapter6 : Chapter
 
     /// <summary>
     /// Chooses the Animator trigger for this entry. The Animator stays disabled until a trigger is
-    /// set, so it never plays a default state first.
+    /// chosen, so it never plays a default state first.
     /// </summary>
     protected override void EntranceAnim()
     {
@@ -88,21 +88,21 @@ public class Chapter6 : Chapter
                     UserDatabase.userData.chapterEntranceAnimList[5] = false;
                     UserDatabase.SaveUserData();
 
-                    GetComponent<Animator>().SetTrigger("EntranceFromMain");
                     GetComponent<Animator>().enabled = true;
+                    GetComponent<Animator>().SetTrigger("EntranceFromMain");
                 }
                 else
                 {
-                    GetComponent<Animator>().SetTrigger("StopFromMain");
                     GetComponent<Animator>().enabled = true;
+                    GetComponent<Animator>().SetTrigger("StopFromMain");
                 }
             }
             else
             {
                 // Main is passing through toward a later chapter, so the "Pass" animation runs
                 // instead.
-                GetComponent<Animator>().SetTrigger("Pass");
                 GetComponent<Animator>().enabled = true;
+                GetComponent<Animator>().SetTrigger("Pass");
             }
         }
         else if (GameManager.Instance.PrevSceneName.Equals("Ingame")
@@ -124,13 +124,13 @@ public class Chapter6 : Chapter
                     UserDatabase.userData.chapterEntranceAnimList[5] = false;
                     UserDatabase.SaveUserData();
 
-                    GetComponent<Animator>().SetTrigger("Entrance");
                     GetComponent<Animator>().enabled = true;
+                    GetComponent<Animator>().SetTrigger("Entrance");
                 }
                 else
                 {
-                    GetComponent<Animator>().SetTrigger("Stop");
                     GetComponent<Animator>().enabled = true;
+                    GetComponent<Animator>().SetTrigger("Stop");
                 }
             }
         }

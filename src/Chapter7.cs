@@ -46,13 +46,13 @@ public class Chapter7 : Chapter
                 UserDatabase.userData.chapterEntranceAnimList[6] = false;
                 UserDatabase.SaveUserData();
 
-                GetComponent<Animator>().SetTrigger("Entrance");
                 GetComponent<Animator>().enabled = true;
+                GetComponent<Animator>().SetTrigger("Entrance");
             }
             else
             {
-                GetComponent<Animator>().SetTrigger("Stop");
                 GetComponent<Animator>().enabled = true;
+                GetComponent<Animator>().SetTrigger("Stop");
             }
         }
 

@@ -65,7 +65,7 @@ public class ControlPadKey : MonoBehaviour
                 {
                     // Touches over UI elements are ignored, so buttons under the pad don't press
                     // keys.
-                    if (!EventSystem.current.IsPointerOverGameObject(i))
+                    if (!EventSystem.current.IsPointerOverGameObject(Input.touches[i].fingerId))
                     {
                         if (Input.touches[i].phase == TouchPhase.Began)
                         {

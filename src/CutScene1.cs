@@ -28,8 +28,8 @@ public class CutScene1 : UIManager
         // the fade.
         _fadeImage.DOFade(0, 0.5f).OnComplete(() =>
         {
-            GetComponent<Animator>().SetTrigger("Start");
             GetComponent<Animator>().enabled = true;
+            GetComponent<Animator>().SetTrigger("Start");
         });
     }
 

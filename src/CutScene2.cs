@@ -21,8 +21,8 @@ public class CutScene2 : UIManager
             // The fade image is turned off after fading in so it does not take input.
             _fadeImage.gameObject.SetActive(false);
 
-            GetComponent<Animator>().SetTrigger("Start");
             GetComponent<Animator>().enabled = true;
+            GetComponent<Animator>().SetTrigger("Start");
         });
     }
 

@@ -18,8 +18,8 @@ public class CutScene3 : UIManager
 
         _fadeImage.DOFade(0, 0.5f).OnComplete(() =>
         {
-            GetComponent<Animator>().SetTrigger("Start");
             GetComponent<Animator>().enabled = true;
+            GetComponent<Animator>().SetTrigger("Start");
         });
     }
 

@@ -11,8 +11,8 @@ public class Ending : MonoBehaviour
     {
         _fadeImage.DOFade(0f, 0.5f).OnComplete(() =>
         {
-            _animator.SetTrigger("Start");
             _animator.enabled = true;
+            _animator.SetTrigger("Start");
         });
     }
 }

@@ -386,6 +386,10 @@ public partial class Ingame : UIManager
             controlPadOption.localScale = Vector3.zero;
             controlPadOption.GetComponent<Popup>().Open();
 
+            // Forcing both toggles on fires CheckToggle or XToggle, so the chosen fill mode is kept
+            // and restored after them.
+            bool fillCheck = isFillCheck;
+
             checkToggle.GetComponent<Image>().raycastTarget = false;
             checkToggle.isOn = true;
             checkToggle.GraphicUpdateComplete();
@@ -399,6 +403,8 @@ public partial class Ingame : UIManager
             xToggle.graphic.color = new Color(1.0f, 1.0f, 1.0f, 0.0f);
             xToggle.enabled = false;
             xToggle.GetComponent<ControlPadKey>().IsActivate = true;
+
+            isFillCheck = fillCheck;
         }
         else
         {

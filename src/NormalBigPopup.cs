@@ -81,6 +81,7 @@ public class NormalBigPopup : Popup
                     // texture must be readable.
                     texture.SetPixels(imageInfo.sprite.texture.GetPixels((i % (int)imageInfo.gridByCellCount.x) * imageInfo.size,
                         imageInfo.height - (i / (int)imageInfo.gridByCellCount.x + 1) * imageInfo.size, imageInfo.size, imageInfo.size));
+                    texture.Apply();
 
                     contentButton.GetComponent<Image>().sprite = Sprite.Create(texture, new Rect(0, 0, imageInfo.size, imageInfo.size), new Vector2(0.5f, 0.5f));
                 }

@@ -74,6 +74,7 @@ public class Step1 : MonoBehaviour
 
         // Infinite loops must be killed before the position and fill are reset, or the running
         // tweens would overwrite the reset values.
+        arrowImage.gameObject.SetActive(false);
         arrowImage.rectTransform.DOKill();
         arrowImage.DOKill();
         // These are the arrow's start values, which the looping tweens restart from on the next

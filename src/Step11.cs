@@ -82,6 +82,8 @@ public class Step11 : MonoBehaviour
 
         // Every piece of the chain is killed and hidden, including parts that never started,
         // because the step may be hidden mid-sequence.
+        blankImage.DOKill();
+        blankImage.localScale = Vector3.zero;
         circleNumberImages[0].DOKill();
         circleNumberImages[0].localScale = Vector3.zero;
         circleNumberImages[1].DOKill();

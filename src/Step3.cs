@@ -4,8 +4,8 @@ using UnityEngine;
 using UnityEngine.UI;
 
 /// <summary>
-/// Tutorial step where only the third box must end up selected; fades in its text and frame, then
-/// reveals the boxes and check marks one after another.
+/// Tutorial step where every box but the third must end up selected; fades in its text and
+/// frame, then reveals the boxes and check marks one after another.
 /// </summary>
 public class Step3 : MonoBehaviour
 {
@@ -95,8 +95,8 @@ public class Step3 : MonoBehaviour
         bool isClear = true;
         for (int a = 0; a < boxes.childCount; a++)
         {
-            // XOR is true when a box's selection differs from "is index 2", so clear needs box 2
-            // selected and every other box unselected.
+            // XOR is true when a box's selection differs from "is not index 2", so clear needs box
+            // 2 unselected and every other box selected.
             if (boxes.GetChild(a).GetComponent<PixelBox>().isSelect ^ a != 2)
                 isClear = false;
         }

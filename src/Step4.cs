@@ -65,6 +65,9 @@ public class Step4 : MonoBehaviour
         nextTextImage.color = new Color(1f, 1f, 1f, 0f);
         noAnswerImage.color = new Color(1f, 1f, 1f, 0f);
         noAnswerTextImage.color = new Color(1f, 1f, 1f, 0f);
+        // The fades that chain into the button's pulse are killed so it cannot start while hidden.
+        nextTextImage.DOKill();
+        noAnswerTextImage.DOKill();
         // Killing the endless pulse is needed before zeroing scale, or the loop would keep scaling
         // the hidden button.
         nextButton.DOKill(false);

@@ -216,6 +216,7 @@ namespace UnityEngine
     /// Stores the parameters that scripts set. Clips are assets, so a scene hands an animator the
     /// events of its clips: a clip plays when the trigger of its name is set (or, for the default
     /// clip, when the animator first runs) and sends each event to the object's scripts at its time.
+    /// A disabled animator is not initialised, so a trigger set on it is dropped.
     /// </summary>
     public class Animator : Behaviour
     {
@@ -243,6 +244,7 @@ namespace UnityEngine
 
         public void SetTrigger(string name)
         {
+            if (!enabled) return;
             triggers.Add(name);
             if (clips.ContainsKey(name)) pendingClip = name;
         }

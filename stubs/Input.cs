@@ -14,6 +14,7 @@ namespace UnityEngine
     {
         public Vector2 position { get; set; }
         public TouchPhase phase { get; set; }
+        public int fingerId { get; set; }
     }
 
     public static class Input
@@ -41,7 +42,7 @@ namespace UnityEngine
             var next = new List<Touch>();
             foreach (var t in touchList)
                 if (t.phase != TouchPhase.Ended)
-                    next.Add(new Touch { position = t.position, phase = TouchPhase.Stationary });
+                    next.Add(new Touch { position = t.position, phase = TouchPhase.Stationary, fingerId = t.fingerId });
             touchList = next.ToArray();
         }
 

@@ -209,6 +209,11 @@ namespace Tests
             p.game.Run("click Canvas/Options/Board/ControlPadOption/Right");
             p.game.Run("wait 1.1");
             Assert.Equal((1, 270f, -270f), (PlayerPrefs.GetInt("ControlPadPos"), p.game.Find("Canvas/Bottom/ControlPad").transform.localPosition.x, p.game.Find("Canvas/Bottom/CheckAndXToggles").transform.localPosition.x));
+            // Paint, the fill mode before the pad was turned on, is still the mode once it is off.
+            p.game.Run("click Canvas/Options/Board/ControlPad");
+            p.game.Run("wait 1");
+            p.Tap(2, 1);
+            Assert.Equal(1, p.Saved("1001", 2, 1));
             Play.NoErrors();
         }
 
