@@ -59,7 +59,7 @@ public class Journy : MonoBehaviour
         // enumerated after it are not counted.
         while (accessor1510.MoveNext())
         {
-            if ((int)accessor1510.Current.Key / 1000 == 1)
+            if (accessor1510.Current.Key / 1000 == 1)
             {
                 // A map with divisions counts one per completed division, and one with no
                 // divisions counts once if bClear is set. Three divisions with two done add 2.
@@ -77,7 +77,7 @@ public class Journy : MonoBehaviour
                         ++progress10;
                 }
             }
-            else if ((int)accessor1510.Current.Key / 1000 == 2)
+            else if (accessor1510.Current.Key / 1000 == 2)
             {
                 if (accessor1510.Current.Value.completeDivision.Count > 0)
                 {
@@ -93,7 +93,7 @@ public class Journy : MonoBehaviour
                         ++progress15;
                 }
             }
-            else if ((int)accessor1510.Current.Key / 1000 == 3)
+            else if (accessor1510.Current.Key / 1000 == 3)
             {
                 if (accessor1510.Current.Value.completeDivision.Count > 0)
                 {
