@@ -49,7 +49,7 @@ public class Journy : MonoBehaviour
     /// </summary>
     private void SetProgressText()
     {
-        var accessor1510 = UserDatabase.userData.mapData.GetEnumerator();
+        var accessor = UserDatabase.userData.mapData.GetEnumerator();
 
         int progress10 = 0;
         int progress15 = 0;
@@ -57,55 +57,55 @@ public class Journy : MonoBehaviour
 
         // The loop stops at the first key whose thousands digit is not 1, 2 or 3, so any entries
         // enumerated after it are not counted.
-        while (accessor1510.MoveNext())
+        while (accessor.MoveNext())
         {
-            if (accessor1510.Current.Key / 1000 == 1)
+            if (accessor.Current.Key / 1000 == 1)
             {
                 // A map with divisions counts one per completed division, and one with no
                 // divisions counts once if bClear is set. Three divisions with two done add 2.
-                if (accessor1510.Current.Value.completeDivision.Count > 0)
+                if (accessor.Current.Value.completeDivision.Count > 0)
                 {
-                    for (int i = 0; i < accessor1510.Current.Value.completeDivision.Count; ++i)
+                    for (int i = 0; i < accessor.Current.Value.completeDivision.Count; ++i)
                     {
-                        if (accessor1510.Current.Value.completeDivision[i])
+                        if (accessor.Current.Value.completeDivision[i])
                             ++progress10;
                     }
                 }
                 else
                 {
-                    if (accessor1510.Current.Value.bClear)
+                    if (accessor.Current.Value.bClear)
                         ++progress10;
                 }
             }
-            else if (accessor1510.Current.Key / 1000 == 2)
+            else if (accessor.Current.Key / 1000 == 2)
             {
-                if (accessor1510.Current.Value.completeDivision.Count > 0)
+                if (accessor.Current.Value.completeDivision.Count > 0)
                 {
-                    for (int i = 0; i < accessor1510.Current.Value.completeDivision.Count; ++i)
+                    for (int i = 0; i < accessor.Current.Value.completeDivision.Count; ++i)
                     {
-                        if (accessor1510.Current.Value.completeDivision[i])
+                        if (accessor.Current.Value.completeDivision[i])
                             ++progress15;
                     }
                 }
                 else
                 {
-                    if (accessor1510.Current.Value.bClear)
+                    if (accessor.Current.Value.bClear)
                         ++progress15;
                 }
             }
-            else if (accessor1510.Current.Key / 1000 == 3)
+            else if (accessor.Current.Key / 1000 == 3)
             {
-                if (accessor1510.Current.Value.completeDivision.Count > 0)
+                if (accessor.Current.Value.completeDivision.Count > 0)
                 {
-                    for (int i = 0; i < accessor1510.Current.Value.completeDivision.Count; ++i)
+                    for (int i = 0; i < accessor.Current.Value.completeDivision.Count; ++i)
                     {
-                        if (accessor1510.Current.Value.completeDivision[i])
+                        if (accessor.Current.Value.completeDivision[i])
                             ++progress20;
                     }
                 }
                 else
                 {
-                    if (accessor1510.Current.Value.bClear)
+                    if (accessor.Current.Value.bClear)
                         ++progress20;
                 }
             }
