@@ -566,7 +566,8 @@ public class NormalUI : MonoBehaviour
             }
             else
             {
-                // AwardAnim gets the previous count as it was before line 650 overwrites it.
+                // AwardAnim gets the previous count as it was before the last statement of SetContent
+                // (PrevNormalClearCount = clearCount) overwrites it.
                 StartCoroutine(AwardAnim(clearCount, count, nextAwardNum, countStack, GameManager.Instance.PrevNormalClearCount));
             }
         }
