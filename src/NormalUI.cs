@@ -195,7 +195,7 @@ public class NormalUI : MonoBehaviour
         // the whole screen.
         for (int scrollNum = 0; scrollNum < stageScrollview.Length; scrollNum++)
         {
-            bool check = true;
+            bool allCleared = true;
             for (int pageNum = 0; pageNum < stageScrollview[scrollNum].GetChild(0).childCount; pageNum++)
             {
                 for (int i = 0; i < stageScrollview[scrollNum].GetChild(0).GetChild(pageNum).childCount; i++)
@@ -364,7 +364,7 @@ public class NormalUI : MonoBehaviour
                             else
                             {
                                 // 스테이지가 하나라도 클리어 안됐음
-                                check = false;
+                                allCleared = false;
 
                                 if (contentImage.sprite.name.Contains("1X1"))
                                 {
@@ -449,10 +449,10 @@ public class NormalUI : MonoBehaviour
                 }
             }
 
-            // check is reset per scroll view and cleared by any unfinished stage. It only stays
+            // allCleared is reset per scroll view and cleared by any unfinished stage. It only stays
             // meaningful for the active view, which is why unlocking is also gated on the
             // category.
-            if (check)
+            if (allCleared)
             {
                 if (GameManager.Instance.Category.Equals("10") && scrollNum == 0)
                 {
