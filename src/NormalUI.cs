@@ -414,15 +414,15 @@ public class NormalUI : MonoBehaviour
 
                                 if (!content.isOne)
                                 {
-                                    int rightNum = 0;
+                                    int completeDivisionCount = 0;
                                     for (int j = 0; j < UserDatabase.userData.mapData[dicIter.Current.Key].completeDivision.Count; j++)
                                     {
                                         if (UserDatabase.userData.mapData[dicIter.Current.Key].completeDivision[j])
                                         {
-                                            rightNum += 1;
+                                            completeDivisionCount += 1;
                                         }
                                     }
-                                    content.completeDivisionText.text = string.Format("{0} / {1}", rightNum, UserDatabase.userData.mapData[dicIter.Current.Key].completeDivision.Count);
+                                    content.completeDivisionText.text = string.Format("{0} / {1}", completeDivisionCount, UserDatabase.userData.mapData[dicIter.Current.Key].completeDivision.Count);
                                 }
                             }
 
