@@ -222,7 +222,7 @@ public class Main : MonoBehaviour
             PlayerPrefs.SetInt("clearCount20", 0);
 
         int checkClear = 0;
-        int json = 0;
+        int jsonIndex = 0;
         int sum;
         int count = 0;
         float delayT = 0.0f;
@@ -240,11 +240,11 @@ public class Main : MonoBehaviour
             else if (i == 2)
                 checkClear = PlayerPrefs.GetInt("clearCount20");
 
-            // json runs across all difficulties, so the JSON entries must list every tier of
+            // jsonIndex runs across all difficulties, so the JSON entries must list every tier of
             // difficulty 0, then 1, then 2, one per child.
             for (int j=0; j<_normalAward.GetChild(i).childCount; ++j)
             {
-                count = int.Parse(_normalAwardListData[json]["Count"].ToString());
+                count = int.Parse(_normalAwardListData[jsonIndex]["Count"].ToString());
                 // Count values are cumulative thresholds. With Counts 10 and 20, tier 0 unlocks at
                 // 10 clears and tier 1 at 30.
                 sum += count;
@@ -282,7 +282,7 @@ public class Main : MonoBehaviour
                     }
                 }
 
-                ++json;
+                ++jsonIndex;
             }
 
             // The current total is stored so the same awards do not animate again next time.
