@@ -398,7 +398,6 @@ public class SuccessBoard : MonoBehaviour
                 if (Singleton<GameManager>.Instance.Category.Equals("10"))
                 {
                     int targetCount = 0;
-                    int value = 0;
                     // Award thresholds are cumulative over matching entries in list order. For
                     // example, Counts 5 and 10 give thresholds 5 and 15. Crossing any threshold
                     // since PrevNormalClearCount sends the player back instead of to the next
@@ -407,8 +406,7 @@ public class SuccessBoard : MonoBehaviour
                     {
                         if (Singleton<GameManager>.Instance.Category.Equals(_normalAwardListData[i]["Category"].ToString()))
                         {
-                            value = int.Parse(_normalAwardListData[i]["Count"].ToString());
-                            targetCount += value;
+                            targetCount += int.Parse(_normalAwardListData[i]["Count"].ToString());
 
                             if (Singleton<GameManager>.Instance.PrevNormalClearCount < targetCount && clearCount[0] >= targetCount)
                             {
@@ -423,13 +421,11 @@ public class SuccessBoard : MonoBehaviour
                 else if (Singleton<GameManager>.Instance.Category.Equals("15"))
                 {
                     int targetCount = 0;
-                    int value = 0;
                     for (int i = 0; i < _normalAwardListData.Count; i++)
                     {
                         if (Singleton<GameManager>.Instance.Category.Equals(_normalAwardListData[i]["Category"].ToString()))
                         {
-                            value = int.Parse(_normalAwardListData[i]["Count"].ToString());
-                            targetCount += value;
+                            targetCount += int.Parse(_normalAwardListData[i]["Count"].ToString());
 
                             if (Singleton<GameManager>.Instance.PrevNormalClearCount < targetCount && clearCount[1] >= targetCount)
                             {
@@ -444,13 +440,11 @@ public class SuccessBoard : MonoBehaviour
                 else if (Singleton<GameManager>.Instance.Category.Equals("20"))
                 {
                     int targetCount = 0;
-                    int value = 0;
                     for (int i = 0; i < _normalAwardListData.Count; i++)
                     {
                         if (Singleton<GameManager>.Instance.Category.Equals(_normalAwardListData[i]["Category"].ToString()))
                         {
-                            value = int.Parse(_normalAwardListData[i]["Count"].ToString());
-                            targetCount += value;
+                            targetCount += int.Parse(_normalAwardListData[i]["Count"].ToString());
 
                             if (Singleton<GameManager>.Instance.PrevNormalClearCount < targetCount && clearCount[2] >= targetCount)
                             {
