@@ -141,18 +141,18 @@ public class SuccessBoard : MonoBehaviour
                 info = Singleton<ImageInfoManager>.Instance.bigImageInfoContainer[Singleton<GameManager>.Instance.ImageKey];
             }
 
-            Texture2D texture2D = new Texture2D(info.size, info.size, TextureFormat.RGBA32, false);
+            Texture2D cellTexture = new Texture2D(info.size, info.size, TextureFormat.RGBA32, false);
             // GetPixels counts rows from the bottom, while GridIndex counts cells row by row from
             // the top, so the row is flipped. For example, with 4 columns, size 100, height 400
             // and GridIndex 5, the cell is column 1, row 1, so x = 100 and y = 400 - 2*100 = 200.
-            texture2D.SetPixels(info.sprite.texture.GetPixels(
+            cellTexture.SetPixels(info.sprite.texture.GetPixels(
             (Singleton<GameManager>.Instance.GridIndex % (int)info.gridByCellCount.x) * info.size,
             info.height-((Singleton<GameManager>.Instance.GridIndex / (int)info.gridByCellCount.x) + 1) * info.size,
             info.size, info.size));
             // Point filtering keeps pixel art edges sharp when the small cell is scaled up.
-            texture2D.filterMode = FilterMode.Point;
-            texture2D.Apply();
-            resultImage.sprite = Sprite.Create(texture2D, new Rect(0, 0, info.size, info.size), new Vector2(0.5f, 0.5f));
+            cellTexture.filterMode = FilterMode.Point;
+            cellTexture.Apply();
+            resultImage.sprite = Sprite.Create(cellTexture, new Rect(0, 0, info.size, info.size), new Vector2(0.5f, 0.5f));
             resultImage.type = Image.Type.Filled;
             resultImage.fillAmount = 0;
             resultImage.DOFillAmount(1, 0.5f).SetDelay(0.5f).OnComplete(() =>
