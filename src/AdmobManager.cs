@@ -178,7 +178,7 @@ public class AdmobManager : Singleton<AdmobManager>
     {
         if (bannerView != null)
         {
-            return bannerView.GetHeightInPixels() * (canvasHeight / (float)Screen.height);
+            return bannerView.GetHeightInPixels() * (canvasHeight / Screen.height);
         }
 
         return 0f;
