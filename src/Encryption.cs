@@ -25,7 +25,7 @@ public class Encryption : MonoBehaviour
     public static string DecryptData(string toDecrypt)
     {
         byte[] keyArray = UTF8Encoding.UTF8.GetBytes(mKey);
-        byte[] toEncryptArray = Convert.FromBase64String(toDecrypt);
+        byte[] toDecryptArray = Convert.FromBase64String(toDecrypt);
 
         RijndaelManaged rDel = new RijndaelManaged();
         rDel.Key = keyArray;
@@ -33,7 +33,7 @@ public class Encryption : MonoBehaviour
         rDel.Padding = PaddingMode.PKCS7;
 
         ICryptoTransform cTransform = rDel.CreateDecryptor();
-        byte[] resultArray = cTransform.TransformFinalBlock(toEncryptArray, 0, toEncryptArray.Length);
+        byte[] resultArray = cTransform.TransformFinalBlock(toDecryptArray, 0, toDecryptArray.Length);
         return UTF8Encoding.UTF8.GetString(resultArray);
     }
 }
