@@ -168,9 +168,9 @@ public class Intro1 : MonoBehaviour
         // Sign-in runs in parallel with the splash and does not delay it. Cloud data is loaded
         // only when Initialize reports success.
         if (UserDatabase.userData.bAutoLogin) {
-            Singleton<SocialManager>.Instance.Initialize((bool value) =>
+            Singleton<SocialManager>.Instance.Initialize((bool success) =>
             {
-                if (value) Singleton<SocialManager>.Instance.LoadFromCloud();
+                if (success) Singleton<SocialManager>.Instance.LoadFromCloud();
             });
         }
         // Splash fades in 2 s, holds 1 s, fades out 2 s, and only then loads Main, about 5 s after

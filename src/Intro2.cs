@@ -13,9 +13,9 @@ public class Intro2 : MonoBehaviour
     /// </summary>
     private void Start() {
         if (UserDatabase.userData.bAutoLogin) {
-            Singleton<SocialManager>.Instance.Initialize((bool value) =>
+            Singleton<SocialManager>.Instance.Initialize((bool success) =>
             {
-                if (value) Singleton<SocialManager>.Instance.LoadFromCloud();
+                if (success) Singleton<SocialManager>.Instance.LoadFromCloud();
             });
         }
         splashImage.DOFade(1f, 2f).SetDelay(0.5f).OnComplete(()=> {
