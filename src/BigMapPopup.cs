@@ -60,7 +60,7 @@ public class BigMapPopup : Popup
 
         // The finger hint is shown only in Chapter1 while the first image is uncleared and the
         // intro flag is 2, pulsing its alpha between 0 and 1 every second without end.
-        if (SceneManager.GetActiveScene().name.Equals("Chapter1") && (bool)!UserDatabase.userData.mapData[10001].bClear && PlayerPrefs.GetInt("Intro") == 2)
+        if (SceneManager.GetActiveScene().name.Equals("Chapter1") && !UserDatabase.userData.mapData[10001].bClear && PlayerPrefs.GetInt("Intro") == 2)
         {
             _fingerImage[0].gameObject.SetActive(false);
             _fingerImage[1].gameObject.SetActive(true);
@@ -83,7 +83,7 @@ public class BigMapPopup : Popup
         _tiles.gameObject.SetActive(true);
         _tileBackImage.SetActive(true);
 
-        if ((bool)UserDatabase.userData.mapData[GameManager.Instance.ImageKey].bClear)
+        if (UserDatabase.userData.mapData[GameManager.Instance.ImageKey].bClear)
         {
             if (GameManager.Instance.ImageKey.Equals(10001)) SocialManager.Instance.UnlockAchievement("ACHIEVEMENT_ID_1");
             else if (GameManager.Instance.ImageKey.Equals(10004)) SocialManager.Instance.UnlockAchievement("ACHIEVEMENT_ID_2");
@@ -200,14 +200,14 @@ public class BigMapPopup : Popup
 
             // The ending flag is set once, only when every image in the container is cleared; each
             // lookup assumes mapData has an entry for every container key.
-            if ((bool)!UserDatabase.userData.bEnding)
+            if (!UserDatabase.userData.bEnding)
             {
                 var dict = ImageInfoManager.Instance.bigImageInfoContainer.GetEnumerator();
                 var bEnding = true;
 
                 while (dict.MoveNext())
                 {
-                    if ((bool)!UserDatabase.userData.mapData[dict.Current.Key].bClear)
+                    if (!UserDatabase.userData.mapData[dict.Current.Key].bClear)
                     {
                         bEnding = false;
                     }
@@ -232,12 +232,12 @@ public class BigMapPopup : Popup
                 tileButton.GetComponent<Button>().interactable = true;
                 tileButton.GetComponent<Image>().color = Color.white;
 
-                if ((bool)mapData.completeDivision[i])
+                if (mapData.completeDivision[i])
                 {
                     completeAmount++;
                     tileButton.GetComponent<Button>().interactable = true;
 
-                    if (GameManager.Instance.ImageKey.Equals(10001) && (bool)!mapData.bClear)
+                    if (GameManager.Instance.ImageKey.Equals(10001) && !mapData.bClear)
                     {
                         // For the first image before it is cleared, only tiles 11, 12 and 13 are
                         // shown and clickable; other completed tiles stay visible but are made
@@ -325,7 +325,7 @@ public class BigMapPopup : Popup
                 }
                 else if (PlayerPrefs.HasKey(string.Format("{0}_{1}", GameManager.Instance.ImageKey, tileButton.GetSiblingIndex())))
                 {
-                    if (GameManager.Instance.ImageKey.Equals(10001) && (bool)!mapData.bClear)
+                    if (GameManager.Instance.ImageKey.Equals(10001) && !mapData.bClear)
                     {
                         if (i.Equals(11) || i.Equals(12) || i.Equals(13))
                         {
@@ -351,7 +351,7 @@ public class BigMapPopup : Popup
                 }
                 else
                 {
-                    if (GameManager.Instance.ImageKey.Equals(10001) && (bool)!mapData.bClear)
+                    if (GameManager.Instance.ImageKey.Equals(10001) && !mapData.bClear)
                     {
                         if (i.Equals(11) || i.Equals(12) || i.Equals(13))
                         {
@@ -383,7 +383,7 @@ public class BigMapPopup : Popup
 
         if (GameManager.Instance.ImageKey.Equals(10001))
         {
-            if ((bool)mapData.bClear)
+            if (mapData.bClear)
             {
                 _progressText.text = string.Format("{0} / 25", completeAmount);
             }
@@ -521,7 +521,7 @@ public class BigMapPopup : Popup
     {
         // The "Ending" key makes the ending scene load only once; it is written just before the
         // scene load.
-        if ((bool)UserDatabase.userData.bEnding && !PlayerPrefs.HasKey("Ending"))
+        if (UserDatabase.userData.bEnding && !PlayerPrefs.HasKey("Ending"))
         {
             _fadeImage.color = new Color(1, 1, 1, 0);
             _fadeImage.gameObject.SetActive(true);
@@ -533,7 +533,7 @@ public class BigMapPopup : Popup
                 SceneManager.LoadScene("Ending");
             });
         }
-        else if (GameManager.Instance.ImageKey.Equals(10001) && (bool)UserDatabase.userData.chapterClearAnimList[0] && (bool)UserDatabase.userData.mapData[GameManager.Instance.ImageKey].bClear)
+        else if (GameManager.Instance.ImageKey.Equals(10001) && UserDatabase.userData.chapterClearAnimList[0] && UserDatabase.userData.mapData[GameManager.Instance.ImageKey].bClear)
         {
             // Each chapter-clear animation flag is reset and saved before playing, so the
             // animation shows only once per chapter image.
@@ -542,42 +542,42 @@ public class BigMapPopup : Popup
 
             _chapter.ExitAnim();
         }
-        else if (GameManager.Instance.ImageKey.Equals(10004) && (bool)UserDatabase.userData.chapterClearAnimList[1] && (bool)UserDatabase.userData.mapData[GameManager.Instance.ImageKey].bClear)
+        else if (GameManager.Instance.ImageKey.Equals(10004) && UserDatabase.userData.chapterClearAnimList[1] && UserDatabase.userData.mapData[GameManager.Instance.ImageKey].bClear)
         {
             UserDatabase.userData.chapterClearAnimList[1] = false;
             UserDatabase.SaveUserData();
 
             _chapter.ExitAnim();
         }
-        else if (GameManager.Instance.ImageKey.Equals(10008) && (bool)UserDatabase.userData.chapterClearAnimList[2] && (bool)UserDatabase.userData.mapData[GameManager.Instance.ImageKey].bClear)
+        else if (GameManager.Instance.ImageKey.Equals(10008) && UserDatabase.userData.chapterClearAnimList[2] && UserDatabase.userData.mapData[GameManager.Instance.ImageKey].bClear)
         {
             UserDatabase.userData.chapterClearAnimList[2] = false;
             UserDatabase.SaveUserData();
 
             _chapter.ExitAnim();
         }
-        else if (GameManager.Instance.ImageKey.Equals(20003) && (bool)UserDatabase.userData.chapterClearAnimList[3] && (bool)UserDatabase.userData.mapData[GameManager.Instance.ImageKey].bClear)
+        else if (GameManager.Instance.ImageKey.Equals(20003) && UserDatabase.userData.chapterClearAnimList[3] && UserDatabase.userData.mapData[GameManager.Instance.ImageKey].bClear)
         {
             UserDatabase.userData.chapterClearAnimList[3] = false;
             UserDatabase.SaveUserData();
 
             _chapter.ExitAnim();
         }
-        else if (GameManager.Instance.ImageKey.Equals(20006) && (bool)UserDatabase.userData.chapterClearAnimList[4] && (bool)UserDatabase.userData.mapData[GameManager.Instance.ImageKey].bClear)
+        else if (GameManager.Instance.ImageKey.Equals(20006) && UserDatabase.userData.chapterClearAnimList[4] && UserDatabase.userData.mapData[GameManager.Instance.ImageKey].bClear)
         {
             UserDatabase.userData.chapterClearAnimList[4] = false;
             UserDatabase.SaveUserData();
 
             _chapter.ExitAnim();
         }
-        else if (GameManager.Instance.ImageKey.Equals(30002) && (bool)UserDatabase.userData.chapterClearAnimList[5] && (bool)UserDatabase.userData.mapData[GameManager.Instance.ImageKey].bClear)
+        else if (GameManager.Instance.ImageKey.Equals(30002) && UserDatabase.userData.chapterClearAnimList[5] && UserDatabase.userData.mapData[GameManager.Instance.ImageKey].bClear)
         {
             UserDatabase.userData.chapterClearAnimList[5] = false;
             UserDatabase.SaveUserData();
 
             _chapter.ExitAnim();
         }
-        else if (GameManager.Instance.ImageKey.Equals(30004) && (bool)UserDatabase.userData.chapterClearAnimList[6] && (bool)UserDatabase.userData.mapData[GameManager.Instance.ImageKey].bClear)
+        else if (GameManager.Instance.ImageKey.Equals(30004) && UserDatabase.userData.chapterClearAnimList[6] && UserDatabase.userData.mapData[GameManager.Instance.ImageKey].bClear)
         {
             UserDatabase.userData.chapterClearAnimList[6] = false;
             UserDatabase.SaveUserData();

@@ -41,7 +41,7 @@ public class Chapter1 : Chapter
             Camera.main.transform.position = new Vector3(8.4f, Camera.main.transform.position.y, Camera.main.transform.position.z);
 
             // Once the first stage (10001) is cleared, the monster no longer appears.
-            if ((bool)UserDatabase.userData.mapData[10001].bClear)
+            if (UserDatabase.userData.mapData[10001].bClear)
             {
                 _monster.SetActive(false);
             }
@@ -66,7 +66,7 @@ public class Chapter1 : Chapter
 
             // The monster is hidden only while the chapter-clear animation has not played yet.
             // After it has played, the monster stays as set in the scene.
-            if ((bool)UserDatabase.userData.mapData[10001].bClear && !(bool)UserDatabase.userData.chapterClearAnimList[0])
+            if (UserDatabase.userData.mapData[10001].bClear && !UserDatabase.userData.chapterClearAnimList[0])
             {
                 _monster.SetActive(false);
             }
@@ -81,7 +81,7 @@ public class Chapter1 : Chapter
             {
                 // The full entrance plays only once. The flag is saved before the animation
                 // starts, so quitting midway does not replay it.
-                if ((bool)UserDatabase.userData.chapterEntranceAnimList[0])
+                if (UserDatabase.userData.chapterEntranceAnimList[0])
                 {
                     UserDatabase.userData.chapterEntranceAnimList[0] = false;
 
@@ -148,7 +148,7 @@ public class Chapter1 : Chapter
 
                     popup._boards[i].DOScale(1f, 0.3f).SetDelay(i * 0.1f).OnComplete(() =>
                     {
-                        if (!(bool)UserDatabase.userData.mapData[10001].bClear)
+                        if (!UserDatabase.userData.mapData[10001].bClear)
                         {
                             toggle.isOn = true;
 

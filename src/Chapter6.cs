@@ -33,7 +33,7 @@ public class Chapter6 : Chapter
             Camera.main.transform.position = new Vector3(8.4f, Camera.main.transform.position.y, Camera.main.transform.position.z);
 
             // The flowers appear once map entry 30002 is cleared.
-            if ((bool)UserDatabase.userData.mapData[30002].bClear)
+            if (UserDatabase.userData.mapData[30002].bClear)
             {
                 _flowers.SetActive(true);
             }
@@ -59,11 +59,11 @@ public class Chapter6 : Chapter
                 Camera.main.transform.position = new Vector3(0, Camera.main.transform.position.y, Camera.main.transform.position.z);
             }
 
-            if ((bool)UserDatabase.userData.mapData[30002].bClear)
+            if (UserDatabase.userData.mapData[30002].bClear)
             {
                 // On other entries the flowers show only while the chapter-clear animation flag at
                 // index 5 is false.
-                if (!(bool)UserDatabase.userData.chapterClearAnimList[5])
+                if (!UserDatabase.userData.chapterClearAnimList[5])
                 {
                     _flowers.SetActive(true);
                 }
@@ -83,7 +83,7 @@ public class Chapter6 : Chapter
             {
                 // The entrance flag is cleared and saved before the animation starts, so the full
                 // entrance plays only once, even if the scene is left mid-animation.
-                if ((bool)UserDatabase.userData.chapterEntranceAnimList[5])
+                if (UserDatabase.userData.chapterEntranceAnimList[5])
                 {
                     UserDatabase.userData.chapterEntranceAnimList[5] = false;
                     UserDatabase.SaveUserData();
@@ -119,7 +119,7 @@ public class Chapter6 : Chapter
         {
             if (GameManager.Instance.DestSceneName.Equals(SceneManager.GetActiveScene().name))
             {
-                if ((bool)UserDatabase.userData.chapterEntranceAnimList[5])
+                if (UserDatabase.userData.chapterEntranceAnimList[5])
                 {
                     UserDatabase.userData.chapterEntranceAnimList[5] = false;
                     UserDatabase.SaveUserData();
@@ -156,7 +156,7 @@ public class Chapter6 : Chapter
             }
 
             int boardCount = 2;
-            if ((bool)UserDatabase.userData.mapData[30001].bClear)
+            if (UserDatabase.userData.mapData[30001].bClear)
             {
                 boardCount++;
             }
@@ -176,7 +176,7 @@ public class Chapter6 : Chapter
                     {
                         // The last board unfolds only while entry 30002 is still uncleared. Camera
                         // movement is allowed only after the last board lands.
-                        if (!(bool)UserDatabase.userData.mapData[30002].bClear)
+                        if (!UserDatabase.userData.mapData[30002].bClear)
                         {
                             toggle.isOn = true;
                         }

@@ -41,7 +41,7 @@ public class Chapter7 : Chapter
         {
             // Any other entry plays the one-time entrance, whose flag is saved as false before the
             // animation starts.
-            if ((bool)UserDatabase.userData.chapterEntranceAnimList[6])
+            if (UserDatabase.userData.chapterEntranceAnimList[6])
             {
                 UserDatabase.userData.chapterEntranceAnimList[6] = false;
                 UserDatabase.SaveUserData();
@@ -80,7 +80,7 @@ public class Chapter7 : Chapter
             }
 
             int boardCount = 2;
-            if ((bool)UserDatabase.userData.mapData[30003].bClear)
+            if (UserDatabase.userData.mapData[30003].bClear)
             {
                 boardCount++;
             }
@@ -95,7 +95,7 @@ public class Chapter7 : Chapter
 
                     popup._boards[i].DOScale(1, 0.3f).SetDelay(i * 0.1f).OnComplete(() =>
                     {
-                        if (!(bool)UserDatabase.userData.mapData[30004].bClear)
+                        if (!UserDatabase.userData.mapData[30004].bClear)
                         {
                             toggle.isOn = true;
                         }

@@ -33,7 +33,7 @@ public class StageButton : MonoBehaviour
 
     private void Start()
     {
-        if ((bool)UserDatabase.userData.mapData[_imageKey].bClear)
+        if (UserDatabase.userData.mapData[_imageKey].bClear)
         {
             _stateImage.sprite = _clearSprite;
             _stateImage.SetNativeSize();
@@ -47,7 +47,7 @@ public class StageButton : MonoBehaviour
 
             for (int i = 0; i < UserDatabase.userData.mapData[_imageKey].completeDivision.Count; i++)
             {
-                if ((bool)UserDatabase.userData.mapData[_imageKey].completeDivision[i])
+                if (UserDatabase.userData.mapData[_imageKey].completeDivision[i])
                 {
                     count++;
                 }
@@ -58,7 +58,7 @@ public class StageButton : MonoBehaviour
             if (_imageKey == 10001)
             {
                 // The clear case was handled above, so this branch is never reached here.
-                if ((bool)UserDatabase.userData.mapData[_imageKey].bClear)
+                if (UserDatabase.userData.mapData[_imageKey].bClear)
                 {
                     _progressText.text = string.Format("{0} / 25", count);
                 }
