@@ -204,7 +204,7 @@ public class Chapter6 : Chapter
     /// </summary>
     public void MoveCameraPosToLeft(float duration)
     {
-        Camera.main.transform.DOLocalMoveX(-8.4f + (1460 * ((float)Screen.width / (float)Screen.height)) * 0.005f, duration);
+        Camera.main.transform.DOLocalMoveX(-8.4f + (1460 * ((float)Screen.width / Screen.height)) * 0.005f, duration);
     }
 
     /// <summary>

@@ -14,7 +14,7 @@ public class CutScene2 : UIManager
     private void Start()
     {
         // Mirror of the left position. At 16:9, 8.4 - 12.98 ≈ -4.58.
-        Camera.main.transform.position = new Vector3(8.4f - (1460 * ((float)Screen.width / (float)Screen.height)) * 0.005f, Camera.main.transform.position.y, Camera.main.transform.position.z);
+        Camera.main.transform.position = new Vector3(8.4f - (1460 * ((float)Screen.width / Screen.height)) * 0.005f, Camera.main.transform.position.y, Camera.main.transform.position.z);
 
         _fadeImage.DOFade(0, 0.5f).OnComplete(() =>
         {
@@ -28,7 +28,7 @@ public class CutScene2 : UIManager
 
     public void MoveCameraPosToLeft(float duration)
     {
-        Camera.main.transform.DOLocalMoveX(-8.4f + (1460 * ((float)Screen.width / (float)Screen.height)) * 0.005f, duration);
+        Camera.main.transform.DOLocalMoveX(-8.4f + (1460 * ((float)Screen.width / Screen.height)) * 0.005f, duration);
     }
 
     public void MoveNextScene()

@@ -14,7 +14,7 @@ public class CutScene3 : UIManager
     private void Start()
     {
         // Same aspect-based start as CutScene2: about -4.58 at 16:9.
-        Camera.main.transform.position = new Vector3(8.4f - (1460 * ((float)Screen.width / (float)Screen.height)) * 0.005f, Camera.main.transform.position.y, Camera.main.transform.position.z);
+        Camera.main.transform.position = new Vector3(8.4f - (1460 * ((float)Screen.width / Screen.height)) * 0.005f, Camera.main.transform.position.y, Camera.main.transform.position.z);
 
         _fadeImage.DOFade(0, 0.5f).OnComplete(() =>
         {
@@ -30,7 +30,7 @@ public class CutScene3 : UIManager
 
     public void MoveCameraPosToLeft(float duration)
     {
-        Camera.main.transform.DOLocalMoveX(-8.4f + (1460 * ((float)Screen.width / (float)Screen.height)) * 0.005f, duration);
+        Camera.main.transform.DOLocalMoveX(-8.4f + (1460 * ((float)Screen.width / Screen.height)) * 0.005f, duration);
     }
 
     public void MoveNextScene()
