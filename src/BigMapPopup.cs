@@ -202,12 +202,12 @@ public class BigMapPopup : Popup
             // lookup assumes mapData has an entry for every container key.
             if (!UserDatabase.userData.bEnding)
             {
-                var dict = ImageInfoManager.Instance.bigImageInfoContainer.GetEnumerator();
+                var enumerator = ImageInfoManager.Instance.bigImageInfoContainer.GetEnumerator();
                 var bEnding = true;
 
-                while (dict.MoveNext())
+                while (enumerator.MoveNext())
                 {
-                    if (!UserDatabase.userData.mapData[dict.Current.Key].bClear)
+                    if (!UserDatabase.userData.mapData[enumerator.Current.Key].bClear)
                     {
                         bEnding = false;
                     }

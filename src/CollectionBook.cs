@@ -44,12 +44,12 @@ public class CollectionBook : UIManager {
         // Relies on bigImageInfoContainer enumerating in the same order as the children of _pages,
         // so the nth entry maps to the nth page; a mismatch hides the wrong cover or throws when
         // there are fewer pages than entries.
-        var dic = Singleton<ImageInfoManager>.Instance.bigImageInfoContainer.GetEnumerator();
+        var enumerator = Singleton<ImageInfoManager>.Instance.bigImageInfoContainer.GetEnumerator();
         var index = 0;
 
-        while (dic.MoveNext()) {
+        while (enumerator.MoveNext()) {
             // A cleared map hides the page's second child, which reveals the picture underneath.
-            if (UserDatabase.userData.mapData[dic.Current.Key].bClear) {
+            if (UserDatabase.userData.mapData[enumerator.Current.Key].bClear) {
                 _pages.GetChild(index).GetChild(1).gameObject.SetActive(false);
             }
 
