@@ -19,8 +19,7 @@ public class CutScene1 : UIManager
     {
         Transform cameraTransform = Camera.main.transform;
         // Aspect-dependent start x. At 16:9, 1460*1.778*0.005 ≈ 12.98, so x ≈ 7.50.
-        float cameraPositionX = -5.475f + (1460 * ((float)Screen.width / Screen.height)) * 0.005f;
-        Vector3 cameraPosition = new Vector3(cameraPositionX, Camera.main.transform.position.y, Camera.main.transform.position.z);
+        Vector3 cameraPosition = new Vector3(-5.475f + (1460 * ((float)Screen.width / Screen.height)) * 0.005f, Camera.main.transform.position.y, Camera.main.transform.position.z);
         Camera.main.transform.position = cameraPosition;
         cameraTransform.position = cameraPosition;
 
