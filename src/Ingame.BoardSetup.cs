@@ -61,7 +61,7 @@ public partial class Ingame : UIManager
                         // Empty rows are painted with the X texture and flagged as state 2, so the
                         // player never has to mark them by hand.
                         tileRenderer.sprite.texture.SetPixels(j * pixelsPerTile, i * pixelsPerTile, pixelsPerTile, pixelsPerTile, xTexture2D.GetPixels());
-                        tileChecker[j, i] = 2;
+                        tileChecker[j, i] = (int)TileTag.x;
                     }
                 }
             }
@@ -111,7 +111,7 @@ public partial class Ingame : UIManager
                     for (int j = tileTexture2D.height - 1; j >= 0; --j)
                     {
                         tileRenderer.sprite.texture.SetPixels(i * pixelsPerTile, j * pixelsPerTile, pixelsPerTile, pixelsPerTile, xTexture2D.GetPixels());
-                        tileChecker[i, j] = 2;
+                        tileChecker[i, j] = (int)TileTag.x;
                     }
                 }
             }
@@ -331,7 +331,7 @@ public partial class Ingame : UIManager
                         // string or a non-digit character throws here.
                         tileChecker[i, j] = int.Parse(data[i * tileChecker.GetLength(1) + j].ToString());
 
-                        if (tileChecker[i, j] == 1)
+                        if (tileChecker[i, j] == (int)TileTag.fill)
                         {
                             if (PlayerPrefs.GetInt("LifeMode") == 1)
                             {
@@ -364,7 +364,7 @@ public partial class Ingame : UIManager
                                     }
                             }
                         }
-                        else if (tileChecker[i, j] == 2)
+                        else if (tileChecker[i, j] == (int)TileTag.x)
                             tileRenderer.sprite.texture.SetPixels(i * pixelsPerTile, j * pixelsPerTile, pixelsPerTile, pixelsPerTile, xTexture2D.GetPixels());
                         else if (tileChecker[i, j] == 3)
                         {
@@ -395,7 +395,7 @@ public partial class Ingame : UIManager
                         // the key "ImageKey_GridIndex" for this grid cell.
                         tileChecker[i, j] = int.Parse(data[i * tileChecker.GetLength(1) + j].ToString());
 
-                        if (tileChecker[i, j] == 1)
+                        if (tileChecker[i, j] == (int)TileTag.fill)
                         {
                             if (PlayerPrefs.GetInt("LifeMode") == 1)
                             {
@@ -427,7 +427,7 @@ public partial class Ingame : UIManager
                                     }
                             }
                         }
-                        else if (tileChecker[i, j] == 2)
+                        else if (tileChecker[i, j] == (int)TileTag.x)
                             tileRenderer.sprite.texture.SetPixels(i * pixelsPerTile, j * pixelsPerTile, pixelsPerTile, pixelsPerTile, xTexture2D.GetPixels());
                         else if (tileChecker[i, j] == 3)
                         {

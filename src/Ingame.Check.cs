@@ -44,11 +44,11 @@ public partial class Ingame : UIManager
                             {
                                 // This branch and the next both continue, so together they accept
                                 // any cell that is marked 1 or is a gap.
-                                if (tileChecker[i, y] == 1 && ((tileTexture2D.GetPixel(i, y).a == imageInfo.blankAlphaValue || tileTexture2D.GetPixel(i, y) == (UnityEngine.Color)imageInfo.blankColorValue))) // 이쪽은 커넥에 빨강칸이 않걸림
+                                if (tileChecker[i, y] == (int)TileTag.fill && ((tileTexture2D.GetPixel(i, y).a == imageInfo.blankAlphaValue || tileTexture2D.GetPixel(i, y) == (UnityEngine.Color)imageInfo.blankColorValue))) // 이쪽은 커넥에 빨강칸이 않걸림
                                 {
                                     continue;
                                 }
-                                else if (tileChecker[i, y] == 1 || (tileTexture2D.GetPixel(i, y).a == imageInfo.blankAlphaValue || tileTexture2D.GetPixel(i, y) == (UnityEngine.Color)imageInfo.blankColorValue)) // 이쪽은 칸자체가 없을 때
+                                else if (tileChecker[i, y] == (int)TileTag.fill || (tileTexture2D.GetPixel(i, y).a == imageInfo.blankAlphaValue || tileTexture2D.GetPixel(i, y) == (UnityEngine.Color)imageInfo.blankColorValue)) // 이쪽은 칸자체가 없을 때
                                 {
                                     continue;
                                 }
@@ -102,7 +102,7 @@ public partial class Ingame : UIManager
                     }
 
                     // A picture cell that is not marked 1 leaves the line unfinished.
-                    if (tileChecker[x, y] != 1) // 덮어지거나 x 처리 않된 칸 체크
+                    if (tileChecker[x, y] != (int)TileTag.fill) // 덮어지거나 x 처리 않된 칸 체크
                     {
                         isTagAllTracking = false;
                     }
@@ -121,11 +121,11 @@ public partial class Ingame : UIManager
                             // on both sides of the run are checked.
                             for (int i = c == 0 ? c : c - 1; i <= x; i++) // 시작부부 체크
                             {
-                                if (tileChecker[i, y] == 1 && ((tileTexture2D.GetPixel(i, y).a == imageInfo.blankAlphaValue || tileTexture2D.GetPixel(i, y) == (UnityEngine.Color)imageInfo.blankColorValue))) // 이쪽은 커넥에 빨강칸이 않걸림
+                                if (tileChecker[i, y] == (int)TileTag.fill && ((tileTexture2D.GetPixel(i, y).a == imageInfo.blankAlphaValue || tileTexture2D.GetPixel(i, y) == (UnityEngine.Color)imageInfo.blankColorValue))) // 이쪽은 커넥에 빨강칸이 않걸림
                                 {
                                     continue;
                                 }
-                                else if (tileChecker[i, y] == 1 || (tileTexture2D.GetPixel(i, y).a == imageInfo.blankAlphaValue || tileTexture2D.GetPixel(i, y) == (UnityEngine.Color)imageInfo.blankColorValue)) // 이쪽은 칸자체가 없을 때
+                                else if (tileChecker[i, y] == (int)TileTag.fill || (tileTexture2D.GetPixel(i, y).a == imageInfo.blankAlphaValue || tileTexture2D.GetPixel(i, y) == (UnityEngine.Color)imageInfo.blankColorValue)) // 이쪽은 칸자체가 없을 때
                                 {
                                     continue;
                                 }
@@ -180,7 +180,7 @@ public partial class Ingame : UIManager
 
                     // A gap marked 1 means a wrong cell was painted, so the line cannot count as
                     // complete.
-                    if (tileChecker[x, y] == 1) // 덮어지거나 x 처리 않된 칸 체크
+                    if (tileChecker[x, y] == (int)TileTag.fill) // 덮어지거나 x 처리 않된 칸 체크
                     {
                         isTagAllTracking = false;
                     }
@@ -207,10 +207,10 @@ public partial class Ingame : UIManager
                     // the X tile and is set to state 2. Cells marked 1 are left as they are.
                     for(int x = 0; x < this.tileTexture2D.width; x++) // X 마크 그리기
                     {
-                        if(this.tileChecker[x, y] == 0)
+                        if(this.tileChecker[x, y] == (int)TileTag.none)
                         {
                             this.tileRenderer.sprite.texture.SetPixels(x * pixelsPerTile, y * pixelsPerTile, pixelsPerTile, pixelsPerTile, this.xTexture2D.GetPixels());
-                            this.tileChecker[x, y] = 2;
+                            this.tileChecker[x, y] = (int)TileTag.x;
                         }
                     }
                 }               
@@ -247,11 +247,11 @@ public partial class Ingame : UIManager
                             // run is c + 1. At the top row, c = height - 1, there is no such cell.
                             for (int i = c == tileTexture2D.height - 1 ? c : c + 1; i >= y; i--) // 시작부부 체크
                             {
-                                if (tileChecker[x, i] == 1 && ((tileTexture2D.GetPixel(x, i).a == imageInfo.blankAlphaValue || tileTexture2D.GetPixel(x, i) == (UnityEngine.Color)imageInfo.blankColorValue))) // 이쪽은 커넥에 빨강칸이 않걸림
+                                if (tileChecker[x, i] == (int)TileTag.fill && ((tileTexture2D.GetPixel(x, i).a == imageInfo.blankAlphaValue || tileTexture2D.GetPixel(x, i) == (UnityEngine.Color)imageInfo.blankColorValue))) // 이쪽은 커넥에 빨강칸이 않걸림
                                 {
                                     continue;
                                 }
-                                else if (tileChecker[x, i] == 1 || (tileTexture2D.GetPixel(x, i).a == imageInfo.blankAlphaValue || tileTexture2D.GetPixel(x, i) == (UnityEngine.Color)imageInfo.blankColorValue)) // 이쪽은 칸자체가 없을 때
+                                else if (tileChecker[x, i] == (int)TileTag.fill || (tileTexture2D.GetPixel(x, i).a == imageInfo.blankAlphaValue || tileTexture2D.GetPixel(x, i) == (UnityEngine.Color)imageInfo.blankColorValue)) // 이쪽은 칸자체가 없을 때
                                 {
                                     continue;
                                 }
@@ -303,7 +303,7 @@ public partial class Ingame : UIManager
                         }
                     }
 
-                    if (tileChecker[x, y] != 1) // 덮어지거나 x 처리 않된 칸 체크
+                    if (tileChecker[x, y] != (int)TileTag.fill) // 덮어지거나 x 처리 않된 칸 체크
                     {
                         isTagAllTracking = false;
                     }
@@ -320,11 +320,11 @@ public partial class Ingame : UIManager
 
                             for (int i = c == tileTexture2D.height - 1 ? c : c + 1; i >= y; i--) // 시작부부 체크
                             {
-                                if (tileChecker[x, i] == 1 && ((tileTexture2D.GetPixel(x, i).a == imageInfo.blankAlphaValue || tileTexture2D.GetPixel(x, i) == (UnityEngine.Color)imageInfo.blankColorValue))) // 이쪽은 커넥에 빨강칸이 않걸림
+                                if (tileChecker[x, i] == (int)TileTag.fill && ((tileTexture2D.GetPixel(x, i).a == imageInfo.blankAlphaValue || tileTexture2D.GetPixel(x, i) == (UnityEngine.Color)imageInfo.blankColorValue))) // 이쪽은 커넥에 빨강칸이 않걸림
                                 {
                                     continue;
                                 }
-                                else if (tileChecker[x, i] == 1 || (tileTexture2D.GetPixel(x, i).a == imageInfo.blankAlphaValue || tileTexture2D.GetPixel(x, i) == (UnityEngine.Color)imageInfo.blankColorValue)) // 이쪽은 칸자체가 없을 때
+                                else if (tileChecker[x, i] == (int)TileTag.fill || (tileTexture2D.GetPixel(x, i).a == imageInfo.blankAlphaValue || tileTexture2D.GetPixel(x, i) == (UnityEngine.Color)imageInfo.blankColorValue)) // 이쪽은 칸자체가 없을 때
                                 {
                                     continue;
                                 }
@@ -376,7 +376,7 @@ public partial class Ingame : UIManager
 
                     c = -1; // 검정 아닌 영역 체크 리셋
 
-                    if (tileChecker[x, y] == 1) // 덮어지거나 x 처리 않된 칸 체크
+                    if (tileChecker[x, y] == (int)TileTag.fill) // 덮어지거나 x 처리 않된 칸 체크
                     {
                         isTagAllTracking = false;
                     }
@@ -400,10 +400,10 @@ public partial class Ingame : UIManager
                 {
                     for(int y = 0; y < this.tileTexture2D.height; y++) // X 마크 그리기
                     {
-                        if(this.tileChecker[x, y] == 0)
+                        if(this.tileChecker[x, y] == (int)TileTag.none)
                         {
                             this.tileRenderer.sprite.texture.SetPixels(x * pixelsPerTile, y * pixelsPerTile, pixelsPerTile, pixelsPerTile, this.xTexture2D.GetPixels());
-                            this.tileChecker[x, y] = 2;
+                            this.tileChecker[x, y] = (int)TileTag.x;
                         }
                     }
                 }
@@ -571,7 +571,7 @@ public partial class Ingame : UIManager
             {
                 for (int x = 0; x < tileTexture2D.height; x++)
                 {
-                    if (tileChecker[y, x] == 1)
+                    if (tileChecker[y, x] == (int)TileTag.fill)
                     {
                         for(int i = 0; i < colorTileList.Count; i++)
                         {
@@ -594,7 +594,7 @@ public partial class Ingame : UIManager
             {
                 for (int x = 0; x < tileTexture2D.height; x++)
                 {
-                    if (tileChecker[y, x] == 1)
+                    if (tileChecker[y, x] == (int)TileTag.fill)
                     {
                         // With map colouring off, every painted cell gets a random tile from the
                         // single-colour set.

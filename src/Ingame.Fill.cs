@@ -6,7 +6,7 @@ public partial class Ingame : UIManager {
     /// Applies the result of one press-and-release to the board. isFillCheck picks paint (true) or
     /// X marking (false). mouseDirection picks a single tile (None) or a straight line from
     /// initialTouchIndexOnBoard toward currentTouchIndexOnBoard. tileChecker holds one state per
-    /// tile, as this code writes it: 0 empty, 1 filled, 2 marked with X, 3 wrong fill in life mode.
+    /// tile: TileTag.none empty, fill filled, x marked with X, and 3 a wrong fill in life mode.
     /// Each change writes a pixelsPerTile by pixelsPerTile block into the tile texture at (index *
     /// pixelsPerTile). For example, with pixelsPerTile 10, tile (3, 2) covers pixels 30 to 39 by 20
     /// to 29.
@@ -20,7 +20,7 @@ public partial class Ingame : UIManager {
                     // or failed changes nothing, so a fill cannot be undone here.
                     if (PlayerPrefs.GetInt ("LifeMode") == 1) //life이면 fill 합니다. 또한 잘못 칠하면 life도 깎음
                     {
-                        if (tileChecker[currentTouchIndexOnBoard[0], currentTouchIndexOnBoard[1]] == 0) {
+                        if (tileChecker[currentTouchIndexOnBoard[0], currentTouchIndexOnBoard[1]] == (int)TileTag.none) {
                             // A tile counts as wrong when the answer pixel for that tile is blank,
                             // matched either by alpha alone or by the full color. Either test is
                             // enough to treat it as a mistake.
@@ -62,12 +62,12 @@ public partial class Ingame : UIManager {
 
                                 // This is set after either branch, so the state reads as filled
                                 // even when no color set matched.
-                                tileChecker[currentTouchIndexOnBoard[0], currentTouchIndexOnBoard[1]] = 1;
+                                tileChecker[currentTouchIndexOnBoard[0], currentTouchIndexOnBoard[1]] = (int)TileTag.fill;
                             }
                         }
                     } else {
                         //칠해있지 않은 상태
-                        if (tileChecker[currentTouchIndexOnBoard[0], currentTouchIndexOnBoard[1]] == 0) {
+                        if (tileChecker[currentTouchIndexOnBoard[0], currentTouchIndexOnBoard[1]] == (int)TileTag.none) {
                             // In non-life mode, a blank answer tile is filled without penalty. Its
                             // color comes from nonLifeTileTexture2D instead, because the answer
                             // texture has no usable color there.
@@ -92,7 +92,7 @@ public partial class Ingame : UIManager {
                                         oneColorTileList[Random.Range (0, oneColorTileList.Count)].GetPixels ());
                                 }
 
-                                tileChecker[currentTouchIndexOnBoard[0], currentTouchIndexOnBoard[1]] = 1;
+                                tileChecker[currentTouchIndexOnBoard[0], currentTouchIndexOnBoard[1]] = (int)TileTag.fill;
                             } else {
                                 if (PlayerPrefs.GetInt ("MapColor") == 1) {
                                     for (int i = 0; i < colorTileList.Count; i++) {
@@ -110,15 +110,15 @@ public partial class Ingame : UIManager {
                                         oneColorTileList[Random.Range (0, oneColorTileList.Count)].GetPixels ());
                                 }
 
-                                tileChecker[currentTouchIndexOnBoard[0], currentTouchIndexOnBoard[1]] = 1;
+                                tileChecker[currentTouchIndexOnBoard[0], currentTouchIndexOnBoard[1]] = (int)TileTag.fill;
                             }
                         }
                         //칠해져 있는 상태
-                        else if (tileChecker[currentTouchIndexOnBoard[0], currentTouchIndexOnBoard[1]] == 1) {
+                        else if (tileChecker[currentTouchIndexOnBoard[0], currentTouchIndexOnBoard[1]] == (int)TileTag.fill) {
                             tileRenderer.sprite.texture.SetPixels (currentTouchIndexOnBoard[0] * pixelsPerTile,
                                 currentTouchIndexOnBoard[1] * pixelsPerTile, pixelsPerTile, pixelsPerTile,
                                 transparentTexture2D.GetPixels ());
-                            tileChecker[currentTouchIndexOnBoard[0], currentTouchIndexOnBoard[1]] = 0;
+                            tileChecker[currentTouchIndexOnBoard[0], currentTouchIndexOnBoard[1]] = (int)TileTag.none;
                         }
                     }
                     break;
@@ -134,7 +134,7 @@ public partial class Ingame : UIManager {
                             i--) {
                             // Only empty tiles are painted. Filled, X-marked and failed tiles in
                             // the line are skipped, so they cost no life.
-                            if (tileChecker[i, initialTouchIndexOnBoard[1]] == 0) {
+                            if (tileChecker[i, initialTouchIndexOnBoard[1]] == (int)TileTag.none) {
                                 if (tileTexture2D.GetPixel (i, initialTouchIndexOnBoard[1]).a == imageInfo.blankAlphaValue ||
                                     tileTexture2D.GetPixel (i, initialTouchIndexOnBoard[1]) == imageInfo.blankColorValue) {
                                     tileRenderer.sprite.texture.SetPixels (i * pixelsPerTile,
@@ -164,7 +164,7 @@ public partial class Ingame : UIManager {
                                             oneColorTileList[Random.Range (0, oneColorTileList.Count)].GetPixels ());
                                     }
 
-                                    tileChecker[i, initialTouchIndexOnBoard[1]] = 1;
+                                    tileChecker[i, initialTouchIndexOnBoard[1]] = (int)TileTag.fill;
                                 }
                             }
                         }
@@ -177,7 +177,7 @@ public partial class Ingame : UIManager {
                         for (int i = initialTouchIndexOnBoard[0];
                             i >= (currentTouchIndexOnBoard[0] == -100 ? 0 : currentTouchIndexOnBoard[0]);
                             i--) {
-                            if (tileChecker[i, initialTouchIndexOnBoard[1]] == 0) {
+                            if (tileChecker[i, initialTouchIndexOnBoard[1]] == (int)TileTag.none) {
                                 if (tileTexture2D.GetPixel (i, initialTouchIndexOnBoard[1]).a == imageInfo.blankAlphaValue ||
                                     tileTexture2D.GetPixel (i, initialTouchIndexOnBoard[1]) == imageInfo.blankColorValue) {
                                     if (PlayerPrefs.GetInt ("MapColor") == 1) //다양한 색이 있는 맵인지 체크
@@ -197,7 +197,7 @@ public partial class Ingame : UIManager {
                                             oneColorTileList[Random.Range (0, oneColorTileList.Count)].GetPixels ());
                                     }
 
-                                    tileChecker[i, initialTouchIndexOnBoard[1]] = 1;
+                                    tileChecker[i, initialTouchIndexOnBoard[1]] = (int)TileTag.fill;
                                 } else {
                                     if (PlayerPrefs.GetInt ("MapColor") == 1) //다양한 색이 있는 맵인지 체크
                                     {
@@ -216,7 +216,7 @@ public partial class Ingame : UIManager {
                                             oneColorTileList[Random.Range (0, oneColorTileList.Count)].GetPixels ());
                                     }
 
-                                    tileChecker[i, initialTouchIndexOnBoard[1]] = 1;
+                                    tileChecker[i, initialTouchIndexOnBoard[1]] = (int)TileTag.fill;
                                 }
 
                                 // This is reached for every empty tile, whether its answer is
@@ -234,11 +234,11 @@ public partial class Ingame : UIManager {
                                 i--) {
 
                                 //칠해져 있는 상태
-                                if (tileChecker[i, initialTouchIndexOnBoard[1]] == 1) {
+                                if (tileChecker[i, initialTouchIndexOnBoard[1]] == (int)TileTag.fill) {
                                     tileRenderer.sprite.texture.SetPixels (i * pixelsPerTile,
                                         initialTouchIndexOnBoard[1] * pixelsPerTile, pixelsPerTile, pixelsPerTile,
                                         transparentTexture2D.GetPixels ());
-                                    tileChecker[i, initialTouchIndexOnBoard[1]] = 0;
+                                    tileChecker[i, initialTouchIndexOnBoard[1]] = (int)TileTag.none;
                                 }
                             }
                         }
@@ -254,7 +254,7 @@ public partial class Ingame : UIManager {
                         for (int i = initialTouchIndexOnBoard[0];
                             i <= (currentTouchIndexOnBoard[0] == 100 ? tileTexture2D.width - 1 : currentTouchIndexOnBoard[0]);
                             i++) {
-                            if (tileChecker[i, initialTouchIndexOnBoard[1]] == 0) {
+                            if (tileChecker[i, initialTouchIndexOnBoard[1]] == (int)TileTag.none) {
                                 if (tileTexture2D.GetPixel (i, initialTouchIndexOnBoard[1]).a == imageInfo.blankAlphaValue ||
                                     tileTexture2D.GetPixel (i, initialTouchIndexOnBoard[1]) == imageInfo.blankColorValue) {
                                     tileRenderer.sprite.texture.SetPixels (i * pixelsPerTile,
@@ -281,7 +281,7 @@ public partial class Ingame : UIManager {
                                             oneColorTileList[Random.Range (0, oneColorTileList.Count)].GetPixels ());
                                     }
 
-                                    tileChecker[i, initialTouchIndexOnBoard[1]] = 1;
+                                    tileChecker[i, initialTouchIndexOnBoard[1]] = (int)TileTag.fill;
                                 }
                             }
                         }
@@ -293,7 +293,7 @@ public partial class Ingame : UIManager {
                         for (int i = initialTouchIndexOnBoard[0];
                             i <= (currentTouchIndexOnBoard[0] == 100 ? tileTexture2D.width - 1 : currentTouchIndexOnBoard[0]);
                             i++) {
-                            if (tileChecker[i, initialTouchIndexOnBoard[1]] == 0) {
+                            if (tileChecker[i, initialTouchIndexOnBoard[1]] == (int)TileTag.none) {
                                 if (tileTexture2D.GetPixel (i, initialTouchIndexOnBoard[1]).a == imageInfo.blankAlphaValue ||
                                     tileTexture2D.GetPixel (i, initialTouchIndexOnBoard[1]) == imageInfo.blankColorValue) {
                                     if (PlayerPrefs.GetInt ("MapColor") == 1) //다양한 색이 있는 맵인지 체크
@@ -313,7 +313,7 @@ public partial class Ingame : UIManager {
                                             oneColorTileList[Random.Range (0, oneColorTileList.Count)].GetPixels ());
                                     }
 
-                                    tileChecker[i, initialTouchIndexOnBoard[1]] = 1;
+                                    tileChecker[i, initialTouchIndexOnBoard[1]] = (int)TileTag.fill;
                                 } else {
                                     if (PlayerPrefs.GetInt ("MapColor") == 1) //다양한 색이 있는 맵인지 체크
                                     {
@@ -332,7 +332,7 @@ public partial class Ingame : UIManager {
                                             oneColorTileList[Random.Range (0, oneColorTileList.Count)].GetPixels ());
                                     }
 
-                                    tileChecker[i, initialTouchIndexOnBoard[1]] = 1;
+                                    tileChecker[i, initialTouchIndexOnBoard[1]] = (int)TileTag.fill;
                                 }
 
                                 flag = false;
@@ -345,11 +345,11 @@ public partial class Ingame : UIManager {
                                 i++) {
 
                                 //칠해져 있는 상태
-                                if (tileChecker[i, initialTouchIndexOnBoard[1]] == 1) {
+                                if (tileChecker[i, initialTouchIndexOnBoard[1]] == (int)TileTag.fill) {
                                     tileRenderer.sprite.texture.SetPixels (i * pixelsPerTile,
                                         initialTouchIndexOnBoard[1] * pixelsPerTile, pixelsPerTile, pixelsPerTile,
                                         transparentTexture2D.GetPixels ());
-                                    tileChecker[i, initialTouchIndexOnBoard[1]] = 0;
+                                    tileChecker[i, initialTouchIndexOnBoard[1]] = (int)TileTag.none;
                                 }
                             }
                         }
@@ -365,7 +365,7 @@ public partial class Ingame : UIManager {
                             i++) {
                             // The column stays fixed at the start tile, so a vertical drag never
                             // leaves its column.
-                            if (tileChecker[initialTouchIndexOnBoard[0], i] == 0) {
+                            if (tileChecker[initialTouchIndexOnBoard[0], i] == (int)TileTag.none) {
                                 if (tileTexture2D.GetPixel (initialTouchIndexOnBoard[0], i).a == imageInfo.blankAlphaValue ||
                                     tileTexture2D.GetPixel (initialTouchIndexOnBoard[0], i) == imageInfo.blankColorValue) {
                                     tileRenderer.sprite.texture.SetPixels (initialTouchIndexOnBoard[0] * pixelsPerTile,
@@ -391,7 +391,7 @@ public partial class Ingame : UIManager {
                                             oneColorTileList[Random.Range (0, oneColorTileList.Count)].GetPixels ());
                                     }
 
-                                    tileChecker[initialTouchIndexOnBoard[0], i] = 1;
+                                    tileChecker[initialTouchIndexOnBoard[0], i] = (int)TileTag.fill;
                                 }
                             }
                         }
@@ -403,7 +403,7 @@ public partial class Ingame : UIManager {
                         for (int i = initialTouchIndexOnBoard[1];
                             i <= (currentTouchIndexOnBoard[1] == 100 ? tileTexture2D.height - 1 : currentTouchIndexOnBoard[1]);
                             i++) {
-                            if (tileChecker[initialTouchIndexOnBoard[0], i] == 0) {
+                            if (tileChecker[initialTouchIndexOnBoard[0], i] == (int)TileTag.none) {
                                 if (tileTexture2D.GetPixel (initialTouchIndexOnBoard[0], i).a == imageInfo.blankAlphaValue ||
                                     tileTexture2D.GetPixel (initialTouchIndexOnBoard[0], i) == imageInfo.blankColorValue) {
                                     if (PlayerPrefs.GetInt ("MapColor") == 1) //다양한 색이 있는 맵인지 체크
@@ -423,7 +423,7 @@ public partial class Ingame : UIManager {
                                             oneColorTileList[Random.Range (0, oneColorTileList.Count)].GetPixels ());
                                     }
 
-                                    tileChecker[initialTouchIndexOnBoard[0], i] = 1;
+                                    tileChecker[initialTouchIndexOnBoard[0], i] = (int)TileTag.fill;
                                 } else {
                                     if (PlayerPrefs.GetInt ("MapColor") == 1) //다양한 색이 있는 맵인지 체크
                                     {
@@ -442,7 +442,7 @@ public partial class Ingame : UIManager {
                                             oneColorTileList[Random.Range (0, oneColorTileList.Count)].GetPixels ());
                                     }
 
-                                    tileChecker[initialTouchIndexOnBoard[0], i] = 1;
+                                    tileChecker[initialTouchIndexOnBoard[0], i] = (int)TileTag.fill;
                                 }
 
                                 flag = false;
@@ -455,11 +455,11 @@ public partial class Ingame : UIManager {
                                 i++) {
 
                                 //칠해져 있는 상태
-                                if (tileChecker[initialTouchIndexOnBoard[0], i] == 1) {
+                                if (tileChecker[initialTouchIndexOnBoard[0], i] == (int)TileTag.fill) {
                                     tileRenderer.sprite.texture.SetPixels (initialTouchIndexOnBoard[0] * pixelsPerTile,
                                         i * pixelsPerTile, pixelsPerTile, pixelsPerTile,
                                         transparentTexture2D.GetPixels ());
-                                    tileChecker[initialTouchIndexOnBoard[0], i] = 0;
+                                    tileChecker[initialTouchIndexOnBoard[0], i] = (int)TileTag.none;
                                 }
                             }
                         }
@@ -473,7 +473,7 @@ public partial class Ingame : UIManager {
                         for (int i = initialTouchIndexOnBoard[1];
                             i >= (currentTouchIndexOnBoard[1] == -100 ? 0 : currentTouchIndexOnBoard[1]);
                             i--) {
-                            if (tileChecker[initialTouchIndexOnBoard[0], i] == 0) {
+                            if (tileChecker[initialTouchIndexOnBoard[0], i] == (int)TileTag.none) {
                                 if (tileTexture2D.GetPixel (initialTouchIndexOnBoard[0], i).a == imageInfo.blankAlphaValue ||
                                     tileTexture2D.GetPixel (initialTouchIndexOnBoard[0], i) == imageInfo.blankColorValue) {
                                     tileRenderer.sprite.texture.SetPixels (initialTouchIndexOnBoard[0] * pixelsPerTile,
@@ -499,7 +499,7 @@ public partial class Ingame : UIManager {
                                             oneColorTileList[Random.Range (0, oneColorTileList.Count)].GetPixels ());
                                     }
 
-                                    tileChecker[initialTouchIndexOnBoard[0], i] = 1;
+                                    tileChecker[initialTouchIndexOnBoard[0], i] = (int)TileTag.fill;
                                 }
                             }
                         }
@@ -509,7 +509,7 @@ public partial class Ingame : UIManager {
                         for (int i = initialTouchIndexOnBoard[1];
                             i >= (currentTouchIndexOnBoard[1] == -100 ? 0 : currentTouchIndexOnBoard[1]);
                             i--) {
-                            if (tileChecker[initialTouchIndexOnBoard[0], i] == 0) {
+                            if (tileChecker[initialTouchIndexOnBoard[0], i] == (int)TileTag.none) {
                                 if (tileTexture2D.GetPixel (initialTouchIndexOnBoard[0], i).a == imageInfo.blankAlphaValue ||
                                     tileTexture2D.GetPixel (initialTouchIndexOnBoard[0], i) == imageInfo.blankColorValue) {
                                     if (PlayerPrefs.GetInt ("MapColor") == 1) //다양한 색이 있는 맵인지 체크
@@ -529,7 +529,7 @@ public partial class Ingame : UIManager {
                                             oneColorTileList[Random.Range (0, oneColorTileList.Count)].GetPixels ());
                                     }
 
-                                    tileChecker[initialTouchIndexOnBoard[0], i] = 1;
+                                    tileChecker[initialTouchIndexOnBoard[0], i] = (int)TileTag.fill;
                                 } else {
                                     if (PlayerPrefs.GetInt ("MapColor") == 1) //다양한 색이 있는 맵인지 체크
                                     {
@@ -548,7 +548,7 @@ public partial class Ingame : UIManager {
                                             oneColorTileList[Random.Range (0, oneColorTileList.Count)].GetPixels ());
                                     }
 
-                                    tileChecker[initialTouchIndexOnBoard[0], i] = 1;
+                                    tileChecker[initialTouchIndexOnBoard[0], i] = (int)TileTag.fill;
                                 }
 
                                 flag = false;
@@ -561,11 +561,11 @@ public partial class Ingame : UIManager {
                                 i--) {
 
                                 //칠해져 있는 상태
-                                if (tileChecker[initialTouchIndexOnBoard[0], i] == 1) {
+                                if (tileChecker[initialTouchIndexOnBoard[0], i] == (int)TileTag.fill) {
                                     tileRenderer.sprite.texture.SetPixels (initialTouchIndexOnBoard[0] * pixelsPerTile,
                                         i * pixelsPerTile, pixelsPerTile, pixelsPerTile,
                                         transparentTexture2D.GetPixels ());
-                                    tileChecker[initialTouchIndexOnBoard[0], i] = 0;
+                                    tileChecker[initialTouchIndexOnBoard[0], i] = (int)TileTag.none;
                                 }
                             }
                         }
@@ -582,16 +582,16 @@ public partial class Ingame : UIManager {
                 case MouseDirection.None:
                     // A tap places an X on an empty tile, and a tap on an X removes it. Filled and
                     // failed tiles are ignored.
-                    if (tileChecker[currentTouchIndexOnBoard[0], currentTouchIndexOnBoard[1]] == 0) {
+                    if (tileChecker[currentTouchIndexOnBoard[0], currentTouchIndexOnBoard[1]] == (int)TileTag.none) {
                         tileRenderer.sprite.texture.SetPixels (currentTouchIndexOnBoard[0] * pixelsPerTile,
                             currentTouchIndexOnBoard[1] * pixelsPerTile, pixelsPerTile, pixelsPerTile,
                             xTexture2D.GetPixels ());
-                        tileChecker[currentTouchIndexOnBoard[0], currentTouchIndexOnBoard[1]] = 2;
-                    } else if (tileChecker[currentTouchIndexOnBoard[0], currentTouchIndexOnBoard[1]] == 2) {
+                        tileChecker[currentTouchIndexOnBoard[0], currentTouchIndexOnBoard[1]] = (int)TileTag.x;
+                    } else if (tileChecker[currentTouchIndexOnBoard[0], currentTouchIndexOnBoard[1]] == (int)TileTag.x) {
                         tileRenderer.sprite.texture.SetPixels (currentTouchIndexOnBoard[0] * pixelsPerTile,
                             currentTouchIndexOnBoard[1] * pixelsPerTile, pixelsPerTile, pixelsPerTile,
                             transparentTexture2D.GetPixels ());
-                        tileChecker[currentTouchIndexOnBoard[0], currentTouchIndexOnBoard[1]] = 0;
+                        tileChecker[currentTouchIndexOnBoard[0], currentTouchIndexOnBoard[1]] = (int)TileTag.none;
                     }
                     break;
                 case MouseDirection.Left:
@@ -601,11 +601,11 @@ public partial class Ingame : UIManager {
                     for (int i = initialTouchIndexOnBoard[0];
                         i >= (currentTouchIndexOnBoard[0] == -100 ? 0 : currentTouchIndexOnBoard[0]);
                         i--) {
-                        if (tileChecker[i, initialTouchIndexOnBoard[1]] == 0) {
+                        if (tileChecker[i, initialTouchIndexOnBoard[1]] == (int)TileTag.none) {
                             tileRenderer.sprite.texture.SetPixels (i * pixelsPerTile,
                                 initialTouchIndexOnBoard[1] * pixelsPerTile, pixelsPerTile, pixelsPerTile,
                                 xTexture2D.GetPixels ());
-                            tileChecker[i, initialTouchIndexOnBoard[1]] = 2;
+                            tileChecker[i, initialTouchIndexOnBoard[1]] = (int)TileTag.x;
                             // One empty tile is enough to make this drag a marking drag.
                             flag1 = false;
                         }
@@ -617,11 +617,11 @@ public partial class Ingame : UIManager {
                             i--) {
                             // Only X marks are cleared. Filled and failed tiles in the line keep
                             // their state.
-                            if (tileChecker[i, initialTouchIndexOnBoard[1]] == 2) {
+                            if (tileChecker[i, initialTouchIndexOnBoard[1]] == (int)TileTag.x) {
                                 tileRenderer.sprite.texture.SetPixels (i * pixelsPerTile,
                                     initialTouchIndexOnBoard[1] * pixelsPerTile, pixelsPerTile, pixelsPerTile,
                                     transparentTexture2D.GetPixels ());
-                                tileChecker[i, initialTouchIndexOnBoard[1]] = 0;
+                                tileChecker[i, initialTouchIndexOnBoard[1]] = (int)TileTag.none;
                             }
                         }
                     }
@@ -633,11 +633,11 @@ public partial class Ingame : UIManager {
                     for (int i = initialTouchIndexOnBoard[0];
                         i <= (currentTouchIndexOnBoard[0] == 100 ? tileTexture2D.width - 1 : currentTouchIndexOnBoard[0]);
                         i++) {
-                        if (tileChecker[i, initialTouchIndexOnBoard[1]] == 0) {
+                        if (tileChecker[i, initialTouchIndexOnBoard[1]] == (int)TileTag.none) {
                             tileRenderer.sprite.texture.SetPixels (i * pixelsPerTile,
                                 initialTouchIndexOnBoard[1] * pixelsPerTile, pixelsPerTile, pixelsPerTile,
                                 xTexture2D.GetPixels ());
-                            tileChecker[i, initialTouchIndexOnBoard[1]] = 2;
+                            tileChecker[i, initialTouchIndexOnBoard[1]] = (int)TileTag.x;
                             flag2 = false;
                         }
                     }
@@ -646,11 +646,11 @@ public partial class Ingame : UIManager {
                         for (int i = initialTouchIndexOnBoard[0];
                             i <= (currentTouchIndexOnBoard[0] == 100 ? tileTexture2D.width - 1 : currentTouchIndexOnBoard[0]);
                             i++) {
-                            if (tileChecker[i, initialTouchIndexOnBoard[1]] == 2) {
+                            if (tileChecker[i, initialTouchIndexOnBoard[1]] == (int)TileTag.x) {
                                 tileRenderer.sprite.texture.SetPixels (i * pixelsPerTile,
                                     initialTouchIndexOnBoard[1] * pixelsPerTile, pixelsPerTile, pixelsPerTile,
                                     transparentTexture2D.GetPixels ());
-                                tileChecker[i, initialTouchIndexOnBoard[1]] = 0;
+                                tileChecker[i, initialTouchIndexOnBoard[1]] = (int)TileTag.none;
                             }
                         }
                     }
@@ -662,10 +662,10 @@ public partial class Ingame : UIManager {
                     for (int i = initialTouchIndexOnBoard[1];
                         i <= (currentTouchIndexOnBoard[1] == 100 ? tileTexture2D.height - 1 : currentTouchIndexOnBoard[1]);
                         i++) {
-                        if (tileChecker[initialTouchIndexOnBoard[0], i] == 0) {
+                        if (tileChecker[initialTouchIndexOnBoard[0], i] == (int)TileTag.none) {
                             tileRenderer.sprite.texture.SetPixels (initialTouchIndexOnBoard[0] * pixelsPerTile,
                                 i * pixelsPerTile, pixelsPerTile, pixelsPerTile, xTexture2D.GetPixels ());
-                            tileChecker[initialTouchIndexOnBoard[0], i] = 2;
+                            tileChecker[initialTouchIndexOnBoard[0], i] = (int)TileTag.x;
                             flag3 = false;
                         }
                     }
@@ -674,11 +674,11 @@ public partial class Ingame : UIManager {
                         for (int i = initialTouchIndexOnBoard[1];
                             i <= (currentTouchIndexOnBoard[1] == 100 ? tileTexture2D.height - 1 : currentTouchIndexOnBoard[1]);
                             i++) {
-                            if (tileChecker[initialTouchIndexOnBoard[0], i] == 2) {
+                            if (tileChecker[initialTouchIndexOnBoard[0], i] == (int)TileTag.x) {
                                 tileRenderer.sprite.texture.SetPixels (initialTouchIndexOnBoard[0] * pixelsPerTile,
                                     i * pixelsPerTile, pixelsPerTile, pixelsPerTile,
                                     transparentTexture2D.GetPixels ());
-                                tileChecker[initialTouchIndexOnBoard[0], i] = 0;
+                                tileChecker[initialTouchIndexOnBoard[0], i] = (int)TileTag.none;
                             }
                         }
                     }
@@ -690,11 +690,11 @@ public partial class Ingame : UIManager {
                     for (int i = initialTouchIndexOnBoard[1];
                         i >= (currentTouchIndexOnBoard[1] == -100 ? 0 : currentTouchIndexOnBoard[1]);
                         i--) {
-                        if (tileChecker[initialTouchIndexOnBoard[0], i] == 0) {
+                        if (tileChecker[initialTouchIndexOnBoard[0], i] == (int)TileTag.none) {
                             tileRenderer.sprite.texture.SetPixels (initialTouchIndexOnBoard[0] * pixelsPerTile,
                                 i * pixelsPerTile, pixelsPerTile, pixelsPerTile,
                                 xTexture2D.GetPixels ());
-                            tileChecker[initialTouchIndexOnBoard[0], i] = 2;
+                            tileChecker[initialTouchIndexOnBoard[0], i] = (int)TileTag.x;
                             flag4 = false;
                         }
                     }
@@ -703,11 +703,11 @@ public partial class Ingame : UIManager {
                         for (int i = initialTouchIndexOnBoard[1];
                             i >= (currentTouchIndexOnBoard[1] == -100 ? 0 : currentTouchIndexOnBoard[1]);
                             i--) {
-                            if (tileChecker[initialTouchIndexOnBoard[0], i] == 2) {
+                            if (tileChecker[initialTouchIndexOnBoard[0], i] == (int)TileTag.x) {
                                 tileRenderer.sprite.texture.SetPixels (initialTouchIndexOnBoard[0] * pixelsPerTile,
                                     i * pixelsPerTile, pixelsPerTile, pixelsPerTile,
                                     transparentTexture2D.GetPixels ());
-                                tileChecker[initialTouchIndexOnBoard[0], i] = 0;
+                                tileChecker[initialTouchIndexOnBoard[0], i] = (int)TileTag.none;
                             }
                         }
                     }

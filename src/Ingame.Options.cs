@@ -287,7 +287,7 @@ public partial class Ingame : UIManager
                 {
                     if (tileTexture2D.GetPixel(x, y) == (Color)imageInfo.blankColorValue || (tileTexture2D.GetPixel(x, y).a == imageInfo.blankAlphaValue))
                     {
-                        if (tileChecker[x, y] == 1)
+                        if (tileChecker[x, y] == (int)TileTag.fill)
                         {
                             tileRenderer.sprite.texture.SetPixels(x * pixelsPerTile, y * pixelsPerTile, pixelsPerTile, pixelsPerTile, failTexture2D.GetPixels());
 

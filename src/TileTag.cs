@@ -1,6 +1,6 @@
 /// <summary>
-/// Tile states of Ingame.tileChecker. The rest of Ingame writes the same states as bare numbers,
-/// with 3 for a wrong fill in life mode, and saves them one digit per tile.
+/// Tile states of Ingame.tileChecker. Ingame writes them as (int)TileTag.none, fill and x, and a
+/// wrong fill in life mode as a bare 3, which has no name here; it saves them one digit per tile.
 /// </summary>
 public enum TileTag
 {
