@@ -21,7 +21,7 @@ public partial class Ingame : UIManager
             {
                 // A cell belongs to the picture only if its alpha differs from the blank alpha and
                 // its colour differs from the blank colour; either match makes it a gap.
-                if (tileTexture2D.GetPixel(x, y).a != imageInfo.blankAlphaValue && tileTexture2D.GetPixel(x, y) != (UnityEngine.Color)imageInfo.blankColorValue) // 흰색 아닌 부분 색상 체크
+                if (tileTexture2D.GetPixel(x, y).a != imageInfo.blankAlphaValue && tileTexture2D.GetPixel(x, y) != imageInfo.blankColorValue) // 흰색 아닌 부분 색상 체크
                 {
                     if (c == -1) // 검정 아닌 시작 부분
                     {
@@ -44,11 +44,11 @@ public partial class Ingame : UIManager
                             {
                                 // This branch and the next both continue, so together they accept
                                 // any cell that is marked 1 or is a gap.
-                                if (tileChecker[i, y] == (int)TileTag.fill && ((tileTexture2D.GetPixel(i, y).a == imageInfo.blankAlphaValue || tileTexture2D.GetPixel(i, y) == (UnityEngine.Color)imageInfo.blankColorValue))) // 이쪽은 커넥에 빨강칸이 않걸림
+                                if (tileChecker[i, y] == (int)TileTag.fill && ((tileTexture2D.GetPixel(i, y).a == imageInfo.blankAlphaValue || tileTexture2D.GetPixel(i, y) == imageInfo.blankColorValue))) // 이쪽은 커넥에 빨강칸이 않걸림
                                 {
                                     continue;
                                 }
-                                else if (tileChecker[i, y] == (int)TileTag.fill || (tileTexture2D.GetPixel(i, y).a == imageInfo.blankAlphaValue || tileTexture2D.GetPixel(i, y) == (UnityEngine.Color)imageInfo.blankColorValue)) // 이쪽은 칸자체가 없을 때
+                                else if (tileChecker[i, y] == (int)TileTag.fill || (tileTexture2D.GetPixel(i, y).a == imageInfo.blankAlphaValue || tileTexture2D.GetPixel(i, y) == imageInfo.blankColorValue)) // 이쪽은 칸자체가 없을 때
                                 {
                                     continue;
                                 }
@@ -121,11 +121,11 @@ public partial class Ingame : UIManager
                             // on both sides of the run are checked.
                             for (int i = c == 0 ? c : c - 1; i <= x; i++) // 시작부부 체크
                             {
-                                if (tileChecker[i, y] == (int)TileTag.fill && ((tileTexture2D.GetPixel(i, y).a == imageInfo.blankAlphaValue || tileTexture2D.GetPixel(i, y) == (UnityEngine.Color)imageInfo.blankColorValue))) // 이쪽은 커넥에 빨강칸이 않걸림
+                                if (tileChecker[i, y] == (int)TileTag.fill && ((tileTexture2D.GetPixel(i, y).a == imageInfo.blankAlphaValue || tileTexture2D.GetPixel(i, y) == imageInfo.blankColorValue))) // 이쪽은 커넥에 빨강칸이 않걸림
                                 {
                                     continue;
                                 }
-                                else if (tileChecker[i, y] == (int)TileTag.fill || (tileTexture2D.GetPixel(i, y).a == imageInfo.blankAlphaValue || tileTexture2D.GetPixel(i, y) == (UnityEngine.Color)imageInfo.blankColorValue)) // 이쪽은 칸자체가 없을 때
+                                else if (tileChecker[i, y] == (int)TileTag.fill || (tileTexture2D.GetPixel(i, y).a == imageInfo.blankAlphaValue || tileTexture2D.GetPixel(i, y) == imageInfo.blankColorValue)) // 이쪽은 칸자체가 없을 때
                                 {
                                     continue;
                                 }
@@ -228,7 +228,7 @@ public partial class Ingame : UIManager
             // bottom, one per line.
             for (int y = tileTexture2D.height - 1; y >= 0; y--) // 특정 줄 체크 시작
             {
-                if (tileTexture2D.GetPixel(x, y).a != imageInfo.blankAlphaValue && tileTexture2D.GetPixel(x, y) != (UnityEngine.Color)imageInfo.blankColorValue)// 흰색 아닌 부분 색상 체크
+                if (tileTexture2D.GetPixel(x, y).a != imageInfo.blankAlphaValue && tileTexture2D.GetPixel(x, y) != imageInfo.blankColorValue)// 흰색 아닌 부분 색상 체크
                 {
                     if (c == -1) // 검정 아닌 시작 부분
                     {
@@ -247,11 +247,11 @@ public partial class Ingame : UIManager
                             // run is c + 1. At the top row, c = height - 1, there is no such cell.
                             for (int i = c == tileTexture2D.height - 1 ? c : c + 1; i >= y; i--) // 시작부부 체크
                             {
-                                if (tileChecker[x, i] == (int)TileTag.fill && ((tileTexture2D.GetPixel(x, i).a == imageInfo.blankAlphaValue || tileTexture2D.GetPixel(x, i) == (UnityEngine.Color)imageInfo.blankColorValue))) // 이쪽은 커넥에 빨강칸이 않걸림
+                                if (tileChecker[x, i] == (int)TileTag.fill && ((tileTexture2D.GetPixel(x, i).a == imageInfo.blankAlphaValue || tileTexture2D.GetPixel(x, i) == imageInfo.blankColorValue))) // 이쪽은 커넥에 빨강칸이 않걸림
                                 {
                                     continue;
                                 }
-                                else if (tileChecker[x, i] == (int)TileTag.fill || (tileTexture2D.GetPixel(x, i).a == imageInfo.blankAlphaValue || tileTexture2D.GetPixel(x, i) == (UnityEngine.Color)imageInfo.blankColorValue)) // 이쪽은 칸자체가 없을 때
+                                else if (tileChecker[x, i] == (int)TileTag.fill || (tileTexture2D.GetPixel(x, i).a == imageInfo.blankAlphaValue || tileTexture2D.GetPixel(x, i) == imageInfo.blankColorValue)) // 이쪽은 칸자체가 없을 때
                                 {
                                     continue;
                                 }
@@ -320,11 +320,11 @@ public partial class Ingame : UIManager
 
                             for (int i = c == tileTexture2D.height - 1 ? c : c + 1; i >= y; i--) // 시작부부 체크
                             {
-                                if (tileChecker[x, i] == (int)TileTag.fill && ((tileTexture2D.GetPixel(x, i).a == imageInfo.blankAlphaValue || tileTexture2D.GetPixel(x, i) == (UnityEngine.Color)imageInfo.blankColorValue))) // 이쪽은 커넥에 빨강칸이 않걸림
+                                if (tileChecker[x, i] == (int)TileTag.fill && ((tileTexture2D.GetPixel(x, i).a == imageInfo.blankAlphaValue || tileTexture2D.GetPixel(x, i) == imageInfo.blankColorValue))) // 이쪽은 커넥에 빨강칸이 않걸림
                                 {
                                     continue;
                                 }
-                                else if (tileChecker[x, i] == (int)TileTag.fill || (tileTexture2D.GetPixel(x, i).a == imageInfo.blankAlphaValue || tileTexture2D.GetPixel(x, i) == (UnityEngine.Color)imageInfo.blankColorValue)) // 이쪽은 칸자체가 없을 때
+                                else if (tileChecker[x, i] == (int)TileTag.fill || (tileTexture2D.GetPixel(x, i).a == imageInfo.blankAlphaValue || tileTexture2D.GetPixel(x, i) == imageInfo.blankColorValue)) // 이쪽은 칸자체가 없을 때
                                 {
                                     continue;
                                 }
@@ -480,7 +480,7 @@ public partial class Ingame : UIManager
                 bool bAllClear = true;
                 for (int i = 0; i < UserDatabase.userData.mapData[Singleton<GameManager>.Instance.ImageKey].completeDivision.Count; i++)
                 {
-                    if ((bool)UserDatabase.userData.mapData[Singleton<GameManager>.Instance.ImageKey].completeDivision[i] == false)
+                    if (UserDatabase.userData.mapData[Singleton<GameManager>.Instance.ImageKey].completeDivision[i] == false)
                     {
                         bAllClear = false;
                     }

@@ -20,19 +20,19 @@ public partial class Ingame : UIManager
                 // the banner height in canvas units. For example, bottomHeight 100 on a 2:1 screen
                 // gives 400 plus the banner height. The start position is the same expression with
                 // bottomHeight negated.
-                controlPad.anchoredPosition = new Vector2(uiCanvasScaler.GetComponent<RectTransform>().sizeDelta.x * -horizontalCenterGap, -bottomHeight * ((float)Screen.height / (float)Screen.width) * ((float)Screen.height / (float)Screen.width) + Singleton<AdmobManager>.Instance.GetBannerHeightInCanvas(uiCanvasScaler.GetComponent<RectTransform>().sizeDelta.y));
-                checkAndXToggles.anchoredPosition = new Vector2(uiCanvasScaler.GetComponent<RectTransform>().sizeDelta.x * horizontalCenterGap, -bottomHeight * ((float)Screen.height / (float)Screen.width) * ((float)Screen.height / (float)Screen.width) + Singleton<AdmobManager>.Instance.GetBannerHeightInCanvas(uiCanvasScaler.GetComponent<RectTransform>().sizeDelta.y));
+                controlPad.anchoredPosition = new Vector2(uiCanvasScaler.GetComponent<RectTransform>().sizeDelta.x * -horizontalCenterGap, -bottomHeight * ((float)Screen.height / Screen.width) * ((float)Screen.height / Screen.width) + Singleton<AdmobManager>.Instance.GetBannerHeightInCanvas(uiCanvasScaler.GetComponent<RectTransform>().sizeDelta.y));
+                checkAndXToggles.anchoredPosition = new Vector2(uiCanvasScaler.GetComponent<RectTransform>().sizeDelta.x * horizontalCenterGap, -bottomHeight * ((float)Screen.height / Screen.width) * ((float)Screen.height / Screen.width) + Singleton<AdmobManager>.Instance.GetBannerHeightInCanvas(uiCanvasScaler.GetComponent<RectTransform>().sizeDelta.y));
             }
             else
             {
                 // The sides mirror each other: the pad and the check/X group take opposite signs
                 // of horizontalCenterGap times the canvas width.
-                controlPad.anchoredPosition = new Vector2(uiCanvasScaler.GetComponent<RectTransform>().sizeDelta.x * horizontalCenterGap, -bottomHeight * ((float)Screen.height / (float)Screen.width) * ((float)Screen.height / (float)Screen.width) + Singleton<AdmobManager>.Instance.GetBannerHeightInCanvas(uiCanvasScaler.GetComponent<RectTransform>().sizeDelta.y));
-                checkAndXToggles.anchoredPosition = new Vector2(uiCanvasScaler.GetComponent<RectTransform>().sizeDelta.x * -horizontalCenterGap, -bottomHeight * ((float)Screen.height / (float)Screen.width) * ((float)Screen.height / (float)Screen.width) + Singleton<AdmobManager>.Instance.GetBannerHeightInCanvas(uiCanvasScaler.GetComponent<RectTransform>().sizeDelta.y));
+                controlPad.anchoredPosition = new Vector2(uiCanvasScaler.GetComponent<RectTransform>().sizeDelta.x * horizontalCenterGap, -bottomHeight * ((float)Screen.height / Screen.width) * ((float)Screen.height / Screen.width) + Singleton<AdmobManager>.Instance.GetBannerHeightInCanvas(uiCanvasScaler.GetComponent<RectTransform>().sizeDelta.y));
+                checkAndXToggles.anchoredPosition = new Vector2(uiCanvasScaler.GetComponent<RectTransform>().sizeDelta.x * -horizontalCenterGap, -bottomHeight * ((float)Screen.height / Screen.width) * ((float)Screen.height / Screen.width) + Singleton<AdmobManager>.Instance.GetBannerHeightInCanvas(uiCanvasScaler.GetComponent<RectTransform>().sizeDelta.y));
             }
 
-            controlPad.DOAnchorPosY(bottomHeight * ((float)Screen.height / (float)Screen.width) * ((float)Screen.height / (float)Screen.width) + Singleton<AdmobManager>.Instance.GetBannerHeightInCanvas(uiCanvasScaler.GetComponent<RectTransform>().sizeDelta.y), 1.0f);
-            checkAndXToggles.DOAnchorPosY(bottomHeight * ((float)Screen.height / (float)Screen.width) * ((float)Screen.height / (float)Screen.width) + Singleton<AdmobManager>.Instance.GetBannerHeightInCanvas(uiCanvasScaler.GetComponent<RectTransform>().sizeDelta.y), 1.0f);
+            controlPad.DOAnchorPosY(bottomHeight * ((float)Screen.height / Screen.width) * ((float)Screen.height / Screen.width) + Singleton<AdmobManager>.Instance.GetBannerHeightInCanvas(uiCanvasScaler.GetComponent<RectTransform>().sizeDelta.y), 1.0f);
+            checkAndXToggles.DOAnchorPosY(bottomHeight * ((float)Screen.height / Screen.width) * ((float)Screen.height / Screen.width) + Singleton<AdmobManager>.Instance.GetBannerHeightInCanvas(uiCanvasScaler.GetComponent<RectTransform>().sizeDelta.y), 1.0f);
 
             // Check and X sit at ±65 when the pad is shown and at ±100 when it is hidden.
             checkToggle.GetComponent<RectTransform>().anchoredPosition = new Vector2(65.0f, checkToggle.GetComponent<RectTransform>().anchoredPosition.y);
@@ -81,8 +81,8 @@ public partial class Ingame : UIManager
 
             scrollPadToggle.gameObject.SetActive(false);
 
-            checkAndXToggles.anchoredPosition = new Vector2(0.0f, -bottomHeight * ((float)Screen.height / (float)Screen.width) * ((float)Screen.height / (float)Screen.width) + Singleton<AdmobManager>.Instance.GetBannerHeightInCanvas(uiCanvasScaler.GetComponent<RectTransform>().sizeDelta.y));
-            checkAndXToggles.DOAnchorPosY(bottomHeight * ((float)Screen.height / (float)Screen.width) * ((float)Screen.height / (float)Screen.width) + Singleton<AdmobManager>.Instance.GetBannerHeightInCanvas(uiCanvasScaler.GetComponent<RectTransform>().sizeDelta.y), 1.0f);
+            checkAndXToggles.anchoredPosition = new Vector2(0.0f, -bottomHeight * ((float)Screen.height / Screen.width) * ((float)Screen.height / Screen.width) + Singleton<AdmobManager>.Instance.GetBannerHeightInCanvas(uiCanvasScaler.GetComponent<RectTransform>().sizeDelta.y));
+            checkAndXToggles.DOAnchorPosY(bottomHeight * ((float)Screen.height / Screen.width) * ((float)Screen.height / Screen.width) + Singleton<AdmobManager>.Instance.GetBannerHeightInCanvas(uiCanvasScaler.GetComponent<RectTransform>().sizeDelta.y), 1.0f);
 
             checkToggle.GetComponent<RectTransform>().anchoredPosition = new Vector2(100.0f, checkToggle.GetComponent<RectTransform>().anchoredPosition.y);
             checkToggle.GetComponent<ControlPadKey>().IsActivate = false;
@@ -285,7 +285,7 @@ public partial class Ingame : UIManager
             {
                 for (int y = 0; y < tileTexture2D.height; y++)
                 {
-                    if (tileTexture2D.GetPixel(x, y) == (Color)imageInfo.blankColorValue || (tileTexture2D.GetPixel(x, y).a == imageInfo.blankAlphaValue))
+                    if (tileTexture2D.GetPixel(x, y) == imageInfo.blankColorValue || (tileTexture2D.GetPixel(x, y).a == imageInfo.blankAlphaValue))
                     {
                         if (tileChecker[x, y] == (int)TileTag.fill)
                         {
@@ -355,12 +355,12 @@ public partial class Ingame : UIManager
 
             if (PlayerPrefs.GetInt("ControlPadPos") == 0)
             {
-                controlPad.anchoredPosition = new Vector2(uiCanvasScaler.GetComponent<RectTransform>().sizeDelta.x * -horizontalCenterGap, -bottomHeight * ((float)Screen.height / (float)Screen.width) * ((float)Screen.height / (float)Screen.width) + Singleton<AdmobManager>.Instance.GetBannerHeightInCanvas(uiCanvasScaler.GetComponent<RectTransform>().sizeDelta.y));
+                controlPad.anchoredPosition = new Vector2(uiCanvasScaler.GetComponent<RectTransform>().sizeDelta.x * -horizontalCenterGap, -bottomHeight * ((float)Screen.height / Screen.width) * ((float)Screen.height / Screen.width) + Singleton<AdmobManager>.Instance.GetBannerHeightInCanvas(uiCanvasScaler.GetComponent<RectTransform>().sizeDelta.y));
                 checkAndXToggles.DOAnchorPosX(uiCanvasScaler.GetComponent<RectTransform>().sizeDelta.x * horizontalCenterGap, 0.5f);
             }
             else
             {
-                controlPad.anchoredPosition = new Vector2(uiCanvasScaler.GetComponent<RectTransform>().sizeDelta.x * horizontalCenterGap, -bottomHeight * ((float)Screen.height / (float)Screen.width) * ((float)Screen.height / (float)Screen.width) + Singleton<AdmobManager>.Instance.GetBannerHeightInCanvas(uiCanvasScaler.GetComponent<RectTransform>().sizeDelta.y));
+                controlPad.anchoredPosition = new Vector2(uiCanvasScaler.GetComponent<RectTransform>().sizeDelta.x * horizontalCenterGap, -bottomHeight * ((float)Screen.height / Screen.width) * ((float)Screen.height / Screen.width) + Singleton<AdmobManager>.Instance.GetBannerHeightInCanvas(uiCanvasScaler.GetComponent<RectTransform>().sizeDelta.y));
                 checkAndXToggles.DOAnchorPosX(uiCanvasScaler.GetComponent<RectTransform>().sizeDelta.x * -horizontalCenterGap, 0.5f);
             }
 
@@ -378,7 +378,7 @@ public partial class Ingame : UIManager
 
             scrollPadToggle.transform.DOScale(1.0f, 0.5f);
 
-            controlPad.DOAnchorPosY(bottomHeight * ((float)Screen.height / (float)Screen.width) * ((float)Screen.height / (float)Screen.width) + Singleton<AdmobManager>.Instance.GetBannerHeightInCanvas(uiCanvasScaler.GetComponent<RectTransform>().sizeDelta.y), 0.5f);
+            controlPad.DOAnchorPosY(bottomHeight * ((float)Screen.height / Screen.width) * ((float)Screen.height / Screen.width) + Singleton<AdmobManager>.Instance.GetBannerHeightInCanvas(uiCanvasScaler.GetComponent<RectTransform>().sizeDelta.y), 0.5f);
 
             // Activated before being zero-scaled and opened, so the Popup can animate it from
             // nothing.
@@ -426,7 +426,7 @@ public partial class Ingame : UIManager
 
             // Moves the pad back to the same below-screen offset it started from. It is not
             // deactivated here.
-            controlPad.DOAnchorPosY(-bottomHeight * ((float)Screen.height / (float)Screen.width) * ((float)Screen.height / (float)Screen.width) + Singleton<AdmobManager>.Instance.GetBannerHeightInCanvas(uiCanvasScaler.GetComponent<RectTransform>().sizeDelta.y), 0.5f);
+            controlPad.DOAnchorPosY(-bottomHeight * ((float)Screen.height / Screen.width) * ((float)Screen.height / Screen.width) + Singleton<AdmobManager>.Instance.GetBannerHeightInCanvas(uiCanvasScaler.GetComponent<RectTransform>().sizeDelta.y), 0.5f);
 
             checkToggle.GetComponent<RectTransform>().DOAnchorPosX(100.0f, 0.5f);
             xToggle.GetComponent<RectTransform>().DOAnchorPosX(-100.0f, 0.5f);

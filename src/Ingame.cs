@@ -479,16 +479,16 @@ public partial class Ingame : UIManager
        
         // Screens wider than a 1.4 height-to-width ratio use a smaller factor, which raises
         // pixels-per-unit and shrinks the board to fit.
-        if (((float)Screen.height/(float)Screen.width)< 1.4f)
+        if (((float)Screen.height/Screen.width)< 1.4f)
         {
             boardWidthSizeX = Camera.main.orthographicSize * Screen.width * 1.4f;
         }
         tileRenderer.sprite = Sprite.Create(tempTexture2D, new Rect(0f, 0f, tempTexture2D.width, tempTexture2D.height), new Vector2(0.5f, 0.5f), boardSizeY / boardWidthSizeX);
         // Collider size in world units is texture pixels divided by pixels-per-unit, so touches
         // cover the whole sprite.
-        tileRenderer.GetComponent<BoxCollider2D>().size = new Vector2((float)tempTexture2D.width / tileRenderer.sprite.pixelsPerUnit, (float)tempTexture2D.height / tileRenderer.sprite.pixelsPerUnit);
+        tileRenderer.GetComponent<BoxCollider2D>().size = new Vector2(tempTexture2D.width / tileRenderer.sprite.pixelsPerUnit, tempTexture2D.height / tileRenderer.sprite.pixelsPerUnit);
         backBoard.GetComponent<SpriteRenderer>().color = backBoardColor;
-        backBoard.localScale = Vector3.one * (float)tempTexture2D.width * 100 / tileRenderer.sprite.pixelsPerUnit;
+        backBoard.localScale = Vector3.one * tempTexture2D.width * 100 / tileRenderer.sprite.pixelsPerUnit;
         // The order matters. Bounds and the tile size must exist before the corners, lines, tags
         // and guide numbers are placed from them.
         InitializeTileChecker();
