@@ -29,28 +29,28 @@ public partial class Ingame : UIManager
             TextMesh textMesh = go.transform.GetChild(0).GetComponent<TextMesh>();
             textMesh.color = tagNumberOnColor;
 
-            int num = 0;
+            int runLength = 0;
             for (int j = 0; j < tileTexture2D.width; ++j)
                 if (tileTexture2D.GetPixel(j, i).a == imageInfo.blankAlphaValue || tileTexture2D.GetPixel(j, i) == imageInfo.blankColorValue)
                 {
                     // A run is emitted only when a blank ends it, so consecutive blanks add
                     // nothing. Example: the row X X _ X _ _ X X X yields "2 1 3".
-                    if (num > 0)
+                    if (runLength > 0)
                     {
                         if (textMesh.text.Length == 0)
-                            textMesh.text = string.Format("{0}", num);
+                            textMesh.text = string.Format("{0}", runLength);
                         else
-                            textMesh.text = string.Format("{0} {1}", textMesh.text, num);
+                            textMesh.text = string.Format("{0} {1}", textMesh.text, runLength);
                     }
 
-                    num = 0;
+                    runLength = 0;
                 }
                 else
-                    ++num;
+                    ++runLength;
 
-            // After the scan, num holds any run that reaches the row's end, and it still has to be
-            // appended. num is 0 with empty text only when the row has no filled pixel at all.
-            if (num == 0)
+            // After the scan, runLength holds any run reaching the row's end, which must still be
+            // appended. runLength is 0 with empty text only when the row has no filled pixel.
+            if (runLength == 0)
             {
                 if (textMesh.text.Length == 0)
                 {
@@ -66,9 +66,9 @@ public partial class Ingame : UIManager
                 }
             }
             else if (textMesh.text.Length == 0)
-                textMesh.text = string.Format("{0}", num);
+                textMesh.text = string.Format("{0}", runLength);
             else
-                textMesh.text = string.Format("{0} {1}", textMesh.text, num);
+                textMesh.text = string.Format("{0} {1}", textMesh.text, runLength);
 
             horizontalTagTextList.Add(textMesh);
         }
@@ -83,26 +83,26 @@ public partial class Ingame : UIManager
             TextMesh textMesh = go.transform.GetChild(0).GetComponent<TextMesh>();
             textMesh.color = tagNumberOnColor;
 
-            int num = 0;
+            int runLength = 0;
             // Columns are scanned from the top row (height - 1) downward, so clues read top to
             // bottom. They are joined with newlines, which stacks them vertically above the board.
             for (int j = tileTexture2D.height - 1; j >= 0; --j)
                 if (tileTexture2D.GetPixel(i, j).a == imageInfo.blankAlphaValue || tileTexture2D.GetPixel(i, j) == imageInfo.blankColorValue)
                 {
-                    if (num > 0)
+                    if (runLength > 0)
                     {
                         if (textMesh.text.Length == 0)
-                            textMesh.text = string.Format("{0}", num);
+                            textMesh.text = string.Format("{0}", runLength);
                         else
-                            textMesh.text = string.Format("{0}\n{1}", textMesh.text, num);
+                            textMesh.text = string.Format("{0}\n{1}", textMesh.text, runLength);
                     }
 
-                    num = 0;
+                    runLength = 0;
                 }
                 else
-                    ++num;
+                    ++runLength;
 
-            if (num == 0)
+            if (runLength == 0)
             {
                 if (textMesh.text.Length == 0)
                 {
@@ -116,9 +116,9 @@ public partial class Ingame : UIManager
                 }
             }
             else if (textMesh.text.Length == 0)
-                textMesh.text = string.Format("{0}", num);
+                textMesh.text = string.Format("{0}", runLength);
             else
-                textMesh.text = string.Format("{0}\n{1}", textMesh.text, num);
+                textMesh.text = string.Format("{0}\n{1}", textMesh.text, runLength);
 
             verticalTagTextList.Add(textMesh);
         }
@@ -154,24 +154,24 @@ public partial class Ingame : UIManager
         // gives the labels 5 and 10 only. Widths under 10 give none.
         for (int i = 0; i < tileTexture2D.width / 5 - 1; i++)
         {
-            GameObject obj = Instantiate(guideNumberPrefab, board);
-            obj.transform.position = new Vector3(tileRenderer.bounds.min.x + (i + 1) * delTileSize * 5,
+            GameObject guideNumber = Instantiate(guideNumberPrefab, board);
+            guideNumber.transform.position = new Vector3(tileRenderer.bounds.min.x + (i + 1) * delTileSize * 5,
                                                  tileRenderer.bounds.max.y - 0.1f);
-            obj.GetComponent<TextMesh>().text = ((i + 1) * 5).ToString();
-            obj.GetComponent<TextMesh>().color = guideNumberColor;
-            obj.GetComponent<UnityEngine.Rendering.SortingGroup>().sortingOrder = tileRenderer.sortingOrder + 6;
-            verticalGuideNumberList.Add(obj);
+            guideNumber.GetComponent<TextMesh>().text = ((i + 1) * 5).ToString();
+            guideNumber.GetComponent<TextMesh>().color = guideNumberColor;
+            guideNumber.GetComponent<UnityEngine.Rendering.SortingGroup>().sortingOrder = tileRenderer.sortingOrder + 6;
+            verticalGuideNumberList.Add(guideNumber);
         }
 
         for (int i = 0; i < tileTexture2D.height / 5 - 1; i++)
         {
-            GameObject obj = Instantiate(guideNumberPrefab, board);
-            obj.transform.position = new Vector3(tileRenderer.bounds.min.x + 0.1f,
+            GameObject guideNumber = Instantiate(guideNumberPrefab, board);
+            guideNumber.transform.position = new Vector3(tileRenderer.bounds.min.x + 0.1f,
                                                  tileRenderer.bounds.max.y - (i + 1) * delTileSize * 5);
-            obj.GetComponent<TextMesh>().text = ((i + 1) * 5).ToString();
-            obj.GetComponent<TextMesh>().color = guideNumberColor;
-            obj.GetComponent<UnityEngine.Rendering.SortingGroup>().sortingOrder = tileRenderer.sortingOrder + 6;
-            horizontalGuideNumberList.Add(obj);
+            guideNumber.GetComponent<TextMesh>().text = ((i + 1) * 5).ToString();
+            guideNumber.GetComponent<TextMesh>().color = guideNumberColor;
+            guideNumber.GetComponent<UnityEngine.Rendering.SortingGroup>().sortingOrder = tileRenderer.sortingOrder + 6;
+            horizontalGuideNumberList.Add(guideNumber);
         }
     }
 

@@ -562,20 +562,20 @@ public partial class Ingame : UIManager
     /// </summary>
     private IEnumerator FillColor()
     {
-        int height = tileTexture2D.height - 1;
-        while (height >= 0)
+        int row = tileTexture2D.height - 1;
+        while (row >= 0)
         {
             for (int i = 0; i < tileTexture2D.width; i++)
             {
-                if (tileTexture2D.GetPixel(i, height).a != imageInfo.blankAlphaValue)
+                if (tileTexture2D.GetPixel(i, row).a != imageInfo.blankAlphaValue)
                 {
-                    if (tileTexture2D.GetPixel(i, height) != imageInfo.blankColorValue)
+                    if (tileTexture2D.GetPixel(i, row) != imageInfo.blankColorValue)
                     {
                         for (int j = 0; j < colorTileList.Count; j++)
                         {
-                            if (colorTileList[j][0].GetPixel(colorTileList[j][0].width / 2, colorTileList[j][0].height / 2) == tileTexture2D.GetPixel(i, height))
+                            if (colorTileList[j][0].GetPixel(colorTileList[j][0].width / 2, colorTileList[j][0].height / 2) == tileTexture2D.GetPixel(i, row))
                             {
-                                tileRenderer.sprite.texture.SetPixels(i * pixelsPerTile, height * pixelsPerTile, pixelsPerTile, pixelsPerTile, colorTileList[j][UnityEngine.Random.Range(0, colorTileList[j].Count)].GetPixels());
+                                tileRenderer.sprite.texture.SetPixels(i * pixelsPerTile, row * pixelsPerTile, pixelsPerTile, pixelsPerTile, colorTileList[j][UnityEngine.Random.Range(0, colorTileList[j].Count)].GetPixels());
                                 break;
                             }
                         }
@@ -585,7 +585,7 @@ public partial class Ingame : UIManager
 
             // Apply once per row rather than per tile, to keep the texture uploads down.
             tileRenderer.sprite.texture.Apply();
-            height--;
+            row--;
             yield return null;
         }
         successBoard.SetActive(true);

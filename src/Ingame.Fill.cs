@@ -170,10 +170,10 @@ public partial class Ingame : UIManager {
                         }
                     } else //non life면 칠하고, 칠해진거면 색을 취소.
                     {
-                        // flag stays true only if the line held no empty tile. In that case the
+                        // noEmptyTile stays true only if the line held no empty tile. Then the
                         // second loop clears the line instead. So a line with any gap gets filled,
                         // and a fully painted line gets erased.
-                        bool flag = true;
+                        bool noEmptyTile = true;
                         for (int i = initialTouchIndexOnBoard[0];
                             i >= (currentTouchIndexOnBoard[0] == -100 ? 0 : currentTouchIndexOnBoard[0]);
                             i--) {
@@ -222,13 +222,13 @@ public partial class Ingame : UIManager {
                                 // This is reached for every empty tile, whether its answer is
                                 // blank or colored, so a single empty tile prevents the clearing
                                 // pass.
-                                flag = false;
+                                noEmptyTile = false;
                             }
                         }
 
                         // The clearing pass only resets state 1 tiles. X marks in the line survive
                         // it.
-                        if (flag) {
+                        if (noEmptyTile) {
                             for (int i = initialTouchIndexOnBoard[0];
                                 i >= (currentTouchIndexOnBoard[0] == -100 ? 0 : currentTouchIndexOnBoard[0]);
                                 i--) {
@@ -289,7 +289,7 @@ public partial class Ingame : UIManager {
                     {
                         // This uses the same fill-or-clear rule as the leftward drag: fill if any
                         // tile is empty, otherwise clear the filled ones.
-                        bool flag = true;
+                        bool noEmptyTile = true;
                         for (int i = initialTouchIndexOnBoard[0];
                             i <= (currentTouchIndexOnBoard[0] == 100 ? tileTexture2D.width - 1 : currentTouchIndexOnBoard[0]);
                             i++) {
@@ -335,11 +335,11 @@ public partial class Ingame : UIManager {
                                     tileChecker[i, initialTouchIndexOnBoard[1]] = (int)TileTag.fill;
                                 }
 
-                                flag = false;
+                                noEmptyTile = false;
                             }
                         }
 
-                        if (flag) {
+                        if (noEmptyTile) {
                             for (int i = initialTouchIndexOnBoard[0];
                                 i <= (currentTouchIndexOnBoard[0] == 100 ? tileTexture2D.width - 1 : currentTouchIndexOnBoard[0]);
                                 i++) {
@@ -399,7 +399,7 @@ public partial class Ingame : UIManager {
                     {
                         // This uses the same fill-or-clear rule as the horizontal drags, applied
                         // along the column.
-                        bool flag = true;
+                        bool noEmptyTile = true;
                         for (int i = initialTouchIndexOnBoard[1];
                             i <= (currentTouchIndexOnBoard[1] == 100 ? tileTexture2D.height - 1 : currentTouchIndexOnBoard[1]);
                             i++) {
@@ -445,11 +445,11 @@ public partial class Ingame : UIManager {
                                     tileChecker[initialTouchIndexOnBoard[0], i] = (int)TileTag.fill;
                                 }
 
-                                flag = false;
+                                noEmptyTile = false;
                             }
                         }
 
-                        if (flag) {
+                        if (noEmptyTile) {
                             for (int i = initialTouchIndexOnBoard[1];
                                 i <= (currentTouchIndexOnBoard[1] == 100 ? tileTexture2D.height - 1 : currentTouchIndexOnBoard[1]);
                                 i++) {
@@ -505,7 +505,7 @@ public partial class Ingame : UIManager {
                         }
                     } else {
                         // This uses the same fill-or-clear rule, walking the column downward.
-                        bool flag = true;
+                        bool noEmptyTile = true;
                         for (int i = initialTouchIndexOnBoard[1];
                             i >= (currentTouchIndexOnBoard[1] == -100 ? 0 : currentTouchIndexOnBoard[1]);
                             i--) {
@@ -551,11 +551,11 @@ public partial class Ingame : UIManager {
                                     tileChecker[initialTouchIndexOnBoard[0], i] = (int)TileTag.fill;
                                 }
 
-                                flag = false;
+                                noEmptyTile = false;
                             }
                         }
 
-                        if (flag) {
+                        if (noEmptyTile) {
                             for (int i = initialTouchIndexOnBoard[1];
                                 i >= (currentTouchIndexOnBoard[1] == -100 ? 0 : currentTouchIndexOnBoard[1]);
                                 i--) {
@@ -595,9 +595,9 @@ public partial class Ingame : UIManager {
                     }
                     break;
                 case MouseDirection.Left:
-                    // flag1 stays true only if the line had no empty tile. In that case the line's
+                    // noEmptyTileLeft stays true only if the line had no empty tile. Then its
                     // X marks are removed instead, so dragging over a fully marked line erases it.
-                    bool flag1 = true;
+                    bool noEmptyTileLeft = true;
                     for (int i = initialTouchIndexOnBoard[0];
                         i >= (currentTouchIndexOnBoard[0] == -100 ? 0 : currentTouchIndexOnBoard[0]);
                         i--) {
@@ -607,11 +607,11 @@ public partial class Ingame : UIManager {
                                 xTexture2D.GetPixels ());
                             tileChecker[i, initialTouchIndexOnBoard[1]] = (int)TileTag.x;
                             // One empty tile is enough to make this drag a marking drag.
-                            flag1 = false;
+                            noEmptyTileLeft = false;
                         }
                     }
 
-                    if (flag1) {
+                    if (noEmptyTileLeft) {
                         for (int i = initialTouchIndexOnBoard[0];
                             i >= (currentTouchIndexOnBoard[0] == -100 ? 0 : currentTouchIndexOnBoard[0]);
                             i--) {
@@ -627,7 +627,7 @@ public partial class Ingame : UIManager {
                     }
                     break;
                 case MouseDirection.Right:
-                    bool flag2 = true;
+                    bool noEmptyTileRight = true;
                     // Same as the leftward X drag, running right. The sentinel 100 stands for the
                     // last column.
                     for (int i = initialTouchIndexOnBoard[0];
@@ -638,11 +638,11 @@ public partial class Ingame : UIManager {
                                 initialTouchIndexOnBoard[1] * pixelsPerTile, pixelsPerTile, pixelsPerTile,
                                 xTexture2D.GetPixels ());
                             tileChecker[i, initialTouchIndexOnBoard[1]] = (int)TileTag.x;
-                            flag2 = false;
+                            noEmptyTileRight = false;
                         }
                     }
 
-                    if (flag2) {
+                    if (noEmptyTileRight) {
                         for (int i = initialTouchIndexOnBoard[0];
                             i <= (currentTouchIndexOnBoard[0] == 100 ? tileTexture2D.width - 1 : currentTouchIndexOnBoard[0]);
                             i++) {
@@ -656,7 +656,7 @@ public partial class Ingame : UIManager {
                     }
                     break;
                 case MouseDirection.Up:
-                    bool flag3 = true;
+                    bool noEmptyTileUp = true;
                     // Same as the leftward X drag, running up the fixed column. The sentinel 100
                     // stands for the top row.
                     for (int i = initialTouchIndexOnBoard[1];
@@ -666,11 +666,11 @@ public partial class Ingame : UIManager {
                             tileRenderer.sprite.texture.SetPixels (initialTouchIndexOnBoard[0] * pixelsPerTile,
                                 i * pixelsPerTile, pixelsPerTile, pixelsPerTile, xTexture2D.GetPixels ());
                             tileChecker[initialTouchIndexOnBoard[0], i] = (int)TileTag.x;
-                            flag3 = false;
+                            noEmptyTileUp = false;
                         }
                     }
 
-                    if (flag3) {
+                    if (noEmptyTileUp) {
                         for (int i = initialTouchIndexOnBoard[1];
                             i <= (currentTouchIndexOnBoard[1] == 100 ? tileTexture2D.height - 1 : currentTouchIndexOnBoard[1]);
                             i++) {
@@ -684,7 +684,7 @@ public partial class Ingame : UIManager {
                     }
                     break;
                 case MouseDirection.Down:
-                    bool flag4 = true;
+                    bool noEmptyTileDown = true;
                     // Same as the leftward X drag, running down the fixed column. The sentinel
                     // -100 stands for row 0.
                     for (int i = initialTouchIndexOnBoard[1];
@@ -695,11 +695,11 @@ public partial class Ingame : UIManager {
                                 i * pixelsPerTile, pixelsPerTile, pixelsPerTile,
                                 xTexture2D.GetPixels ());
                             tileChecker[initialTouchIndexOnBoard[0], i] = (int)TileTag.x;
-                            flag4 = false;
+                            noEmptyTileDown = false;
                         }
                     }
 
-                    if (flag4) {
+                    if (noEmptyTileDown) {
                         for (int i = initialTouchIndexOnBoard[1];
                             i >= (currentTouchIndexOnBoard[1] == -100 ? 0 : currentTouchIndexOnBoard[1]);
                             i--) {
