@@ -72,8 +72,8 @@ public partial class Ingame : UIManager
                 if (initTouchVector[0] == Vector2.zero)
                 {
                     initTouchVector[0] = Camera.main.ScreenToWorldPoint(Input.touches[0].position);
-                    // The offset is divided by the current scale so that the calculation at line
-                    // 41 can multiply it by whatever scale comes next.
+                    // The offset is divided by the current scale so that the position update in
+                    // the zoom branch above can multiply it by whatever scale comes next.
                     initTouchVector[1] = ((Vector2)tileRenderer.transform.position - initTouchVector[0]) / tileRenderer.transform.localScale.x;
                 }
             }
@@ -477,7 +477,7 @@ public partial class Ingame : UIManager
                     }
 
                     // This touch path does not check penCancel before filling, unlike the mouse
-                    // path at line 247.
+                    // path's GetKeyUp branch above.
                     currentTouchIndexOnBoard = GetIndexOnBoard(magnifyGlass.transform.position);
                     SetMagnifyPosition(new Vector3(tileRenderer.bounds.min.x + delTileSize * (currentTouchIndexOnBoard[0] + 0.5f), tileRenderer.bounds.min.y + delTileSize * (currentTouchIndexOnBoard[1] + 0.5f)));
                     isTouchMagnifyGlass = false;
@@ -587,7 +587,7 @@ public partial class Ingame : UIManager
                                     {
                                         dragMode = DragMode.FillTile;
                                         // Tutorial step 2 is closed by the first long-press fill,
-                                        // and step 1 advances on the first pan at line 521. Step 0
+                                        // and step 1 advances on the first pan just below. Step 0
                                         // advances on the first pinch.
                                         if (_zoomTuto.activeSelf && _zoomTuto.GetComponent<Animator>().GetInteger("Step") == 2)
                                         {
