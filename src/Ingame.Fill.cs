@@ -6,7 +6,7 @@ public partial class Ingame : UIManager {
     /// Applies the result of one press-and-release to the board. isFillCheck picks paint (true) or
     /// X marking (false). mouseDirection picks a single tile (None) or a straight line from
     /// initialTouchIndexOnBoard toward currentTouchIndexOnBoard. tileChecker holds one state per
-    /// tile, as this code writes it: 0 empty, 1 filled, 2 marked with X, 3 wrong fill in life mode.
+    /// tile: TileTag.none empty, fill filled, x marked with X, and 3 a wrong fill in life mode.
     /// Each change writes a pixelsPerTile by pixelsPerTile block into the tile texture at (index *
     /// pixelsPerTile). For example, with pixelsPerTile 10, tile (3, 2) covers pixels 30 to 39 by 20
     /// to 29.
@@ -20,7 +20,7 @@ public partial class Ingame : UIManager {
                     // or failed changes nothing, so a fill cannot be undone here.
                     if (PlayerPrefs.GetInt ("LifeMode") == 1) //life이면 fill 합니다. 또한 잘못 칠하면 life도 깎음
                     {
-                        if (tileChecker[currentTouchIndexOnBoard[0], currentTouchIndexOnBoard[1]] == 0) {
+                        if (tileChecker[currentTouchIndexOnBoard[0], currentTouchIndexOnBoard[1]] == (int)TileTag.none) {
                             // A tile counts as wrong when the answer pixel for that tile is blank,
                             // matched either by alpha alone or by the full color. Either test is
                             // enough to treat it as a mistake.
@@ -62,12 +62,12 @@ public partial class Ingame : UIManager {
 
                                 // This is set after either branch, so the state reads as filled
                                 // even when no color set matched.
-                                tileChecker[currentTouchIndexOnBoard[0], currentTouchIndexOnBoard[1]] = 1;
+                                tileChecker[currentTouchIndexOnBoard[0], currentTouchIndexOnBoard[1]] = (int)TileTag.fill;
                             }
                         }
                     } else {
                         //칠해있지 않은 상태
-                        if (tileChecker[currentTouchIndexOnBoard[0], currentTouchIndexOnBoard[1]] == 0) {
+                        if (tileChecker[currentTouchIndexOnBoard[0], currentTouchIndexOnBoard[1]] == (int)TileTag.none) {
                             // In non-life mode, a blank answer tile is filled without penalty. Its
                             // color comes from nonLifeTileTexture2D instead, because the answer
                             // texture has no usable color there.
@@ -92,7 +92,7 @@ public partial class Ingame : UIManager {
                                         oneColorTileList[Random.Range (0, oneColorTileList.Count)].GetPixels ());
                                 }
 
-                                tileChecker[currentTouchIndexOnBoard[0], currentTouchIndexOnBoard[1]] = 1;
+                                tileChecker[currentTouchIndexOnBoard[0], currentTouchIndexOnBoard[1]] = (int)TileTag.fill;
                             } else {
                                 if (PlayerPrefs.GetInt ("MapColor") == 1) {
                                     for (int i = 0; i < colorTileList.Count; i++) {
@@ -110,15 +110,15 @@ public partial class Ingame : UIManager {
                                         oneColorTileList[Random.Range (0, oneColorTileList.Count)].GetPixels ());
                                 }
 
-                                tileChecker[currentTouchIndexOnBoard[0], currentTouchIndexOnBoard[1]] = 1;
+                                tileChecker[currentTouchIndexOnBoard[0], currentTouchIndexOnBoard[1]] = (int)TileTag.fill;
                             }
                         }
                         //칠해져 있는 상태
-                        else if (tileChecker[currentTouchIndexOnBoard[0], currentTouchIndexOnBoard[1]] == 1) {
+                        else if (tileChecker[currentTouchIndexOnBoard[0], currentTouchIndexOnBoard[1]] == (int)TileTag.fill) {
                             tileRenderer.sprite.texture.SetPixels (currentTouchIndexOnBoard[0] * pixelsPerTile,
                                 currentTouchIndexOnBoard[1] * pixelsPerTile, pixelsPerTile, pixelsPerTile,
                                 transparentTexture2D.GetPixels ());
-                            tileChecker[currentTouchIndexOnBoard[0], currentTouchIndexOnBoard[1]] = 0;
+                            tileChecker[currentTouchIndexOnBoard[0], currentTouchIndexOnBoard[1]] = (int)TileTag.none;
                         }
                     }
                     break;
@@ -134,7 +134,7 @@ public partial class Ingame : UIManager {
                             i--) {
                             // Only empty tiles are painted. Filled, X-marked and failed tiles in
                             // the line are skipped, so they cost no life.
-                            if (tileChecker[i, initialTouchIndexOnBoard[1]] == 0) {
+                            if (tileChecker[i, initialTouchIndexOnBoard[1]] == (int)TileTag.none) {
                                 if (tileTexture2D.GetPixel (i, initialTouchIndexOnBoard[1]).a == imageInfo.blankAlphaValue ||
                                     tileTexture2D.GetPixel (i, initialTouchIndexOnBoard[1]) == imageInfo.blankColorValue) {
                                     tileRenderer.sprite.texture.SetPixels (i * pixelsPerTile,
@@ -164,20 +164,20 @@ public partial class Ingame : UIManager {
                                             oneColorTileList[Random.Range (0, oneColorTileList.Count)].GetPixels ());
                                     }
 
-                                    tileChecker[i, initialTouchIndexOnBoard[1]] = 1;
+                                    tileChecker[i, initialTouchIndexOnBoard[1]] = (int)TileTag.fill;
                                 }
                             }
                         }
                     } else //non life면 칠하고, 칠해진거면 색을 취소.
                     {
-                        // flag stays true only if the line held no empty tile. In that case the
+                        // noEmptyTile stays true only if the line held no empty tile. Then the
                         // second loop clears the line instead. So a line with any gap gets filled,
                         // and a fully painted line gets erased.
-                        bool flag = true;
+                        bool noEmptyTile = true;
                         for (int i = initialTouchIndexOnBoard[0];
                             i >= (currentTouchIndexOnBoard[0] == -100 ? 0 : currentTouchIndexOnBoard[0]);
                             i--) {
-                            if (tileChecker[i, initialTouchIndexOnBoard[1]] == 0) {
+                            if (tileChecker[i, initialTouchIndexOnBoard[1]] == (int)TileTag.none) {
                                 if (tileTexture2D.GetPixel (i, initialTouchIndexOnBoard[1]).a == imageInfo.blankAlphaValue ||
                                     tileTexture2D.GetPixel (i, initialTouchIndexOnBoard[1]) == imageInfo.blankColorValue) {
                                     if (PlayerPrefs.GetInt ("MapColor") == 1) //다양한 색이 있는 맵인지 체크
@@ -197,7 +197,7 @@ public partial class Ingame : UIManager {
                                             oneColorTileList[Random.Range (0, oneColorTileList.Count)].GetPixels ());
                                     }
 
-                                    tileChecker[i, initialTouchIndexOnBoard[1]] = 1;
+                                    tileChecker[i, initialTouchIndexOnBoard[1]] = (int)TileTag.fill;
                                 } else {
                                     if (PlayerPrefs.GetInt ("MapColor") == 1) //다양한 색이 있는 맵인지 체크
                                     {
@@ -216,29 +216,29 @@ public partial class Ingame : UIManager {
                                             oneColorTileList[Random.Range (0, oneColorTileList.Count)].GetPixels ());
                                     }
 
-                                    tileChecker[i, initialTouchIndexOnBoard[1]] = 1;
+                                    tileChecker[i, initialTouchIndexOnBoard[1]] = (int)TileTag.fill;
                                 }
 
                                 // This is reached for every empty tile, whether its answer is
                                 // blank or colored, so a single empty tile prevents the clearing
                                 // pass.
-                                flag = false;
+                                noEmptyTile = false;
                             }
                         }
 
                         // The clearing pass only resets state 1 tiles. X marks in the line survive
                         // it.
-                        if (flag) {
+                        if (noEmptyTile) {
                             for (int i = initialTouchIndexOnBoard[0];
                                 i >= (currentTouchIndexOnBoard[0] == -100 ? 0 : currentTouchIndexOnBoard[0]);
                                 i--) {
 
                                 //칠해져 있는 상태
-                                if (tileChecker[i, initialTouchIndexOnBoard[1]] == 1) {
+                                if (tileChecker[i, initialTouchIndexOnBoard[1]] == (int)TileTag.fill) {
                                     tileRenderer.sprite.texture.SetPixels (i * pixelsPerTile,
                                         initialTouchIndexOnBoard[1] * pixelsPerTile, pixelsPerTile, pixelsPerTile,
                                         transparentTexture2D.GetPixels ());
-                                    tileChecker[i, initialTouchIndexOnBoard[1]] = 0;
+                                    tileChecker[i, initialTouchIndexOnBoard[1]] = (int)TileTag.none;
                                 }
                             }
                         }
@@ -254,7 +254,7 @@ public partial class Ingame : UIManager {
                         for (int i = initialTouchIndexOnBoard[0];
                             i <= (currentTouchIndexOnBoard[0] == 100 ? tileTexture2D.width - 1 : currentTouchIndexOnBoard[0]);
                             i++) {
-                            if (tileChecker[i, initialTouchIndexOnBoard[1]] == 0) {
+                            if (tileChecker[i, initialTouchIndexOnBoard[1]] == (int)TileTag.none) {
                                 if (tileTexture2D.GetPixel (i, initialTouchIndexOnBoard[1]).a == imageInfo.blankAlphaValue ||
                                     tileTexture2D.GetPixel (i, initialTouchIndexOnBoard[1]) == imageInfo.blankColorValue) {
                                     tileRenderer.sprite.texture.SetPixels (i * pixelsPerTile,
@@ -281,7 +281,7 @@ public partial class Ingame : UIManager {
                                             oneColorTileList[Random.Range (0, oneColorTileList.Count)].GetPixels ());
                                     }
 
-                                    tileChecker[i, initialTouchIndexOnBoard[1]] = 1;
+                                    tileChecker[i, initialTouchIndexOnBoard[1]] = (int)TileTag.fill;
                                 }
                             }
                         }
@@ -289,11 +289,11 @@ public partial class Ingame : UIManager {
                     {
                         // This uses the same fill-or-clear rule as the leftward drag: fill if any
                         // tile is empty, otherwise clear the filled ones.
-                        bool flag = true;
+                        bool noEmptyTile = true;
                         for (int i = initialTouchIndexOnBoard[0];
                             i <= (currentTouchIndexOnBoard[0] == 100 ? tileTexture2D.width - 1 : currentTouchIndexOnBoard[0]);
                             i++) {
-                            if (tileChecker[i, initialTouchIndexOnBoard[1]] == 0) {
+                            if (tileChecker[i, initialTouchIndexOnBoard[1]] == (int)TileTag.none) {
                                 if (tileTexture2D.GetPixel (i, initialTouchIndexOnBoard[1]).a == imageInfo.blankAlphaValue ||
                                     tileTexture2D.GetPixel (i, initialTouchIndexOnBoard[1]) == imageInfo.blankColorValue) {
                                     if (PlayerPrefs.GetInt ("MapColor") == 1) //다양한 색이 있는 맵인지 체크
@@ -313,7 +313,7 @@ public partial class Ingame : UIManager {
                                             oneColorTileList[Random.Range (0, oneColorTileList.Count)].GetPixels ());
                                     }
 
-                                    tileChecker[i, initialTouchIndexOnBoard[1]] = 1;
+                                    tileChecker[i, initialTouchIndexOnBoard[1]] = (int)TileTag.fill;
                                 } else {
                                     if (PlayerPrefs.GetInt ("MapColor") == 1) //다양한 색이 있는 맵인지 체크
                                     {
@@ -332,24 +332,24 @@ public partial class Ingame : UIManager {
                                             oneColorTileList[Random.Range (0, oneColorTileList.Count)].GetPixels ());
                                     }
 
-                                    tileChecker[i, initialTouchIndexOnBoard[1]] = 1;
+                                    tileChecker[i, initialTouchIndexOnBoard[1]] = (int)TileTag.fill;
                                 }
 
-                                flag = false;
+                                noEmptyTile = false;
                             }
                         }
 
-                        if (flag) {
+                        if (noEmptyTile) {
                             for (int i = initialTouchIndexOnBoard[0];
                                 i <= (currentTouchIndexOnBoard[0] == 100 ? tileTexture2D.width - 1 : currentTouchIndexOnBoard[0]);
                                 i++) {
 
                                 //칠해져 있는 상태
-                                if (tileChecker[i, initialTouchIndexOnBoard[1]] == 1) {
+                                if (tileChecker[i, initialTouchIndexOnBoard[1]] == (int)TileTag.fill) {
                                     tileRenderer.sprite.texture.SetPixels (i * pixelsPerTile,
                                         initialTouchIndexOnBoard[1] * pixelsPerTile, pixelsPerTile, pixelsPerTile,
                                         transparentTexture2D.GetPixels ());
-                                    tileChecker[i, initialTouchIndexOnBoard[1]] = 0;
+                                    tileChecker[i, initialTouchIndexOnBoard[1]] = (int)TileTag.none;
                                 }
                             }
                         }
@@ -365,7 +365,7 @@ public partial class Ingame : UIManager {
                             i++) {
                             // The column stays fixed at the start tile, so a vertical drag never
                             // leaves its column.
-                            if (tileChecker[initialTouchIndexOnBoard[0], i] == 0) {
+                            if (tileChecker[initialTouchIndexOnBoard[0], i] == (int)TileTag.none) {
                                 if (tileTexture2D.GetPixel (initialTouchIndexOnBoard[0], i).a == imageInfo.blankAlphaValue ||
                                     tileTexture2D.GetPixel (initialTouchIndexOnBoard[0], i) == imageInfo.blankColorValue) {
                                     tileRenderer.sprite.texture.SetPixels (initialTouchIndexOnBoard[0] * pixelsPerTile,
@@ -391,7 +391,7 @@ public partial class Ingame : UIManager {
                                             oneColorTileList[Random.Range (0, oneColorTileList.Count)].GetPixels ());
                                     }
 
-                                    tileChecker[initialTouchIndexOnBoard[0], i] = 1;
+                                    tileChecker[initialTouchIndexOnBoard[0], i] = (int)TileTag.fill;
                                 }
                             }
                         }
@@ -399,11 +399,11 @@ public partial class Ingame : UIManager {
                     {
                         // This uses the same fill-or-clear rule as the horizontal drags, applied
                         // along the column.
-                        bool flag = true;
+                        bool noEmptyTile = true;
                         for (int i = initialTouchIndexOnBoard[1];
                             i <= (currentTouchIndexOnBoard[1] == 100 ? tileTexture2D.height - 1 : currentTouchIndexOnBoard[1]);
                             i++) {
-                            if (tileChecker[initialTouchIndexOnBoard[0], i] == 0) {
+                            if (tileChecker[initialTouchIndexOnBoard[0], i] == (int)TileTag.none) {
                                 if (tileTexture2D.GetPixel (initialTouchIndexOnBoard[0], i).a == imageInfo.blankAlphaValue ||
                                     tileTexture2D.GetPixel (initialTouchIndexOnBoard[0], i) == imageInfo.blankColorValue) {
                                     if (PlayerPrefs.GetInt ("MapColor") == 1) //다양한 색이 있는 맵인지 체크
@@ -423,7 +423,7 @@ public partial class Ingame : UIManager {
                                             oneColorTileList[Random.Range (0, oneColorTileList.Count)].GetPixels ());
                                     }
 
-                                    tileChecker[initialTouchIndexOnBoard[0], i] = 1;
+                                    tileChecker[initialTouchIndexOnBoard[0], i] = (int)TileTag.fill;
                                 } else {
                                     if (PlayerPrefs.GetInt ("MapColor") == 1) //다양한 색이 있는 맵인지 체크
                                     {
@@ -442,24 +442,24 @@ public partial class Ingame : UIManager {
                                             oneColorTileList[Random.Range (0, oneColorTileList.Count)].GetPixels ());
                                     }
 
-                                    tileChecker[initialTouchIndexOnBoard[0], i] = 1;
+                                    tileChecker[initialTouchIndexOnBoard[0], i] = (int)TileTag.fill;
                                 }
 
-                                flag = false;
+                                noEmptyTile = false;
                             }
                         }
 
-                        if (flag) {
+                        if (noEmptyTile) {
                             for (int i = initialTouchIndexOnBoard[1];
                                 i <= (currentTouchIndexOnBoard[1] == 100 ? tileTexture2D.height - 1 : currentTouchIndexOnBoard[1]);
                                 i++) {
 
                                 //칠해져 있는 상태
-                                if (tileChecker[initialTouchIndexOnBoard[0], i] == 1) {
+                                if (tileChecker[initialTouchIndexOnBoard[0], i] == (int)TileTag.fill) {
                                     tileRenderer.sprite.texture.SetPixels (initialTouchIndexOnBoard[0] * pixelsPerTile,
                                         i * pixelsPerTile, pixelsPerTile, pixelsPerTile,
                                         transparentTexture2D.GetPixels ());
-                                    tileChecker[initialTouchIndexOnBoard[0], i] = 0;
+                                    tileChecker[initialTouchIndexOnBoard[0], i] = (int)TileTag.none;
                                 }
                             }
                         }
@@ -473,7 +473,7 @@ public partial class Ingame : UIManager {
                         for (int i = initialTouchIndexOnBoard[1];
                             i >= (currentTouchIndexOnBoard[1] == -100 ? 0 : currentTouchIndexOnBoard[1]);
                             i--) {
-                            if (tileChecker[initialTouchIndexOnBoard[0], i] == 0) {
+                            if (tileChecker[initialTouchIndexOnBoard[0], i] == (int)TileTag.none) {
                                 if (tileTexture2D.GetPixel (initialTouchIndexOnBoard[0], i).a == imageInfo.blankAlphaValue ||
                                     tileTexture2D.GetPixel (initialTouchIndexOnBoard[0], i) == imageInfo.blankColorValue) {
                                     tileRenderer.sprite.texture.SetPixels (initialTouchIndexOnBoard[0] * pixelsPerTile,
@@ -499,17 +499,17 @@ public partial class Ingame : UIManager {
                                             oneColorTileList[Random.Range (0, oneColorTileList.Count)].GetPixels ());
                                     }
 
-                                    tileChecker[initialTouchIndexOnBoard[0], i] = 1;
+                                    tileChecker[initialTouchIndexOnBoard[0], i] = (int)TileTag.fill;
                                 }
                             }
                         }
                     } else {
                         // This uses the same fill-or-clear rule, walking the column downward.
-                        bool flag = true;
+                        bool noEmptyTile = true;
                         for (int i = initialTouchIndexOnBoard[1];
                             i >= (currentTouchIndexOnBoard[1] == -100 ? 0 : currentTouchIndexOnBoard[1]);
                             i--) {
-                            if (tileChecker[initialTouchIndexOnBoard[0], i] == 0) {
+                            if (tileChecker[initialTouchIndexOnBoard[0], i] == (int)TileTag.none) {
                                 if (tileTexture2D.GetPixel (initialTouchIndexOnBoard[0], i).a == imageInfo.blankAlphaValue ||
                                     tileTexture2D.GetPixel (initialTouchIndexOnBoard[0], i) == imageInfo.blankColorValue) {
                                     if (PlayerPrefs.GetInt ("MapColor") == 1) //다양한 색이 있는 맵인지 체크
@@ -529,7 +529,7 @@ public partial class Ingame : UIManager {
                                             oneColorTileList[Random.Range (0, oneColorTileList.Count)].GetPixels ());
                                     }
 
-                                    tileChecker[initialTouchIndexOnBoard[0], i] = 1;
+                                    tileChecker[initialTouchIndexOnBoard[0], i] = (int)TileTag.fill;
                                 } else {
                                     if (PlayerPrefs.GetInt ("MapColor") == 1) //다양한 색이 있는 맵인지 체크
                                     {
@@ -548,24 +548,24 @@ public partial class Ingame : UIManager {
                                             oneColorTileList[Random.Range (0, oneColorTileList.Count)].GetPixels ());
                                     }
 
-                                    tileChecker[initialTouchIndexOnBoard[0], i] = 1;
+                                    tileChecker[initialTouchIndexOnBoard[0], i] = (int)TileTag.fill;
                                 }
 
-                                flag = false;
+                                noEmptyTile = false;
                             }
                         }
 
-                        if (flag) {
+                        if (noEmptyTile) {
                             for (int i = initialTouchIndexOnBoard[1];
                                 i >= (currentTouchIndexOnBoard[1] == -100 ? 0 : currentTouchIndexOnBoard[1]);
                                 i--) {
 
                                 //칠해져 있는 상태
-                                if (tileChecker[initialTouchIndexOnBoard[0], i] == 1) {
+                                if (tileChecker[initialTouchIndexOnBoard[0], i] == (int)TileTag.fill) {
                                     tileRenderer.sprite.texture.SetPixels (initialTouchIndexOnBoard[0] * pixelsPerTile,
                                         i * pixelsPerTile, pixelsPerTile, pixelsPerTile,
                                         transparentTexture2D.GetPixels ());
-                                    tileChecker[initialTouchIndexOnBoard[0], i] = 0;
+                                    tileChecker[initialTouchIndexOnBoard[0], i] = (int)TileTag.none;
                                 }
                             }
                         }
@@ -582,132 +582,132 @@ public partial class Ingame : UIManager {
                 case MouseDirection.None:
                     // A tap places an X on an empty tile, and a tap on an X removes it. Filled and
                     // failed tiles are ignored.
-                    if (tileChecker[currentTouchIndexOnBoard[0], currentTouchIndexOnBoard[1]] == 0) {
+                    if (tileChecker[currentTouchIndexOnBoard[0], currentTouchIndexOnBoard[1]] == (int)TileTag.none) {
                         tileRenderer.sprite.texture.SetPixels (currentTouchIndexOnBoard[0] * pixelsPerTile,
                             currentTouchIndexOnBoard[1] * pixelsPerTile, pixelsPerTile, pixelsPerTile,
                             xTexture2D.GetPixels ());
-                        tileChecker[currentTouchIndexOnBoard[0], currentTouchIndexOnBoard[1]] = 2;
-                    } else if (tileChecker[currentTouchIndexOnBoard[0], currentTouchIndexOnBoard[1]] == 2) {
+                        tileChecker[currentTouchIndexOnBoard[0], currentTouchIndexOnBoard[1]] = (int)TileTag.x;
+                    } else if (tileChecker[currentTouchIndexOnBoard[0], currentTouchIndexOnBoard[1]] == (int)TileTag.x) {
                         tileRenderer.sprite.texture.SetPixels (currentTouchIndexOnBoard[0] * pixelsPerTile,
                             currentTouchIndexOnBoard[1] * pixelsPerTile, pixelsPerTile, pixelsPerTile,
                             transparentTexture2D.GetPixels ());
-                        tileChecker[currentTouchIndexOnBoard[0], currentTouchIndexOnBoard[1]] = 0;
+                        tileChecker[currentTouchIndexOnBoard[0], currentTouchIndexOnBoard[1]] = (int)TileTag.none;
                     }
                     break;
                 case MouseDirection.Left:
-                    // flag1 stays true only if the line had no empty tile. In that case the line's
+                    // noEmptyTileLeft stays true only if the line had no empty tile. Then its
                     // X marks are removed instead, so dragging over a fully marked line erases it.
-                    bool flag1 = true;
+                    bool noEmptyTileLeft = true;
                     for (int i = initialTouchIndexOnBoard[0];
                         i >= (currentTouchIndexOnBoard[0] == -100 ? 0 : currentTouchIndexOnBoard[0]);
                         i--) {
-                        if (tileChecker[i, initialTouchIndexOnBoard[1]] == 0) {
+                        if (tileChecker[i, initialTouchIndexOnBoard[1]] == (int)TileTag.none) {
                             tileRenderer.sprite.texture.SetPixels (i * pixelsPerTile,
                                 initialTouchIndexOnBoard[1] * pixelsPerTile, pixelsPerTile, pixelsPerTile,
                                 xTexture2D.GetPixels ());
-                            tileChecker[i, initialTouchIndexOnBoard[1]] = 2;
+                            tileChecker[i, initialTouchIndexOnBoard[1]] = (int)TileTag.x;
                             // One empty tile is enough to make this drag a marking drag.
-                            flag1 = false;
+                            noEmptyTileLeft = false;
                         }
                     }
 
-                    if (flag1) {
+                    if (noEmptyTileLeft) {
                         for (int i = initialTouchIndexOnBoard[0];
                             i >= (currentTouchIndexOnBoard[0] == -100 ? 0 : currentTouchIndexOnBoard[0]);
                             i--) {
                             // Only X marks are cleared. Filled and failed tiles in the line keep
                             // their state.
-                            if (tileChecker[i, initialTouchIndexOnBoard[1]] == 2) {
+                            if (tileChecker[i, initialTouchIndexOnBoard[1]] == (int)TileTag.x) {
                                 tileRenderer.sprite.texture.SetPixels (i * pixelsPerTile,
                                     initialTouchIndexOnBoard[1] * pixelsPerTile, pixelsPerTile, pixelsPerTile,
                                     transparentTexture2D.GetPixels ());
-                                tileChecker[i, initialTouchIndexOnBoard[1]] = 0;
+                                tileChecker[i, initialTouchIndexOnBoard[1]] = (int)TileTag.none;
                             }
                         }
                     }
                     break;
                 case MouseDirection.Right:
-                    bool flag2 = true;
+                    bool noEmptyTileRight = true;
                     // Same as the leftward X drag, running right. The sentinel 100 stands for the
                     // last column.
                     for (int i = initialTouchIndexOnBoard[0];
                         i <= (currentTouchIndexOnBoard[0] == 100 ? tileTexture2D.width - 1 : currentTouchIndexOnBoard[0]);
                         i++) {
-                        if (tileChecker[i, initialTouchIndexOnBoard[1]] == 0) {
+                        if (tileChecker[i, initialTouchIndexOnBoard[1]] == (int)TileTag.none) {
                             tileRenderer.sprite.texture.SetPixels (i * pixelsPerTile,
                                 initialTouchIndexOnBoard[1] * pixelsPerTile, pixelsPerTile, pixelsPerTile,
                                 xTexture2D.GetPixels ());
-                            tileChecker[i, initialTouchIndexOnBoard[1]] = 2;
-                            flag2 = false;
+                            tileChecker[i, initialTouchIndexOnBoard[1]] = (int)TileTag.x;
+                            noEmptyTileRight = false;
                         }
                     }
 
-                    if (flag2) {
+                    if (noEmptyTileRight) {
                         for (int i = initialTouchIndexOnBoard[0];
                             i <= (currentTouchIndexOnBoard[0] == 100 ? tileTexture2D.width - 1 : currentTouchIndexOnBoard[0]);
                             i++) {
-                            if (tileChecker[i, initialTouchIndexOnBoard[1]] == 2) {
+                            if (tileChecker[i, initialTouchIndexOnBoard[1]] == (int)TileTag.x) {
                                 tileRenderer.sprite.texture.SetPixels (i * pixelsPerTile,
                                     initialTouchIndexOnBoard[1] * pixelsPerTile, pixelsPerTile, pixelsPerTile,
                                     transparentTexture2D.GetPixels ());
-                                tileChecker[i, initialTouchIndexOnBoard[1]] = 0;
+                                tileChecker[i, initialTouchIndexOnBoard[1]] = (int)TileTag.none;
                             }
                         }
                     }
                     break;
                 case MouseDirection.Up:
-                    bool flag3 = true;
+                    bool noEmptyTileUp = true;
                     // Same as the leftward X drag, running up the fixed column. The sentinel 100
                     // stands for the top row.
                     for (int i = initialTouchIndexOnBoard[1];
                         i <= (currentTouchIndexOnBoard[1] == 100 ? tileTexture2D.height - 1 : currentTouchIndexOnBoard[1]);
                         i++) {
-                        if (tileChecker[initialTouchIndexOnBoard[0], i] == 0) {
+                        if (tileChecker[initialTouchIndexOnBoard[0], i] == (int)TileTag.none) {
                             tileRenderer.sprite.texture.SetPixels (initialTouchIndexOnBoard[0] * pixelsPerTile,
                                 i * pixelsPerTile, pixelsPerTile, pixelsPerTile, xTexture2D.GetPixels ());
-                            tileChecker[initialTouchIndexOnBoard[0], i] = 2;
-                            flag3 = false;
+                            tileChecker[initialTouchIndexOnBoard[0], i] = (int)TileTag.x;
+                            noEmptyTileUp = false;
                         }
                     }
 
-                    if (flag3) {
+                    if (noEmptyTileUp) {
                         for (int i = initialTouchIndexOnBoard[1];
                             i <= (currentTouchIndexOnBoard[1] == 100 ? tileTexture2D.height - 1 : currentTouchIndexOnBoard[1]);
                             i++) {
-                            if (tileChecker[initialTouchIndexOnBoard[0], i] == 2) {
+                            if (tileChecker[initialTouchIndexOnBoard[0], i] == (int)TileTag.x) {
                                 tileRenderer.sprite.texture.SetPixels (initialTouchIndexOnBoard[0] * pixelsPerTile,
                                     i * pixelsPerTile, pixelsPerTile, pixelsPerTile,
                                     transparentTexture2D.GetPixels ());
-                                tileChecker[initialTouchIndexOnBoard[0], i] = 0;
+                                tileChecker[initialTouchIndexOnBoard[0], i] = (int)TileTag.none;
                             }
                         }
                     }
                     break;
                 case MouseDirection.Down:
-                    bool flag4 = true;
+                    bool noEmptyTileDown = true;
                     // Same as the leftward X drag, running down the fixed column. The sentinel
                     // -100 stands for row 0.
                     for (int i = initialTouchIndexOnBoard[1];
                         i >= (currentTouchIndexOnBoard[1] == -100 ? 0 : currentTouchIndexOnBoard[1]);
                         i--) {
-                        if (tileChecker[initialTouchIndexOnBoard[0], i] == 0) {
+                        if (tileChecker[initialTouchIndexOnBoard[0], i] == (int)TileTag.none) {
                             tileRenderer.sprite.texture.SetPixels (initialTouchIndexOnBoard[0] * pixelsPerTile,
                                 i * pixelsPerTile, pixelsPerTile, pixelsPerTile,
                                 xTexture2D.GetPixels ());
-                            tileChecker[initialTouchIndexOnBoard[0], i] = 2;
-                            flag4 = false;
+                            tileChecker[initialTouchIndexOnBoard[0], i] = (int)TileTag.x;
+                            noEmptyTileDown = false;
                         }
                     }
 
-                    if (flag4) {
+                    if (noEmptyTileDown) {
                         for (int i = initialTouchIndexOnBoard[1];
                             i >= (currentTouchIndexOnBoard[1] == -100 ? 0 : currentTouchIndexOnBoard[1]);
                             i--) {
-                            if (tileChecker[initialTouchIndexOnBoard[0], i] == 2) {
+                            if (tileChecker[initialTouchIndexOnBoard[0], i] == (int)TileTag.x) {
                                 tileRenderer.sprite.texture.SetPixels (initialTouchIndexOnBoard[0] * pixelsPerTile,
                                     i * pixelsPerTile, pixelsPerTile, pixelsPerTile,
                                     transparentTexture2D.GetPixels ());
-                                tileChecker[initialTouchIndexOnBoard[0], i] = 0;
+                                tileChecker[initialTouchIndexOnBoard[0], i] = (int)TileTag.none;
                             }
                         }
                     }
